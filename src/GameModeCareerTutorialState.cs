@@ -1,0 +1,14 @@
+using AppBase;
+using UnityEngine;
+using Workforce;
+
+/// <summary>
+/// Base for the career tutorial's states; adds nothing to GameState.
+/// </summary>
+public abstract class GameModeCareerTutorialState : GameState
+{
+	public GameModeCareerTutorialState(string name, GameStateController gameStateController) 
+		: base(name, gameStateController)
+	{
+	}
+}
