@@ -212,7 +212,7 @@ public class Customer : Character
         m_patienceController = null;
         // Patience hearts only exist in these two modes; elsewhere m_patienceController stays null
         // and every use of it is null-checked.
-        if (Game.GameModeType == Global.GameModeType.FreePlay || Game.GameModeType == Global.GameModeType.CareerTutorial)
+        if (Game.GameModeType == Global.GameModeType.Career || Game.GameModeType == Global.GameModeType.CareerTutorial)
         {
             if (m_patienceControllerPrefab)
             {

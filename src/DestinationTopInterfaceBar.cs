@@ -147,7 +147,7 @@ public class DestinationTopInterfaceBar : Window
 			pointerInfo.targetObj == m_menuButton )
 		{
 			AudioManager.Instance.PlayDefaultButtonClick();
-			m_inGameMainMenu.ShowWindow();
+			m_inGameMainMenu.ShowWindow(true);
 		}
 	}
 	

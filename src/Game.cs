@@ -79,7 +79,7 @@ public class Game : Base
     {
         base.Awake();
         
-        m_desktopResolution = Screen.currentResolution;
+        m_desktopResolution = UnityEngine.Screen.currentResolution;
         Debug.Log("Desktop resolution: (" + m_desktopResolution.width + "x" + m_desktopResolution.height + ") " + m_desktopResolution.refreshRate.ToString() + "hz");
 
         Application.runInBackground = true;
@@ -146,7 +146,7 @@ public class Game : Base
         
         // Starts in a 1024x768 window; the run states then wait for windowed mode before reading
         // the desktop resolution.
-        Screen.SetResolution(1024, 768, false);
+        UnityEngine.Screen.SetResolution(1024, 768, false);
 
         m_runState = RunState.ChangeToWindowedMode;
     }
@@ -249,7 +249,7 @@ public class Game : Base
 
     void UpdateRunStateChangeToWindowedMode()
     {
-        if (Screen.fullScreen == false)
+        if (UnityEngine.Screen.fullScreen == false)
         {
             m_runState = RunState.DetermineDesktopResolution;
         }
@@ -257,11 +257,11 @@ public class Game : Base
 
     void UpdateRunStateDetermineDesktopResolution()
     {
-        if (Screen.fullScreen == false)
+        if (UnityEngine.Screen.fullScreen == false)
         {
             // The desktop resolution is read again once the window is up, overwriting the value
             // captured in Awake.
-            m_desktopResolution = Screen.currentResolution;
+            m_desktopResolution = UnityEngine.Screen.currentResolution;
 
             SetScreenResolution();
 
@@ -345,7 +345,7 @@ public class Game : Base
             desiredResolution = Global.GetBestWindowedResolution(1024, 768);
         }
 
-        Screen.SetResolution(desiredResolution.width, desiredResolution.height, usingFullScreen, desiredResolution.refreshRate);
+        UnityEngine.Screen.SetResolution(desiredResolution.width, desiredResolution.height, usingFullScreen, desiredResolution.refreshRate);
     }
 
     // Accessors
@@ -405,10 +405,10 @@ public class Game : Base
     /// </summary>
     public bool FullScreen
     {
-        get { return Screen.fullScreen; }
+        get { return UnityEngine.Screen.fullScreen; }
         set 
         {
-            if ( Screen.fullScreen == value )
+            if ( UnityEngine.Screen.fullScreen == value )
                 return;
 
             ProfileManager.Instance.FullScreen = value;
@@ -424,7 +424,7 @@ public class Game : Base
                 desiredResolution = Global.GetBestWindowedResolution(1024, 768);
             }
 
-            Screen.SetResolution(desiredResolution.width, desiredResolution.height, value, desiredResolution.refreshRate);
+            UnityEngine.Screen.SetResolution(desiredResolution.width, desiredResolution.height, value, desiredResolution.refreshRate);
         }
     }
 

@@ -1,6 +1,4 @@
-using AppBase;
 using UnityEngine;
-using Workforce;
 
 /// <summary>
 /// Base for the career tutorial's states; adds nothing to GameState.

@@ -48,7 +48,7 @@ public class GameModeWorldMapState_ShowDialogs : GameModeWorldMapState
 			{
 				this.m_subState = GameModeWorldMapState_ShowDialogs.SubState.ShowingAction;
 				this.m_currentAction = this.m_rankUpSequence.m_actions[this.m_nextRankUpSequenceActionNumber];
-				if (this.m_currentAction.m_actionType == GameModeWorldMap.RankUpAction.ActionType.ShowDialog)
+				if (this.m_currentAction.m_actionType == GameModeWorldMap.RankUpActionType.ShowDialog)
 				{
 					// Empty keys leave the dialog's current text as it is.
 					if (this.m_currentAction.m_headerString != string.Empty)

@@ -205,7 +205,7 @@ public class Global {
         // Hardcode the destinations for first location
         if (locationType == LocationType.Location1)
         {
-            if (serviceRank == RankManager.ServiceRank.Rank0)
+            if (serviceRank == RankManager.ServiceRank.Rank1)
                 return new FlightDestinationType[] 
                 {   
                     FlightDestinationType.MayanRiviera,
@@ -245,7 +245,7 @@ public class Global {
         }
         else if( locationType == LocationType.Location2 )
         {
-            if (serviceRank == RankManager.ServiceRank.Rank0)
+            if (serviceRank == RankManager.ServiceRank.Rank1)
                 return new FlightDestinationType[]
                 {
                     FlightDestinationType.Hawaii,
@@ -285,7 +285,7 @@ public class Global {
         }
         else
         {
-            if( serviceRank == RankManager.ServiceRank.Rank0 )
+            if( serviceRank == RankManager.ServiceRank.Rank1 )
                 return new FlightDestinationType[]
                 {
                     FlightDestinationType.Brazil,
@@ -409,7 +409,7 @@ public class Global {
     public static Resolution GetBestFullScreenResolution( int desiredWidth, int desiredHeight )
     {
         // Get the supported resolutions
-        Resolution[] resolutions = Screen.resolutions;        
+        Resolution[] resolutions = UnityEngine.Screen.resolutions;        
 
         // The best resolution to use defaults to the desktop resolution
         Resolution bestResolution = Game.Instance.DesktopResolution;

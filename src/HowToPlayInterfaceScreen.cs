@@ -276,7 +276,7 @@ public class HowToPlayInterfaceScreen : Base
         {
             // The outgoing page slides one screen width to the left, and HideGameObject
             // deactivates it once it is off screen.
-            Vector3 pos = new Vector3(-Screen.width, 0, 0);
+            Vector3 pos = new Vector3(-UnityEngine.Screen.width, 0, 0);
 
             iTween.MoveTo(m_currentPage.gameObject, iTween.Hash("x", pos.x, "y", pos.y, "z", pos.z, "islocal", true, "time", 0.5f, "easetype", iTween.EaseType.easeInOutCubic, "oncomplete", "HideGameObject", "oncompletetarget", this.gameObject, "oncompleteparams", m_currentPage.gameObject));
             m_currentPage = null;
@@ -287,7 +287,7 @@ public class HowToPlayInterfaceScreen : Base
         // Assumes pageNumber is within the current tab group's pages; callers check the bounds
         // first.
         m_currentPage = m_currentTabGroup.m_pages[m_currentPageNumber];
-        Vector3 position = new Vector3(Screen.width, 0, 0);
+        Vector3 position = new Vector3(UnityEngine.Screen.width, 0, 0);
 
         m_currentPage.SetActiveRecursively(true);
         // The incoming page starts one screen width to the right and slides to the local origin

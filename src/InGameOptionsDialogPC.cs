@@ -173,14 +173,14 @@ public class InGameOptionsDialogPC : Window
             {
                 // Difficulty is bounded here instead of in ChangeDifficulty, so the label lookup
                 // never gets a value outside Easy..Hard from these buttons.
-                if (m_difficulty < Global.DifficultyType.Hard)
+                if (m_difficulty < Global.DifficultyType.Expert)
                 {
                     ChangeDifficulty(m_difficulty + 1, true);
                 }
             }
             else if (pointerInfo.targetObj == m_difficultyMinusButton)
             {
-                if (m_difficulty > Global.DifficultyType.Easy)
+                if (m_difficulty > Global.DifficultyType.Beginner)
                 {
                     ChangeDifficulty(m_difficulty - 1, true);
                 }

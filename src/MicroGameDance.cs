@@ -341,23 +341,23 @@ public class MicroGameDance : BaseMicroGame
 
         // Each part starts one screen height below its rest position and springs back into place.
         // The delays stagger the buttons.
-        this.gameObject.transform.localPosition = m_windowLocalPosition + new Vector3(0, -Screen.height, 0);
+        this.gameObject.transform.localPosition = m_windowLocalPosition + new Vector3(0, -UnityEngine.Screen.height, 0);
         iTween.MoveTo(this.gameObject, iTween.Hash("x", m_windowLocalPosition.x, "y", m_windowLocalPosition.y, "z", m_windowLocalPosition.z,
             "time", 1.0f, "easetype", iTween.EaseType.spring, "islocal", true));
 
-        m_upButton.gameObject.transform.localPosition = m_upButtonLocalPosition + new Vector3(0, -Screen.height, 0);
+        m_upButton.gameObject.transform.localPosition = m_upButtonLocalPosition + new Vector3(0, -UnityEngine.Screen.height, 0);
         iTween.MoveTo(m_upButton.gameObject, iTween.Hash("delay",0.25f, "x", m_upButtonLocalPosition.x, "y", m_upButtonLocalPosition.y, "z", m_upButtonLocalPosition.z,
             "time", 1.0f, "easetype", iTween.EaseType.spring, "islocal", true));
 
-        m_leftButton.gameObject.transform.localPosition = m_leftButtonLocalPosition + new Vector3(0, -Screen.height, 0);
+        m_leftButton.gameObject.transform.localPosition = m_leftButtonLocalPosition + new Vector3(0, -UnityEngine.Screen.height, 0);
         iTween.MoveTo(m_leftButton.gameObject, iTween.Hash("delay",0.5f, "x", m_leftButtonLocalPosition.x, "y", m_leftButtonLocalPosition.y, "z", m_leftButtonLocalPosition.z,
             "time", 1.0f, "easetype", iTween.EaseType.spring, "islocal", true));
 
-        m_rightButton.gameObject.transform.localPosition = m_rightButtonLocalPosition + new Vector3(0, -Screen.height, 0);
+        m_rightButton.gameObject.transform.localPosition = m_rightButtonLocalPosition + new Vector3(0, -UnityEngine.Screen.height, 0);
         iTween.MoveTo(m_rightButton.gameObject, iTween.Hash("delay",0.5f, "x", m_rightButtonLocalPosition.x, "y", m_rightButtonLocalPosition.y, "z", m_rightButtonLocalPosition.z,
             "time", 1.0f, "easetype", iTween.EaseType.spring, "islocal", true));
 
-        m_downButton.gameObject.transform.localPosition = m_downButtonLocalPosition + new Vector3(0, -Screen.height, 0);
+        m_downButton.gameObject.transform.localPosition = m_downButtonLocalPosition + new Vector3(0, -UnityEngine.Screen.height, 0);
         iTween.MoveTo(m_downButton.gameObject, iTween.Hash("delay" , 0.75f, "x", m_downButtonLocalPosition.x, "y", m_downButtonLocalPosition.y, "z", m_downButtonLocalPosition.z,
             "time", 1.0f, "easetype", iTween.EaseType.spring, "islocal", true));
 
@@ -377,23 +377,23 @@ public class MicroGameDance : BaseMicroGame
 
         Vector3 l;
 
-        l = m_downButtonLocalPosition + new Vector3(0,-Screen.height,0);
+        l = m_downButtonLocalPosition + new Vector3(0,-UnityEngine.Screen.height,0);
         iTween.MoveTo(m_downButton.gameObject, iTween.Hash("x", l.x, "y", l.y, "z", l.z,
             "time", 1.0f, "easetype", iTween.EaseType.easeInOutCirc, "islocal", true));
 
-        l = m_rightButtonLocalPosition + new Vector3(0,-Screen.height,0);
+        l = m_rightButtonLocalPosition + new Vector3(0,-UnityEngine.Screen.height,0);
         iTween.MoveTo(m_rightButton.gameObject, iTween.Hash("delay" , 0.25f , "x", l.x, "y", l.y, "z", l.z,
             "time", 1.0f, "easetype", iTween.EaseType.easeInOutCirc, "islocal", true));
 
-        l = m_leftButtonLocalPosition + new Vector3(0,-Screen.height,0);
+        l = m_leftButtonLocalPosition + new Vector3(0,-UnityEngine.Screen.height,0);
         iTween.MoveTo(m_leftButton.gameObject, iTween.Hash("delay" , 0.25f , "x", l.x, "y", l.y, "z", l.z,
             "time", 1.0f, "easetype", iTween.EaseType.easeInOutCirc, "islocal", true));
 
-        l = m_upButtonLocalPosition + new Vector3(0,-Screen.height,0);
+        l = m_upButtonLocalPosition + new Vector3(0,-UnityEngine.Screen.height,0);
         iTween.MoveTo(m_upButton.gameObject, iTween.Hash("delay" , 0.5f , "x", l.x, "y", l.y, "z", l.z,
             "time", 1.0f, "easetype", iTween.EaseType.easeInOutCirc, "islocal", true));
 
-        l = m_windowLocalPosition + new Vector3(0, -Screen.height, 0);
+        l = m_windowLocalPosition + new Vector3(0, -UnityEngine.Screen.height, 0);
         iTween.MoveTo(this.gameObject, iTween.Hash("delay", 0.75f , "x", l.x, "y", l.y, "z", l.z,
             "time", 1.0f, "easetype", iTween.EaseType.easeInOutCirc, "islocal", true , "oncomplete" , "WindowClosed"));
     }
@@ -695,7 +695,7 @@ public class MicroGameDance : BaseMicroGame
         switch(difficultyType)
         {
             // No Penalty when you're on easy
-            case Global.DifficultyType.Easy:
+            case Global.DifficultyType.Beginner:
                 satisfactionModifier = 0.0f;
                 break;
         }

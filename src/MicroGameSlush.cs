@@ -261,7 +261,7 @@ public class MicroGameSlush : MicroGame
 
                 // Unlocks on the fourth slice or later, only at Location01, and only once because
                 // of the IsTrophyUnlocked guard.
-                if (Game.CurrentLocation == Global.LocationType.Location01 && m_numCoconutsSliced >= 4 && !TrophyManager.Instance.IsTrophyUnlocked(TrophyManager.TrophyType.Trophy05_Location01_FruitNinja))
+                if (Game.CurrentLocation == Global.LocationType.Location1 && m_numCoconutsSliced >= 4 && !TrophyManager.Instance.IsTrophyUnlocked(TrophyManager.TrophyType.Trophy05_Location01_FruitNinja))
                 {
                     TrophyManager.Instance.UnlockTrophy(TrophyManager.TrophyType.Trophy05_Location01_FruitNinja);
                 }

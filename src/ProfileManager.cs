@@ -78,7 +78,7 @@ public class ProfileManager : Base
 			{
 				return false;
 			}
-			XmlReader globalUserReader = globalUser.ReadSubtree();
+			XmlReader globalUserReader = globalUser.ReadSubtree(); globalUserReader.Read();
 
 			// Parse throws on a missing or malformed attribute. The exception is caught in
 			// ReadGlobalProfile, and any fields already assigned before the failure keep their new
@@ -443,7 +443,7 @@ public class ProfileManager : Base
 			{
 				return false;
 			}
-			XmlReader playerUserReader = playerUser.ReadSubtree();
+			XmlReader playerUserReader = playerUser.ReadSubtree(); playerUserReader.Read();
 
 			m_slot								= (ProfileManager.SlotType)(System.Int32.Parse(playerUserReader.GetAttribute("slot")));
 			m_difficulty						= (Global.DifficultyType)(System.Int32.Parse(playerUserReader.GetAttribute("difficulty")));
@@ -457,12 +457,12 @@ public class ProfileManager : Base
 			foreach (XPathNavigator locationData in playerUser.Select("locationdata"))
 			{
 				LocationData locationProfile		= new LocationData();
-				XmlReader locationDataProfileReader = locationData.ReadSubtree();
+				XmlReader locationDataProfileReader = locationData.ReadSubtree(); locationDataProfileReader.Read();
 
 				foreach (XPathNavigator purchaseData in locationData.Select("purchasedata"))
 				{
 					PurchaseData purchaseProfile		= new PurchaseData();
-					XmlReader purchaseDataProfileReader	= purchaseData.ReadSubtree();
+					XmlReader purchaseDataProfileReader	= purchaseData.ReadSubtree(); purchaseDataProfileReader.Read();
 					
 					String itemName			= purchaseDataProfileReader.GetAttribute("name");
 					purchaseProfile.m_version		= System.Int32.Parse(purchaseDataProfileReader.GetAttribute("version"));
@@ -477,7 +477,7 @@ public class ProfileManager : Base
 				foreach (XPathNavigator flightData in locationData.Select("flightdata"))
 				{
 					FlightData flightProfile							= new FlightData();
-					XmlReader flightDataProfileReader					= flightData.ReadSubtree();
+					XmlReader flightDataProfileReader					= flightData.ReadSubtree(); flightDataProfileReader.Read();
 					
 					Global.FlightDestinationType destinationType		= (Global.FlightDestinationType)(System.Int32.Parse(flightDataProfileReader.GetAttribute("type")));
 					flightProfile.m_numPassengers		= System.Int32.Parse(flightDataProfileReader.GetAttribute("numpassengers"));
@@ -491,7 +491,7 @@ public class ProfileManager : Base
 
 				foreach (XPathNavigator flightDestinationStage in locationData.Select("flightdestinationstage"))
 				{
-					XmlReader flightDestinationStageProfileReader	= flightDestinationStage.ReadSubtree();
+					XmlReader flightDestinationStageProfileReader	= flightDestinationStage.ReadSubtree(); flightDestinationStageProfileReader.Read();
 					
 					Global.FlightDestinationType destinationType	= (Global.FlightDestinationType)(System.Int32.Parse(flightDestinationStageProfileReader.GetAttribute("destination")));
 					// A destination index outside the array is ignored, so a save written with
@@ -504,7 +504,7 @@ public class ProfileManager : Base
 
 				foreach (XPathNavigator hasSeenRankUpSequence in locationData.Select("hasseenrankupsequence"))
 				{
-					XmlReader hasSeenRankUpSequenceReader	= hasSeenRankUpSequence.ReadSubtree();
+					XmlReader hasSeenRankUpSequenceReader	= hasSeenRankUpSequence.ReadSubtree(); hasSeenRankUpSequenceReader.Read();
 
 					RankManager.ServiceRank serviceRank	= (RankManager.ServiceRank)(System.Int32.Parse(hasSeenRankUpSequenceReader.GetAttribute("rank")));
 					locationProfile.m_hasSeenRankUpSequence[(int)serviceRank]	= System.Boolean.Parse(hasSeenRankUpSequenceReader.GetAttribute("value"));
@@ -571,7 +571,7 @@ public class ProfileManager : Base
 
 			foreach (XPathNavigator tutorialData in playerUser.Select("hasSeenTutorial"))
 			{
-				XmlReader tutorialDataReader = tutorialData.ReadSubtree();
+				XmlReader tutorialDataReader = tutorialData.ReadSubtree(); tutorialDataReader.Read();
 
 				String attributeValue	= tutorialDataReader.GetAttribute("type");
 				if (attributeValue != null)
@@ -593,7 +593,7 @@ public class ProfileManager : Base
 
 			foreach (XPathNavigator locationUnlockData in playerUser.Select("hasSeenLocationUnlockSequence"))
 			{
-				XmlReader locationUnlockDataReader	= locationUnlockData.ReadSubtree();
+				XmlReader locationUnlockDataReader	= locationUnlockData.ReadSubtree(); locationUnlockDataReader.Read();
 
 				String attributeValue	= locationUnlockDataReader.GetAttribute("type");
 				if (attributeValue != null)
@@ -616,7 +616,7 @@ public class ProfileManager : Base
 			foreach (XPathNavigator trophyData in playerUser.Select("trophydata"))
 			{
 				TrophyData trophyProfile		= new TrophyData();
-				XmlReader	trophyDataReader	= trophyData.ReadSubtree();
+				XmlReader	trophyDataReader	= trophyData.ReadSubtree(); trophyDataReader.Read();
 
 				String trophyName				= trophyDataReader.GetAttribute("id");
 				if (trophyName != null)
@@ -849,7 +849,7 @@ public class ProfileManager : Base
 
 					// Yacht is given Rank4 with maxed stats only when the stage value is 5.
 					// Otherwise Yacht follows the same rule as any other location.
-					if (index == (int) Global.LocationType.Yacht && stages - 1 == 4)
+					if (index == (int) Global.LocationType.Location3 && stages - 1 == 4)
 					{
 						SetServiceRank((Global.LocationType) index, (RankManager.ServiceRank) RankManager.ServiceRank.Rank4);
 

@@ -36,8 +36,7 @@ public class RenderQueue : Base {
     }
 	
 	/// <summary>
-	/// Uses an overload shown elsewhere to apply the queue; the 3000 starting value is always
-	/// replaced.
+	/// Applies the queue of this object's render type; the 3000 starting value is always replaced.
 	/// </summary>
 	public void SetMaterialRenderQueueOrder()
 	{
@@ -45,6 +44,11 @@ public class RenderQueue : Base {
 		
 		renderOrder = GetRenderQueueValue();
 		SetMaterialRenderQueueOrder(renderOrder);
+	}
+	
+	public void SetMaterialRenderQueueOrder(int renderOrder)
+	{
+		renderer.material.renderQueue = renderOrder;
 	}
 	
 	public int GetRenderQueueValue()

@@ -95,6 +95,21 @@ public class Route {
 		}
 	}
 	
+	/// <summary>
+	/// The route's last point; false for a route with no points.
+	/// </summary>
+	public bool GetEndPosition(out Vector3 endPosition)
+	{
+		endPosition = Vector3.zero;
+		if(m_points.Count == 0)
+		{
+			return false;
+		}
+		
+		endPosition = m_points[m_points.Count-1];
+		return true;
+	}
+	
 	public void GetPositionFromDistanceAlongRoute(float distanceAlongRoute, out Vector3 pointOnRoute)
 	{
 		// Distances outside the route are clamped to its first or last point.

@@ -195,7 +195,7 @@ public class SatisfactionController : Base
             if (m_owner is Customer)
             {
                 Customer customer = (Customer)m_owner;
-                if (customer.DesiredService != Global.Service.None)
+                if (customer.DesiredService != ServicesManager.ServiceType.None)
                 {
                     m_satisfactionState = SatisfactionStateType.Draining;
                 }
@@ -206,7 +206,7 @@ public class SatisfactionController : Base
                 System.Collections.Generic.List<Character> occupants = station.CustomerOccupants;
                 foreach (Character character in occupants)
                 {
-                    if (((Customer)character).DesiredService != Global.Service.None)
+                    if (((Customer)character).DesiredService != ServicesManager.ServiceType.None)
                     {
                         m_satisfactionState = SatisfactionStateType.Draining;
                         break;

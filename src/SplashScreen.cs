@@ -28,7 +28,7 @@ public class SplashScreen : Screen
 	{
 		base.Awake();
 
-		string portalSplashPathName = Application.dataPath + Path.DirectorySeparatorChar + "splash.jpg";
+		string portalSplashPathName = Application.dataPath + System.IO.Path.DirectorySeparatorChar + "splash.jpg";
 
 		m_state = State.ShowingDeveloperSplash;
 		m_timer = 4.0f;

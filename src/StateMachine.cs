@@ -61,7 +61,7 @@ public class StateMachine
 	//
 	//----------------------- use these methods to change the current state dynamically    
 	//
-	public void ChangeState(string name, System.Object param1, System.Object param2)
+	public void ChangeState(string name, System.Object param1 = null, System.Object param2 = null)
 	{
 		State state;
 
@@ -72,7 +72,7 @@ public class StateMachine
 		}
 	}
 
-	public void ChangeState(State state, System.Object param1, System.Object param2)
+	public void ChangeState(State state, System.Object param1 = null, System.Object param2 = null)
 	{
 		if (m_currentState != null)
 		{
@@ -92,7 +92,7 @@ public class StateMachine
 		SetCurrentState(state, param1, param2);
 	}
 
-	public void ForceChangeState(string name, System.Object param1, System.Object param2)
+	public void ForceChangeState(string name, System.Object param1 = null, System.Object param2 = null)
 	{
 		State state;
 
@@ -102,7 +102,7 @@ public class StateMachine
 		}
 	}
 
-	public void ForceChangeState(State state, System.Object param1, System.Object param2)
+	public void ForceChangeState(State state, System.Object param1 = null, System.Object param2 = null)
 	{
 		// Same as ChangeState but with no veto.
 		if (state != m_currentState)

@@ -199,7 +199,7 @@ public abstract class Station : Prop
 		m_customersServed = new List<Customer>();
 		
 		// checkbox
-		if (Game.GameModeType == Global.GameModeType.Story ||
+		if (Game.GameModeType == Global.GameModeType.Career ||
 			Game.GameModeType == Global.GameModeType.CareerTutorial ||
 			Game.GameModeType == Global.GameModeType.Destination)
 		{

@@ -18,7 +18,7 @@ public class TallyController
 	//--------------------------------------------------------------------------------------
 	// constructors
 	//--------------------------------------------------------------------------------------	
-	public TallyController(UnityEngine.Object objectToTally, float fromValue, float toValue, float timeInSeconds, bool isMoney) {
+	public TallyController(UnityEngine.Object objectToTally, float fromValue, float toValue, float timeInSeconds, bool isMoney = false) {
 		
 		m_state 			= State.Stopped;
 		m_isMoney			= isMoney;

@@ -197,14 +197,14 @@ public class TravelMapInterfaceScreen : Base
 				AudioManager.Instance.Play(m_arrowButtonAudioClip, transform);
 
 				TravelMapScreen travelMapScreen = (TravelMapScreen)ScreenManager.Instance.CurrentScreen;
-				travelMapScreen.TravelMapBackgroundRoot.m_travelMapGlobe.ScrollToPreviousDestination();
+				travelMapScreen.TravelMapBackgroundRoot.m_travelMapGlobe.ScrollToPreviousDestination(false);
 				
 			} else if (pointerInfo.targetObj == m_rightArrowButton)
 			{
 				AudioManager.Instance.Play(m_arrowButtonAudioClip, transform);
 
 				TravelMapScreen travelMapScreen = (TravelMapScreen)ScreenManager.Instance.CurrentScreen;
-				travelMapScreen.TravelMapBackgroundRoot.m_travelMapGlobe.ScrollToNextDestination();
+				travelMapScreen.TravelMapBackgroundRoot.m_travelMapGlobe.ScrollToNextDestination(false);
 			}
 		}
 	}

@@ -51,7 +51,7 @@ public class TravelMapTopInterfaceBar : Window
     {
         base.Start();
 
-        m_satisfactionProgressBar.SetValue(RankManager.GetSatisfactionProgress());
+        m_satisfactionProgressBar.SetValue(RankManager.GetSatisfactionProgress(), 0, true);
     }
 
     #endregion

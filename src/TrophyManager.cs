@@ -336,7 +336,7 @@ public class TrophyManager : Base
 		{
 			if (IsTrophyUnlocked(TrophyType.Trophy03_Location01_5Star) == false)
 			{
-				if (playerProfile.GetServiceRank(Game.CurrentLocation) >= ProfileManager.ServiceRank.Excellent)
+				if (playerProfile.GetServiceRank(Game.CurrentLocation) >= RankManager.ServiceRank.Rank5)
 				{
 					UnlockTrophy(TrophyType.Trophy03_Location01_5Star);
 				}
@@ -356,7 +356,7 @@ public class TrophyManager : Base
 			
 			if (IsTrophyUnlocked(TrophyType.Trophy11_Location02_5Star) == false)
 			{
-				if (playerProfile.GetServiceRank(Game.CurrentLocation) >= ProfileManager.ServiceRank.Excellent)
+				if (playerProfile.GetServiceRank(Game.CurrentLocation) >= RankManager.ServiceRank.Rank5)
 				{
 					UnlockTrophy(TrophyType.Trophy11_Location02_5Star);
 				}
@@ -366,7 +366,7 @@ public class TrophyManager : Base
 		{
 			if (IsTrophyUnlocked(TrophyType.Trophy19_Location03_5Star) == false)
 			{
-				if (playerProfile.GetServiceRank(Game.CurrentLocation) >= ProfileManager.ServiceRank.Excellent)
+				if (playerProfile.GetServiceRank(Game.CurrentLocation) >= RankManager.ServiceRank.Rank5)
 				{
 					UnlockTrophy(TrophyType.Trophy19_Location03_5Star);
 				}

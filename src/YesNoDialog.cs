@@ -87,7 +87,7 @@ public class YesNoDialog : Window
 				// Answering yes on the first intro story marks it seen in the profile.
 				if(ScreenManager.Instance.CurrentScreen != null && (ScreenManager.Instance.CurrentScreen as StoryScreen) != null)
 				{
-					if(Game.CurrentStoryType == Global.StoryType.Intro01)
+					if(Game.CurrentStoryType == Global.StoryType.Intro)
 					{
 						ProfileManager.PlayerProfile playerProfile = ProfileManager.Instance.CurrentPlayerProfile;
 						playerProfile.HasSeenIntroStory = true;

@@ -1,0 +1,216 @@
+// The host's loop: boots the game the way Unity would start it and turns each command line into the
+// input of the frames that follow. Tests drive the game through the same class.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+public class Host
+{
+	public const float FrameTime = 1.0f / 30.0f;
+
+	private readonly TextWriter m_output;
+
+	public Host(TextWriter output)
+	{
+		m_output = output;
+	}
+
+	public bool Quit
+	{
+		get { return Engine.QuitRequested; }
+	}
+
+	public void Boot(string level)
+	{
+		Engine.Reset();
+		Engine.LevelBuilder = Levels.Build;
+		Engine.LoadLevel(level);
+	}
+
+	public void Run(TextReader input)
+	{
+		string line;
+		while (!Quit && (line = input.ReadLine()) != null)
+		{
+			Execute(line);
+		}
+	}
+
+	public void Execute(string line)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0 || words[0].StartsWith("#"))
+		{
+			return;
+		}
+		string argument = words.Length > 1 ? words[1] : string.Empty;
+
+		switch (words[0])
+		{
+			case "wait": Wait(float.Parse(argument, CultureInfo.InvariantCulture)); break;
+			case "tap": Tap(argument); break;
+			case "click": Click(argument); break;
+			case "drag": Drag(argument); break;
+			case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), argument, true)); Frame(); break;
+			case "type": Engine.TypeText(argument); Frame(); break;
+			case "focus": Engine.SetFocus(argument == "on"); Frame(); break;
+			case "show": m_output.Write(Show()); break;
+			case "quit": Application.Quit(); break;
+			default: m_output.WriteLine("unknown command: " + line); break;
+		}
+	}
+
+	public void Frame()
+	{
+		Engine.Frame(FrameTime);
+	}
+
+	public void Wait(float seconds)
+	{
+		for (float time = 0.0f; time < seconds && !Quit; time += FrameTime)
+		{
+			Frame();
+		}
+	}
+
+	/// <summary>
+	/// An EZ GUI control, found by its object path, gets a tap as EZ GUI's input pump would hand it.
+	/// </summary>
+	public void Tap(string path)
+	{
+		GameObject control = Find(path);
+		if (control != null && !UIManager.instance.Tap(control))
+		{
+			m_output.WriteLine("tap: " + path + " does not take input now");
+		}
+		Frame();
+	}
+
+	/// <summary>
+	/// Presses and releases a mouse button over a world object, seen through the game camera.
+	/// </summary>
+	public void Click(string argument)
+	{
+		string[] words = argument.Split(' ');
+		int button = words.Length > 1 ? int.Parse(words[1]) : 0;
+		if (!MoveMouseTo(words[0]))
+		{
+			return;
+		}
+		Frame();
+		Engine.SetMouseButton(button, true);
+		Frame();
+		Engine.SetMouseButton(button, false);
+		Frame();
+	}
+
+	public void Drag(string argument)
+	{
+		string[] paths = argument.Split(' ');
+		if (!MoveMouseTo(paths[0]))
+		{
+			return;
+		}
+		Frame();
+		Engine.SetMouseButton(0, true);
+		Frame();
+		Vector3 from = Input.mousePosition;
+		GameObject target = Find(paths[1]);
+		if (target != null)
+		{
+			Vector3 to = ScreenPosition(target);
+			for (int step = 1; step <= 10; ++step)
+			{
+				Engine.SetMousePosition(Vector3.Lerp(from, to, step / 10.0f));
+				Frame();
+			}
+		}
+		Engine.SetMouseButton(0, false);
+		Frame();
+	}
+
+	private bool MoveMouseTo(string path)
+	{
+		GameObject target = Find(path);
+		if (target == null)
+		{
+			return false;
+		}
+		Engine.SetMousePosition(ScreenPosition(target));
+		return true;
+	}
+
+	private static Vector3 ScreenPosition(GameObject target)
+	{
+		Vector3 position = target.collider != null ? target.collider.bounds.center : target.transform.position;
+		Game game = UnityEngine.Object.FindObjectOfType(typeof(Game)) as Game;
+		Camera camera = game != null ? game.GameCamera : Camera.main;
+		if (camera == null)
+		{
+			return new Vector3(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2, 0);
+		}
+		Vector3 screen = camera.WorldToScreenPoint(position);
+		return new Vector3(screen.x, screen.y, 0);
+	}
+
+	/// <summary>
+	/// An object by its path from a root ("FrontendRoot/TitleScreen/StartButton"), active or not.
+	/// </summary>
+	public GameObject Find(string path)
+	{
+		string[] parts = path.Split(new[] { '/' }, 2);
+		foreach (GameObject root in Engine.RootObjects)
+		{
+			if (root.name != parts[0])
+			{
+				continue;
+			}
+			Transform found = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
+			if (found != null)
+			{
+				return found.gameObject;
+			}
+		}
+		m_output.WriteLine("no object " + path);
+		return null;
+	}
+
+	/// <summary>
+	/// What a player would see: the current screen, and the active controls and texts by path.
+	/// </summary>
+	public string Show()
+	{
+		StringBuilder text = new StringBuilder();
+		ScreenManager screenManager = UnityEngine.Object.FindObjectOfType(typeof(ScreenManager)) as ScreenManager;
+		text.AppendLine("screen " + (screenManager != null ? screenManager.CurrentScreenType.ToString() : "None"));
+		foreach (GameObject root in Engine.RootObjects)
+		{
+			Show(root.transform, root.name, text);
+		}
+		return text.ToString();
+	}
+
+	private static void Show(Transform node, string path, StringBuilder text)
+	{
+		if (!node.gameObject.active)
+		{
+			return;
+		}
+		IUIObject control = node.GetComponent(typeof(IUIObject)) as IUIObject;
+		if (control != null && control.controlIsEnabled)
+		{
+			text.AppendLine("control " + path);
+		}
+		BMTextMesh label = node.GetComponent<BMTextMesh>();
+		if (label != null && !string.IsNullOrEmpty(label.Text))
+		{
+			text.AppendLine("text " + path + ": " + label.Text);
+		}
+		foreach (Transform child in node)
+		{
+			Show(child, path + "/" + child.name, text);
+		}
+	}
+}

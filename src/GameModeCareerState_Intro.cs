@@ -1,0 +1,43 @@
+using UnityEngine;
+
+/// <summary>
+/// Start of a working day: the clerk walks into the agency, then the day begins.
+/// </summary>
+public class GameModeCareerState_Intro : GameModeCareerState
+{
+	private Player m_player;
+
+	public GameModeCareerState_Intro(string name, GameStateController gameStateController)
+		: base(name, gameStateController)
+	{
+	}
+
+	~GameModeCareerState_Intro()
+	{
+		m_player = null;
+	}
+
+	public override void Enter(object param1, object param2)
+	{
+		Game.GameModeType = Global.GameModeType.Career;
+
+		// No customers and no clock until the clerk is in.
+		CharacterManager.SpawnCustomers = false;
+		DayManager.ClockCountdownEnabled = false;
+
+		m_player = CharacterManager.Player;
+		m_player.BrainController.ChangeState("EnterAgency", null, null);
+	}
+
+	public override void Exit()
+	{
+	}
+
+	public override void Update()
+	{
+		if (m_player.ArrivedAtMoveToLocation() == true)
+		{
+			m_gameMode.GameStateController.ChangeState("InGame", null, null);
+		}
+	}
+}

@@ -1,0 +1,227 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// The food round: diners arrive and sit at the tables until the day ends, each table keeping one
+/// satisfaction meter for the diners sitting at it.
+/// </summary>
+public class GameModeDestinationFoodState_InGame : GameModeDestinationFoodState
+{
+	private float m_customerSpawnTimer = 0;
+	private int m_numCustomersSpawned = 0;
+
+	public GameModeDestinationFoodState_InGame( string name, GameStateController gameStateController ) : base( name, gameStateController )
+	{
+	}
+
+	public override void Enter( object param1, object param2 )
+	{
+		DestinationRoot destinationRoot = ((DestinationScreen)ScreenManager.Instance.CurrentScreen).DestinationRoot;
+		if ( destinationRoot != null )
+		{
+			destinationRoot.m_gameStartNotifierWindow.ShowWindow( false );
+			destinationRoot.m_destinationTopInterfaceBar.ShowClock( true );
+		}
+		CharacterManager.Player.ReadyToAcceptTasks = true;
+		CharacterManager.Player.MotionController.ChangeState( "Cheer" );
+		DayManager.ClockCountdownEnabled = true;
+
+		m_customerSpawnTimer = 1.0f;
+		m_numCustomersSpawned = 0;
+
+		SetupTableSatisfactionControllers();
+	}
+
+	public override void Exit()
+	{
+	}
+
+	public override void Update()
+	{
+		bool endOfDay = DayManager.EndOfDay;
+
+		DestinationRoot destinationRoot = ((DestinationScreen)ScreenManager.Instance.CurrentScreen).DestinationRoot;
+		int numLivesRemaining = destinationRoot.m_destinationTopInterfaceBar.NumLivesRemaining;
+
+		if ( !endOfDay )
+		{
+			SpawnInCustomers();
+		}
+
+		// The day ends once every diner has gone and nothing is being dragged.
+		if ( ( CharacterManager.NumActiveCustomers <= 0 ) && endOfDay && ( numLivesRemaining > 0 ) && ( ((BaseGameScreen)ScreenManager.Instance.CurrentScreen).DraggingObject == null ) )
+		{
+			m_gameMode.GameStateController.ChangeState( "GameOver" );
+		}
+
+		if ( numLivesRemaining <= 0 )
+		{
+			m_gameMode.GameStateController.ChangeState( "Failed" );
+		}
+		else if ( Global.CheatEnabled() )
+		{
+			if ( Input.GetKeyDown( KeyCode.F1 ) )
+			{
+				m_gameMode.GameStateController.ChangeState( "GameOver" );
+			}
+			if ( Input.GetKeyDown( KeyCode.F2 ) )
+			{
+				destinationRoot.m_destinationTopInterfaceBar.AddToSatisfaction( 10000, destinationRoot.m_destinationTopInterfaceBar.gameObject );
+				m_gameMode.GameStateController.ChangeState( "GameOver" );
+			}
+		}
+	}
+
+	/// <summary>
+	/// Gives every table its satisfaction meter, hidden until the first diner sits down.
+	/// </summary>
+	private void SetupTableSatisfactionControllers()
+	{
+		GameModeDestinationFood destinationFood = (GameModeDestinationFood)m_gameMode;
+
+		List<Station> tables = StationManager.Instance.GetStationsOfType( Station.StationType.FoodTable );
+		if ( tables == null )
+		{
+			return;
+		}
+
+		foreach ( Station station in tables )
+		{
+			FoodTableStation table = (FoodTableStation)station;
+			if ( table.SatisfactionController != null )
+			{
+				continue;
+			}
+
+			GameObject satisfactionControllerObject = (GameObject)Object.Instantiate( destinationFood.m_satisfactionControllerPrefab );
+			satisfactionControllerObject.transform.parent = table.transform;
+			satisfactionControllerObject.transform.localPosition = table.m_patienceHeartsPosition;
+
+			SatisfactionController satisfactionController = satisfactionControllerObject.GetComponent<SatisfactionController>();
+			// Owned by the table, so it drains while any diner at the table is waiting.
+			satisfactionController.Owner = table;
+			satisfactionController.FillDuration = destinationFood.m_satisfactionFillDuration;
+			satisfactionController.DrainDuration = destinationFood.m_satisfactionDrainDuration;
+			satisfactionController.ObjectPoolReset();
+
+			table.SatisfactionController = satisfactionController;
+		}
+	}
+
+	private void SpawnInCustomers()
+	{
+		GameModeDestinationFood destinationFood = (GameModeDestinationFood)m_gameMode;
+
+		if ( m_numCustomersSpawned >= destinationFood.m_maxCustomersForStage )
+		{
+			return;
+		}
+
+		m_customerSpawnTimer -= Time.deltaTime;
+		if ( ( m_customerSpawnTimer <= 0 ) && ( CharacterManager.NumActiveCustomers < destinationFood.m_maxActiveCustomers ) )
+		{
+			if ( SpawnInCustomer() )
+			{
+				m_customerSpawnTimer = Random.Range( destinationFood.m_minCustomerSpawnTime, destinationFood.m_maxCustomerSpawnTime );
+			}
+			else
+			{
+				m_customerSpawnTimer = 2.0f;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Diners get a table of their own until m_desiredNumSingleOccupantTables tables hold a single
+	/// diner; after that they join a table where someone already sits, if one has a free seat.
+	/// </summary>
+	private Station ChooseTable()
+	{
+		GameModeDestinationFood destinationFood = (GameModeDestinationFood)m_gameMode;
+
+		List<Station> tables = StationManager.Instance.GetStationsOfType( Station.StationType.FoodTable );
+		if ( tables == null )
+		{
+			return null;
+		}
+
+		int numSingleOccupantTables = 0;
+		List<Station> sharedTables = new List<Station>();
+		foreach ( Station table in tables )
+		{
+			if ( table.NumReservations == 1 )
+			{
+				numSingleOccupantTables++;
+			}
+			if ( table.NumReservations > 0 && table.CheckAvailability( Character.CharacterType.Customer ) )
+			{
+				sharedTables.Add( table );
+			}
+		}
+
+		if ( numSingleOccupantTables < destinationFood.m_desiredNumSingleOccupantTables || sharedTables.Count <= 0 )
+		{
+			Station emptyTable = StationManager.Instance.FindAvailableEmptyStationOfType( Station.StationType.FoodTable, Character.CharacterType.Customer );
+			if ( emptyTable != null || sharedTables.Count <= 0 )
+			{
+				return emptyTable;
+			}
+		}
+
+		return sharedTables[ Random.Range( 0, sharedTables.Count ) ];
+	}
+
+	private bool SpawnInCustomer()
+	{
+		Station table = ChooseTable();
+		if ( table == null )
+		{
+			return false;
+		}
+
+		Character customer = CharacterManager.Instance.GetNextCharacterToSpawn( CharacterManager.Instance.CustomerSpawnData );
+
+		Character newCharacter = null;
+		if ( customer != null )
+		{
+			newCharacter = CharacterManager.Instance.SpawnCharacter( CharacterManager.Instance.CustomerSpawnData, customer );
+		}
+
+		if ( newCharacter == null )
+		{
+			return false;
+		}
+
+		if ( newCharacter is Customer )
+		{
+			GameModeDestinationFood destinationFood = (GameModeDestinationFood)m_gameMode;
+
+			Customer newActiveCustomer = (Customer)newCharacter;
+			GameModeDestinationFoodCustomer destinationFoodCustomer = newCharacter.gameObject.GetComponent<GameModeDestinationFoodCustomer>();
+			// A pooled character keeps its component; ObjectPoolReset picks a new order.
+			if ( destinationFoodCustomer == null )
+			{
+				destinationFoodCustomer = newActiveCustomer.gameObject.AddComponent<GameModeDestinationFoodCustomer>();
+				destinationFoodCustomer.Customer = newActiveCustomer;
+			}
+			newActiveCustomer.GameModeCustomer = destinationFoodCustomer;
+			destinationFoodCustomer.ObjectPoolReset();
+
+			destinationFoodCustomer.m_minCustomerDecisionTime = destinationFood.m_minCustomerDecisionTime;
+			destinationFoodCustomer.m_maxCustomerDecisionTime = destinationFood.m_maxCustomerDecisionTime;
+			destinationFoodCustomer.m_serviceSatisfactionBoost = destinationFood.m_serviceSatisfactionBoost;
+
+			newActiveCustomer.OverrideDefaultServices = true;
+			newActiveCustomer.ClearDesiredServices();
+			newActiveCustomer.AddDesiredService( ServicesManager.ServiceType.None );
+
+			PathNode startNode = newActiveCustomer.Path.GetRandomSpawnStartNode();
+			newActiveCustomer.transform.position = startNode.Position;
+
+			newActiveCustomer.MotionController.ChangeState( "Idle" );
+			newActiveCustomer.BrainController.ChangeState( "MoveToStation", table );
+		}
+		m_numCustomersSpawned++;
+		return true;
+	}
+}

@@ -1,0 +1,88 @@
+// Stand-in for the game's lost Unity scenes (stubs/Scenes): builds each level's root objects by
+// name, with the components and placeholder values their code needs to run. Nothing is drawn.
+using System;
+using UnityEngine;
+using static SceneBuilder;
+
+public static class Levels
+{
+	/// <summary>
+	/// The host registers this as the engine's level builder.
+	/// </summary>
+	public static void Build(string level)
+	{
+		switch (level)
+		{
+			case "Boot": Boot(); break;
+			case "Splash": Splash(); break;
+			case "Frontend": Frontend(); break;
+			default: throw new ArgumentException("No level named " + level);
+		}
+	}
+
+	/// <summary>
+	/// The persistent objects: Game with its GUI and game cameras, the screen manager with the
+	/// full-screen darkness layer, and the audio manager's default click.
+	/// </summary>
+	private static void Boot()
+	{
+		GameObject game = Root("Game");
+		Camera guiCamera = Child<Camera>(game, "GUICamera");
+		guiCamera.orthographic = true;
+		guiCamera.orthographicSize = Global.SCREEN_HEIGHT / 2;
+		Add<AspectUtility>(guiCamera.gameObject);
+		Camera gameCamera = Child<Camera>(game, "GameCamera");
+		gameCamera.transform.localPosition = new Vector3(0, 0, -1000);
+		Game gameComponent = Add<Game>(game);
+		gameComponent.m_guiCamera = guiCamera;
+		gameComponent.m_gameCamera = gameCamera;
+
+		ScreenManager screenManager = Add<ScreenManager>(Root("ScreenManager"));
+		screenManager.m_fullScreenDarknessLayer = Child<MeshRenderer>(screenManager.gameObject, "FullScreenDarknessLayer").gameObject;
+
+		Fill(Add<AudioManager>(Root("AudioManager")));
+	}
+
+	private static void Splash()
+	{
+		GameObject root = Root("SplashRoot");
+		SplashRoot splashRoot = Add<SplashRoot>(root);
+		splashRoot.m_developerTexture = new Texture2D(1024, 1024);
+		Fill(splashRoot);
+		Add<SplashScreen>(root);
+	}
+
+	private static void Frontend()
+	{
+		GameObject root = Root("FrontendRoot");
+		FrontendRoot frontendRoot = Add<FrontendRoot>(root);
+		frontendRoot.m_musicTracks = new AudioClip[] { new AudioClip() };
+
+		FrontendProfileSelectDialog profileSelect = Child<FrontendProfileSelectDialog>(root, "ProfileSelectDialog");
+		profileSelect.m_profileButtons = Children<UIButton>(profileSelect.gameObject, "ProfileButton", (int)ProfileManager.SlotType.Num);
+		profileSelect.m_selectedProfileButtons = Children<UIButton>(profileSelect.gameObject, "SelectedProfileButton", (int)ProfileManager.SlotType.Num);
+		foreach (UIButton button in profileSelect.m_selectedProfileButtons)
+		{
+			Child<BMTextMesh>(button.gameObject, "Variable");
+		}
+		frontendRoot.m_profileSelectDialog = profileSelect;
+
+		Fill(frontendRoot);
+		Add<FrontendScreen>(root);
+		Root("FrontendBackgroundRoot");
+		ScreenRoots();
+	}
+
+	/// <summary>
+	/// The roots every screen's level holds beside its own: trophies with their unlock notifier,
+	/// the interface manager, the object pools and the particle systems.
+	/// </summary>
+	private static void ScreenRoots()
+	{
+		Fill(Add<TrophyManager>(Root("TrophyRoot")));
+		Root("TrophyLocationRoot");
+		Add<InterfaceManager>(Root("InterfaceManager"));
+		Add<ObjectPoolManager>(Root("ObjectPoolManager"));
+		Add<ParticleSystemManager>(Root("ParticleSystemManager"));
+	}
+}
