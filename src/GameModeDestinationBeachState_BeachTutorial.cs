@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows the tutorial window that explains the beach destination, then the intro.
+/// Shows the tutorial window that explains the beach destination (or, in a subclass, another
+/// destination's), then the intro.
 /// </summary>
 public class GameModeDestinationBeachState_BeachTutorial : GameModeDestinationBeachState
 {
@@ -14,9 +15,19 @@ public class GameModeDestinationBeachState_BeachTutorial : GameModeDestinationBe
 	public override void Enter( object param1, object param2 )
 	{
 		DestinationRoot destinationRoot = ((DestinationScreen)ScreenManager.Instance.CurrentScreen).DestinationRoot;
-		m_tutorialWindow = destinationRoot.m_beachTutorialWindow;
+		m_tutorialWindow = TutorialWindow( destinationRoot );
 		m_tutorialWindow.m_continueButton.SetInputDelegate( ButtonInputDelegate );
 		m_tutorialWindow.ShowWindow( true );
+	}
+
+	protected virtual InGameTutorialInfoWindow TutorialWindow( DestinationRoot destinationRoot )
+	{
+		return destinationRoot.m_beachTutorialWindow;
+	}
+
+	protected virtual Global.TutorialType TutorialType
+	{
+		get { return Global.TutorialType.DestinationBeach; }
 	}
 
 	public override void Exit()
@@ -36,7 +47,7 @@ public class GameModeDestinationBeachState_BeachTutorial : GameModeDestinationBe
 			m_tutorialWindow.CloseWindow();
 
 			ProfileManager.PlayerProfile profile = ProfileManager.Instance.CurrentPlayerProfile;
-			profile.SetHasSeenTutorial( Global.TutorialType.DestinationBeach, true );
+			profile.SetHasSeenTutorial( TutorialType, true );
 
 			m_gameMode.GameStateController.ChangeState( "Intro" );
 		}

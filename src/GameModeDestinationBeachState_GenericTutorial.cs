@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows the tutorial window that explains every destination, then the beach tutorial (if not
-/// seen yet) or the intro.
+/// Shows the tutorial window that explains every destination, then the current destination's
+/// own tutorial (if not seen yet) or the intro.
 /// </summary>
 public class GameModeDestinationBeachState_GenericTutorial : GameModeDestinationBeachState
 {
@@ -39,15 +39,22 @@ public class GameModeDestinationBeachState_GenericTutorial : GameModeDestination
 			ProfileManager.PlayerProfile profile = ProfileManager.Instance.CurrentPlayerProfile;
 			profile.SetHasSeenTutorial( Global.TutorialType.DestinationGeneric, true );
 
-		// The beach tutorial follows unless it has been seen already.
-		if ( profile.GetHasSeenTutorial( Global.TutorialType.DestinationBeach ) == false )
-		{
-			m_gameMode.GameStateController.ChangeState( "BeachTutorial" );
-		}
-		else
-		{
-			m_gameMode.GameStateController.ChangeState( "Intro" );
-		}
+			// The destination's own tutorial follows unless it has been seen already; sightseeing
+			// has none.
+			string nextState = "Intro";
+			if ( Game.CurrentDestination == Global.DestinationType.Beach && !profile.GetHasSeenTutorial( Global.TutorialType.DestinationBeach ) )
+			{
+				nextState = "BeachTutorial";
+			}
+			else if ( Game.CurrentDestination == Global.DestinationType.Food && !profile.GetHasSeenTutorial( Global.TutorialType.DestinationFood ) )
+			{
+				nextState = "FoodTutorial";
+			}
+			else if ( Game.CurrentDestination == Global.DestinationType.Dance && !profile.GetHasSeenTutorial( Global.TutorialType.DestinationDance ) )
+			{
+				nextState = "DanceTutorial";
+			}
+			m_gameMode.GameStateController.ChangeState( nextState );
 		}
 	}
 }

@@ -1,10 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Every life is lost: the player and the clock stop, and the failed screen (which pauses the game)
-/// offers to retry the destination or go back to the world map.
+/// Every life is lost as at the beach; the song stops with it.
 /// </summary>
-public class GameModeDestinationDanceState_Failed : GameModeDestinationDanceState
+public class GameModeDestinationDanceState_Failed : GameModeDestinationBeachState_Failed
 {
 	public GameModeDestinationDanceState_Failed( string name, GameStateController gameStateController ) : base( name, gameStateController )
 	{
@@ -12,23 +11,10 @@ public class GameModeDestinationDanceState_Failed : GameModeDestinationDanceStat
 
 	public override void Enter( object param1, object param2 )
 	{
-		CharacterManager.Player.ReadyToAcceptTasks = false;
-		CharacterManager.Player.ClearTaskQueue();
-		DayManager.ClockCountdownEnabled = false;
+		base.Enter( param1, param2 );
 
 		// The song stops with the round.
 		DestinationTypeDanceRoot destinationTypeRoot = (DestinationTypeDanceRoot)((DestinationScreen)ScreenManager.Instance.CurrentScreen).DestinationTypeRoot;
 		destinationTypeRoot.m_microGameDance.StopSong();
-
-		DestinationRoot destinationRoot = ((DestinationScreen)ScreenManager.Instance.CurrentScreen).DestinationRoot;
-		destinationRoot.m_destinationFailedScreen.ShowWindow( true );
-	}
-
-	public override void Exit()
-	{
-	}
-
-	public override void Update()
-	{
 	}
 }

@@ -1,44 +1,21 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows the tutorial window that explains the food destination, then the intro.
+/// The tutorial window that explains the food destination, then the intro.
 /// </summary>
-public class GameModeDestinationFoodState_FoodTutorial : GameModeDestinationFoodState
+public class GameModeDestinationFoodState_FoodTutorial : GameModeDestinationBeachState_BeachTutorial
 {
-	private InGameTutorialInfoWindow m_tutorialWindow = null;
-
 	public GameModeDestinationFoodState_FoodTutorial( string name, GameStateController gameStateController ) : base( name, gameStateController )
 	{
 	}
 
-	public override void Enter( object param1, object param2 )
+	protected override InGameTutorialInfoWindow TutorialWindow( DestinationRoot destinationRoot )
 	{
-		DestinationRoot destinationRoot = ((DestinationScreen)ScreenManager.Instance.CurrentScreen).DestinationRoot;
-		m_tutorialWindow = destinationRoot.m_foodTutorialWindow;
-		m_tutorialWindow.m_continueButton.SetInputDelegate( ButtonInputDelegate );
-		m_tutorialWindow.ShowWindow( true );
+		return destinationRoot.m_foodTutorialWindow;
 	}
 
-	public override void Exit()
+	protected override Global.TutorialType TutorialType
 	{
-		m_tutorialWindow = null;
-	}
-
-	public override void Update()
-	{
-	}
-
-	private void ButtonInputDelegate( ref POINTER_INFO pointerInfo )
-	{
-		if ( pointerInfo.evt == POINTER_INFO.INPUT_EVENT.TAP && m_tutorialWindow != null && pointerInfo.targetObj == m_tutorialWindow.m_continueButton )
-		{
-			AudioManager.Instance.PlayDefaultButtonClick();
-			m_tutorialWindow.CloseWindow();
-
-			ProfileManager.PlayerProfile profile = ProfileManager.Instance.CurrentPlayerProfile;
-			profile.SetHasSeenTutorial( Global.TutorialType.DestinationFood, true );
-
-			m_gameMode.GameStateController.ChangeState( "Intro" );
-		}
+		get { return Global.TutorialType.DestinationFood; }
 	}
 }

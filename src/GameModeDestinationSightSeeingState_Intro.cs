@@ -1,36 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// The player walks in; play starts once the player arrives at its spot.
+/// The player walks in; play starts once the player arrives, as at the beach.
 /// </summary>
-public class GameModeDestinationSightSeeingState_Intro : GameModeDestinationSightSeeingState
+public class GameModeDestinationSightSeeingState_Intro : GameModeDestinationBeachState_Intro
 {
-	private Player m_player = null;
-
 	public GameModeDestinationSightSeeingState_Intro( string name, GameStateController gameStateController ) : base( name, gameStateController )
 	{
-	}
-
-	~GameModeDestinationSightSeeingState_Intro()
-	{
-		m_player = null;
-	}
-
-	public override void Enter( object param1, object param2 )
-	{
-		m_player = CharacterManager.Player;
-		m_player.BrainController.ChangeState( "EnterAgency" );
-	}
-
-	public override void Exit()
-	{
-	}
-
-	public override void Update()
-	{
-		if( m_player.ArrivedAtMoveToLocation() )
-		{
-			m_gameMode.GameStateController.ChangeState( "InGame" );
-		}
 	}
 }

@@ -19,8 +19,6 @@ public class GameModeShopState_Intro : GameModeShopState
 
 	public override void Enter(object param1, object param2)
 	{
-		Game.GameModeType = Global.GameModeType.Shop;
-
 		ShopScreen shopScreen = (ShopScreen)ScreenManager.Instance.CurrentScreen;
 		shopScreen.ShoppingEnabled = false;
 

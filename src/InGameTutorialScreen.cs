@@ -10,9 +10,6 @@ public class InGameTutorialScreen : InGameScreen
 
     public override void Awake()
     {
-        // Characters and stations check the mode while they run the tutorial's script.
-        Game.GameModeType = Global.GameModeType.CareerTutorial;
-
         base.Awake();
 
         m_nodesToDestroyOnShutdown.Add("InGameTutorialRoot");

@@ -1,23 +1,24 @@
 // Stand-in for the game's lost Unity scenes (stubs/Scenes): builds each level's root objects by
 // name, with the components and placeholder values their code needs to run. Nothing is drawn.
+// Each level is a method of this class named after it, in a file of its own (Levels.<Area>.cs).
 using System;
+using System.Reflection;
 using UnityEngine;
 using static SceneBuilder;
 
-public static class Levels
+public static partial class Levels
 {
 	/// <summary>
 	/// The host registers this as the engine's level builder.
 	/// </summary>
 	public static void Build(string level)
 	{
-		switch (level)
+		MethodInfo builder = typeof(Levels).GetMethod(level, BindingFlags.Static | BindingFlags.NonPublic);
+		if (builder == null)
 		{
-			case "Boot": Boot(); break;
-			case "Splash": Splash(); break;
-			case "Frontend": Frontend(); break;
-			default: throw new ArgumentException("No level named " + level);
+			throw new ArgumentException("No level named " + level);
 		}
+		builder.Invoke(null, null);
 	}
 
 	/// <summary>
@@ -50,27 +51,6 @@ public static class Levels
 		splashRoot.m_developerTexture = new Texture2D(1024, 1024);
 		Fill(splashRoot);
 		Add<SplashScreen>(root);
-	}
-
-	private static void Frontend()
-	{
-		GameObject root = Root("FrontendRoot");
-		FrontendRoot frontendRoot = Add<FrontendRoot>(root);
-		frontendRoot.m_musicTracks = new AudioClip[] { new AudioClip() };
-
-		FrontendProfileSelectDialog profileSelect = Child<FrontendProfileSelectDialog>(root, "ProfileSelectDialog");
-		profileSelect.m_profileButtons = Children<UIButton>(profileSelect.gameObject, "ProfileButton", (int)ProfileManager.SlotType.Num);
-		profileSelect.m_selectedProfileButtons = Children<UIButton>(profileSelect.gameObject, "SelectedProfileButton", (int)ProfileManager.SlotType.Num);
-		foreach (UIButton button in profileSelect.m_selectedProfileButtons)
-		{
-			Child<BMTextMesh>(button.gameObject, "Variable");
-		}
-		frontendRoot.m_profileSelectDialog = profileSelect;
-
-		Fill(frontendRoot);
-		Add<FrontendScreen>(root);
-		Root("FrontendBackgroundRoot");
-		ScreenRoots();
 	}
 
 	/// <summary>

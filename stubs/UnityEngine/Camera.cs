@@ -71,14 +71,7 @@ namespace UnityEngine
             float d = orthographic ? 1f : (p.z == 0f ? 1e-6f : p.z);
             return new Vector3(p.x / (d * h.x) * 0.5f + 0.5f, p.y / (d * h.y) * 0.5f + 0.5f, p.z);
         }
-        public Vector3 ViewportToWorldPoint(Vector3 v)
-        {
-            Vector2 h = HalfExtents();
-            float d = orthographic ? 1f : v.z;
-            return ToWorld(new Vector3((v.x * 2f - 1f) * h.x * d, (v.y * 2f - 1f) * h.y * d, v.z));
-        }
         public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
-        public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
         public Vector3 ViewportToScreenPoint(Vector3 v) { Rect p = pixelRect; return new Vector3(p.x + v.x * p.width, p.y + v.y * p.height, v.z); }
         public Vector3 ScreenToViewportPoint(Vector3 s)
         {

@@ -40,14 +40,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
         public void SendMessage(string methodName, SendMessageOptions options) { m_gameObject.SendMessage(methodName, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
-        public void SendMessageUpwards(string methodName) { m_gameObject.SendMessageUpwards(methodName); }
-        public void SendMessageUpwards(string methodName, object value) { m_gameObject.SendMessageUpwards(methodName, value); }
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) { m_gameObject.SendMessageUpwards(methodName, options); }
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessageUpwards(methodName, value, options); }
-        public void BroadcastMessage(string methodName) { m_gameObject.BroadcastMessage(methodName); }
-        public void BroadcastMessage(string methodName, object value) { m_gameObject.BroadcastMessage(methodName, value); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { m_gameObject.BroadcastMessage(methodName, options); }
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.BroadcastMessage(methodName, value, options); }
 
         // Whether OnEnable-style callbacks apply (a Behaviour's enabled flag).
         internal virtual bool EnabledFlag { get { return true; } }
@@ -100,8 +92,6 @@ namespace UnityEngine
             Engine.StartCoroutine(co);
             return co;
         }
-        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
     }
 
     public class YieldInstruction { }

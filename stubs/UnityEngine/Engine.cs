@@ -216,7 +216,9 @@ namespace UnityEngine
             if (index < 0) { s_levelNames.Add(name); index = s_levelNames.Count - 1; }
             if (LevelBuilder == null) { Debug.LogError("Level '" + name + "' couldn't be loaded: no level builder."); return; }
             BeginDefer();
+            // A level that can't be built is logged and skipped, as Unity does with an unknown level.
             try { LevelBuilder(name); }
+            catch (Exception e) { Report(e); }
             finally { EndDefer(); }
             SendToAll("OnLevelWasLoaded", index);
         }

@@ -41,10 +41,17 @@ namespace UnityEngine
             }
         }
 
+        // The whole branch changes first, then its scripts hear of it (parents first).
         public void SetActiveRecursively(bool state)
         {
-            active = state;
-            foreach (Transform child in m_transform.m_children.ToArray()) child.gameObject.SetActiveRecursively(state);
+            List<GameObject> changed = new List<GameObject>();
+            SetBranch(state, changed);
+            foreach (GameObject go in changed) Engine.Touch(go);
+        }
+        void SetBranch(bool state, List<GameObject> changed)
+        {
+            if (m_active != state) { m_active = state; changed.Add(this); }
+            foreach (Transform child in m_transform.m_children) child.gameObject.SetBranch(state, changed);
         }
 
         // ---- components ----
@@ -132,30 +139,6 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
-        public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            bool any = false;
-            for (Transform t = m_transform; t != null; t = t.parent) any |= Engine.Send(t.gameObject, methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-        {
-            if (!Broadcast(methodName, value) && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
-        bool Broadcast(string methodName, object value)
-        {
-            bool any = Engine.Send(this, methodName, value);
-            foreach (Transform t in m_transform.m_children.ToArray()) any |= t.gameObject.Broadcast(methodName, value);
-            return any;
-        }
 
         // ---- finding ----
         // A plain name, or a path "a/b/c" (from a root when it starts with '/').

@@ -38,7 +38,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             Engine.QueueDestroy(obj, Time.time + Math.Max(0f, t));
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
