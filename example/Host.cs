@@ -194,19 +194,19 @@ public class Host
 
 	private static void Show(Transform node, string path, StringBuilder text)
 	{
-		if (!node.gameObject.active)
+		// As in Unity 3, an object's own flag decides: an active child of an inactive parent shows.
+		if (node.gameObject.active)
 		{
-			return;
-		}
-		IUIObject control = node.GetComponent(typeof(IUIObject)) as IUIObject;
-		if (control != null && control.controlIsEnabled)
-		{
-			text.AppendLine("control " + path);
-		}
-		BMTextMesh label = node.GetComponent<BMTextMesh>();
-		if (label != null && !string.IsNullOrEmpty(label.Text))
-		{
-			text.AppendLine("text " + path + ": " + label.Text);
+			IUIObject control = node.GetComponent(typeof(IUIObject)) as IUIObject;
+			if (control != null && control.controlIsEnabled)
+			{
+				text.AppendLine("control " + path);
+			}
+			BMTextMesh label = node.GetComponent<BMTextMesh>();
+			if (label != null && !string.IsNullOrEmpty(label.Text))
+			{
+				text.AppendLine("text " + path + ": " + label.Text);
+			}
 		}
 		foreach (Transform child in node)
 		{

@@ -33,7 +33,7 @@ public delegate void TransitionCompleteDelegate(UIPanelBase panel, EZTransition 
 
 public class UIPanelBase : MonoBehaviour
 {
-	public float transitionDuration = 0.25f;	// real seconds a transition lasts (a scene may set it)
+	public float transitionDuration = 0.5f;	// real seconds a transition lasts (a scene may set it); longer than the windows' slides
 
 	TransitionCompleteDelegate m_tempDelegate;
 	EZTransition m_transition;

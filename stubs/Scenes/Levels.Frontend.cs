@@ -19,9 +19,30 @@ public static partial class Levels
 		}
 		frontendRoot.m_profileSelectDialog = profileSelect;
 
+		// The volume bars show a volume step (0..5) as the frame of their first animation.
+		FrontendOptionsDialogPC options = Child<FrontendOptionsDialogPC>(root, "OptionsDialogPC");
+		options.m_musicBar = VolumeBar(options.gameObject, "MusicBar", Global.DEFAULT_MUSIC_VOLUMEBARS);
+		options.m_sfxBar = VolumeBar(options.gameObject, "SfxBar", Global.DEFAULT_SOUNDEFFECT_VOLUMEBARS);
+		frontendRoot.m_optionsDialogPC = options;
+
+		// The credits wait 2 s, then scroll up 50 units a second and start over past 1000.
+		FrontendCreditsDialog credits = Child<FrontendCreditsDialog>(root, "CreditsDialog");
+		credits.m_startYPosition = -500.0f;
+		credits.m_endYPosition = 1000.0f;
+		credits.m_scrollSpeed = 50.0f;
+		credits.m_scrollDelay = 2.0f;
+		frontendRoot.m_creditsDialog = credits;
+
 		Fill(frontendRoot);
 		Add<FrontendScreen>(root);
 		Root("FrontendBackgroundRoot");
 		ScreenRoots();
+	}
+
+	private static PackedSprite VolumeBar(GameObject parent, string name, int bars)
+	{
+		PackedSprite bar = Child<PackedSprite>(parent, name);
+		bar.animations = new UVAnimation[] { new UVAnimation { frames = new CSpriteFrame[bars] } };
+		return bar;
 	}
 }

@@ -88,6 +88,13 @@ public class iTween : MonoBehaviour
         return new Vector3(Float("x", current.x), Float("y", current.y), Float("z", current.z));
     }
 
+    // An undelayed tween begins as its component starts, so it replaces a conflicting tween before that one's
+    // next step (e.g. a window's unfinished close slide, resumed with the window's reopening).
+    void Start()
+    {
+        if (delay <= 0f && !begun && !done) Begin();
+    }
+
     void Update()
     {
         if (done) return;
