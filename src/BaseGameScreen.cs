@@ -3,8 +3,8 @@ using System.Collections;
 
 /// <summary>
 /// Base for the screens played with the mouse: picks the objects under the pointer, keeps the
-/// dragged object and the tutorial's click and drag targets, opens the pause menu on Escape, and
-/// plays the floating money texts and particle trails.
+/// dragged object and the tutorial's click and drag targets, and plays the floating money texts
+/// and particle trails.
 /// </summary>
 public class BaseGameScreen : Screen
 {
@@ -16,7 +16,7 @@ public class BaseGameScreen : Screen
     // The last pick the screen made; draggable items read it while they are dragged.
     protected RaycastHit[] m_hits;
 
-    // The pause menu, set by the subclass in Start; null on screens without one.
+    // The pause menu (opened from the top bar), set by the subclass in Start; null on screens without one.
     protected Window m_menuWindow;
 
     private Transform m_draggingObject;
@@ -47,29 +47,6 @@ public class BaseGameScreen : Screen
 
     public virtual void Update()
     {
-    }
-
-    /// <summary>
-    /// Escape opens the pause menu when no other window has focus. Done after every Update so the
-    /// menu's own Escape check (which closes it) cannot see the same key press.
-    /// </summary>
-    public virtual void LateUpdate()
-    {
-        if (m_menuWindow == null || !Input.GetKeyDown(KeyCode.Escape))
-        {
-            return;
-        }
-
-        if (m_menuWindow.gameObject.active ||
-            InterfaceManager.DoesWindowAlreadyHaveFocus ||
-            UIManager.instance.blockInput ||
-            ScreenManager.Instance.FadeState != ScreenManager.FadeStateType.FadeInFinished)
-        {
-            return;
-        }
-
-        AudioManager.Instance.PlayDefaultButtonClick();
-        m_menuWindow.ShowWindow(true);
     }
 
     /// <summary>

@@ -19,8 +19,6 @@ public class GameModeCareerState_Intro : GameModeCareerState
 
 	public override void Enter(object param1, object param2)
 	{
-		Game.GameModeType = Global.GameModeType.Career;
-
 		// No customers and no clock until the clerk is in.
 		CharacterManager.SpawnCustomers = false;
 		DayManager.ClockCountdownEnabled = false;

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Nothing left to show on arrival: the player uses the log book, whose buttons change the screen.
+/// Nothing to do: the player uses the log book, whose buttons change the screen. Intro leaves the
+/// world map in ShowDialogs, which ends the same way, so no state changes to this one.
 /// </summary>
 public class GameModeWorldMapState_Idle : GameModeWorldMapState
 {

@@ -121,15 +121,16 @@ public class GameModeWorldMapState_ShowDialogs : GameModeWorldMapState
 					// and Update does nothing more.
 					if (worldMapScreen.m_justRankedUp)
 					{
-						// Rank 4 or more at Location3 plays the outro. Rank 3 or more at a
-						// location ordered before Location3 opens the agency map. This relies on
-						// the order of the LocationType enum.
+						// The top rank at Location3 plays the outro. Rank3 or more, which unlocks
+						// the next location (Global.IsLocationUnlocked), at a location ordered
+						// before Location3 opens the agency map. This relies on the order of the
+						// LocationType enum.
 						if ((int)currentPlayerProfile.GetServiceRank(Game.CurrentLocation) >= 4 && Game.CurrentLocation == Global.LocationType.Location3)
 						{
 							Game.CurrentStoryType = Global.StoryType.Outro;
 							ScreenManager.Instance.LoadAndChangeScreen(ScreenManager.ScreenType.Story, false);
 						}
-						else if ((int)currentPlayerProfile.GetServiceRank(Game.CurrentLocation) >= 3 && Game.CurrentLocation < Global.LocationType.Location3)
+						else if (currentPlayerProfile.GetServiceRank(Game.CurrentLocation) >= RankManager.ServiceRank.Rank3 && Game.CurrentLocation < Global.LocationType.Location3)
 						{
 							ScreenManager.Instance.LoadAndChangeScreen(ScreenManager.ScreenType.AgencyMap, false);
 						}

@@ -156,7 +156,8 @@ public class ScreenManager : Base
 			m_currentScreen.Shutdown();
 		}
 
-		m_currentScreen = null;
+		// The old screen stays current until the new level's screen replaces it: its objects are
+		// destroyed at the end of this frame and still update until then.
 		m_currentScreenType = m_nextScreenType;
 		m_darknessSortOrders.Clear();
 		HideDarknessLayer();

@@ -4,7 +4,9 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// One frame of a sprite sheet: the UV rectangle it shows.
+// One frame of a sprite sheet: the UV rectangle it shows. Frames and animations are serialized with
+// their sprite, so a clone of it plays them too.
+[System.Serializable]
 public class CSpriteFrame
 {
 	public Rect uvs = new Rect(0f, 0f, 1f, 1f);
@@ -12,6 +14,7 @@ public class CSpriteFrame
 
 // A named list of frames played at `framerate` frames per second. loopCycles: 0 plays once,
 // n plays n more times, -1 loops for ever. A played-out animation stays on its last frame.
+[System.Serializable]
 public class UVAnimation
 {
 	public string name = "";

@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class AcrossScreensTests
+{
+	private const string Notifier = "TrophyRoot/TrophyUnlockNotifier/TitleLabel: ";
+
+	/// <summary>
+	/// Arrives on the agency's world map with a profile that has seen its tutorials and may travel,
+	/// set up further by `setup`; or, given a save folder, with the profile saved there.
+	/// </summary>
+	internal static GameRun WorldMap(Global.LocationType location, Action<ProfileManager.PlayerProfile> setup, string saveFolder = null)
+	{
+		GameRun run = new GameRun(saveFolder: saveFolder).Do("wait 6");
+		if (saveFolder == null)
+		{
+			ProfileManager.Instance.CreateProfile(ProfileManager.SlotType.Slot1, "Ann", true);
+			ProfileManager.PlayerProfile profile = ProfileManager.Instance.CurrentPlayerProfile;
+			for (int tutorial = 0; tutorial < (int)Global.TutorialType.Num; ++tutorial)
+			{
+				profile.SetHasSeenTutorial((Global.TutorialType)tutorial, true);
+			}
+			profile.DestinationTravelUnlocked = true;
+			setup(profile);
+		}
+		Game.CurrentLocation = location;
+		ScreenManager.Instance.LoadAndChangeScreen(ScreenManager.ScreenType.WorldMap);
+		return run.Do("wait 1.5");
+	}
+
+	/// <summary>
+	/// The agency at the top rank, its rank-up already seen.
+	/// </summary>
+	private static void TopRank(ProfileManager.PlayerProfile profile, Global.LocationType location)
+	{
+		profile.SetServiceRank(location, RankManager.ServiceRank.Rank5);
+		profile.SetHasSeenRankUpSequenceFor(location, RankManager.ServiceRank.Rank5, true);
+	}
+
+	[Fact]
+	public void TrophiesReachedOnTheWorldMapAreSavedAndShownOneAtATime()
+	{
+		// The second agency at the top rank with a nest egg reaches two trophies on arrival.
+		GameRun run = WorldMap(Global.LocationType.Location2, profile =>
+		{
+			TopRank(profile, Global.LocationType.Location2);
+			profile.GetLocationData(Global.LocationType.Location2).m_moneyEarned = TrophyManager.Trophy10_Location02_NestEgg_Value;
+		});
+		string saved = File.ReadAllText(Directory.GetFiles(run.SaveFolder, "playerprofile*.dat", SearchOption.AllDirectories)[0]);
+		Assert.Contains("id=\"trophy10\" isUnlocked=\"true\"", saved);
+		Assert.Contains("id=\"trophy11\" isUnlocked=\"true\"", saved);
+
+		Assert.Contains(Notifier + "Nest Egg", run.Show());
+		Assert.Equal((int)TrophyManager.TrophyType.Trophy10_Location02_NestEgg + 1, run.Find("TrophyRoot/TrophyUnlockNotifier/IconSprite").GetComponent<PackedSprite>().CurrentFrame);
+		run.Do("wait 4");
+		Assert.Contains(Notifier + "Nest Egg", run.Show());
+		Assert.DoesNotContain(Notifier + "Five Stars", run.Show());
+		run.Do("wait 2");
+		Assert.Contains(Notifier + "Five Stars", run.Show());
+
+		// The shelf holds the agency's eight trophies, from Trophy09; frame 0 is a locked one.
+		run.Do("tap WorldMapRoot/WorldMapLogBook/TrophiesButton\nwait 1");
+		List<int> frames = new List<int>();
+		foreach (Transform icon in run.Find("WorldMapRoot/TrophyShelf/TrophyShelfDialog").transform)
+		{
+			PackedSprite sprite = icon.GetComponent<PackedSprite>();
+			if (sprite != null && icon.gameObject.active)
+			{
+				frames.Add(sprite.CurrentFrame);
+			}
+		}
+		Assert.Equal(new[] { 0, 10, 11, 0, 0, 0, 0, 0 }, frames);
+	}
+
+	[Fact]
+	public void ASavedTrophyIsNotAnnouncedAgain()
+	{
+		GameRun first = WorldMap(Global.LocationType.Location1, profile => TopRank(profile, Global.LocationType.Location1));
+		Assert.Contains(Notifier + "Five Stars", first.Show());
+
+		GameRun run = WorldMap(Global.LocationType.Location1, null, first.SaveFolder);
+		Assert.True(TrophyManager.Instance.IsTrophyUnlocked(TrophyManager.TrophyType.Trophy03_Location01_5Star));
+		Assert.DoesNotContain(Notifier, run.Show());
+	}
+
+	[Fact]
+	public void LosingFocusPausesTheGameAndItsAudioUntilFocusReturns()
+	{
+		GameRun run = new GameRun().Do("wait 6\nfocus off\nwait 0.2");
+		Assert.True(Time.timeScale < 0.001f);
+		Assert.True(AudioListener.pause);
+
+		run.Do("focus on\nwait 0.2");
+		Assert.Equal(1.0f, Time.timeScale);
+		Assert.False(AudioListener.pause);
+	}
+
+	[Fact]
+	public void ATrophyNoticeRunsItsCourseWhileFocusIsLost()
+	{
+		GameRun run = WorldMap(Global.LocationType.Location1, profile => TopRank(profile, Global.LocationType.Location1)).Do("focus off\nwait 6");
+		Assert.True(Time.timeScale < 0.001f);
+		Assert.DoesNotContain(Notifier, run.Show());
+	}
+
+	[Fact]
+	public void MemoryTest2ClickLoadsMemoryTest1WhoseClickTintsItsSpriteWhiteThenRed()
+	{
+		GameRun run = new GameRun("MemoryTest2").Do("wait 0.5\nclick MemoryTest2Root\nwait 1");
+		Assert.Equal(ScreenManager.ScreenType.MemoryTest1, GameRun.CurrentScreen);
+		Assert.Null(GameObject.Find("MemoryTest2Root"));
+
+		Material sprite = run.Find("MemoryTest1Root/Sprite").renderer.material;
+		run.Do("click MemoryTest1Root\nwait 0.4");
+		Assert.Equal(new[] { 1.0, 1.0, 1.0 }, new double[] { Math.Round(sprite.color.r, 2), Math.Round(sprite.color.g, 2), Math.Round(sprite.color.b, 2) });
+		run.Do("wait 1");
+		Assert.Equal(new Color(1.0f, 0.0f, 0.0f, 1.0f), sprite.color);
+	}
+}
