@@ -25,12 +25,9 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return s_mouseDown[button]; }
         public static bool GetMouseButtonUp(int button) { return s_mouseUp[button]; }
         // A pressed key is down (and held) for the one frame after Engine.PressKey.
-        public static bool GetKey(KeyCode key) { return s_keysDown.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_keysDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
         public static string inputString { get { return s_inputString; } }
         public static bool multiTouchEnabled { get; set; }
-        public static int touchCount { get { return 0; } }
 
         internal static void EndFrame()
         {

@@ -17,7 +17,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)

@@ -57,8 +57,6 @@ namespace UnityEngine
             if (p != null) p.m_children.Add(this);
         }
 
-        public int childCount { get { return m_children.Count; } }
-        public Transform GetChild(int index) { return m_children[index]; }
         public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 
         // A child name or a path of child names "a/b/c"; inactive children are found too.
