@@ -106,6 +106,10 @@ public class Host
 		Frame();
 	}
 
+	/// <summary>
+	/// A drag that starts on an EZ GUI control (a gesture's button) presses that control, as EZ GUI's
+	/// input pump would after its raycast.
+	/// </summary>
 	public void Drag(string argument)
 	{
 		string[] paths = argument.Split(' ');
@@ -115,6 +119,8 @@ public class Host
 		}
 		Frame();
 		Engine.SetMouseButton(0, true);
+		GameObject control = Find(paths[0]);
+		bool pressed = UIManager.instance.Press(control, true);
 		Frame();
 		Vector3 from = Input.mousePosition;
 		GameObject target = Find(paths[1]);
@@ -128,6 +134,10 @@ public class Host
 			}
 		}
 		Engine.SetMouseButton(0, false);
+		if (pressed)
+		{
+			UIManager.instance.Press(control, false);
+		}
 		Frame();
 	}
 
@@ -146,7 +156,8 @@ public class Host
 	{
 		Vector3 position = target.collider != null ? target.collider.bounds.center : target.transform.position;
 		Game game = UnityEngine.Object.FindObjectOfType(typeof(Game)) as Game;
-		Camera camera = game != null ? game.GameCamera : Camera.main;
+		// Objects on the GUI layer are seen through the GUI camera, the world through the game camera.
+		Camera camera = game == null ? Camera.main : target.layer == (int)Global.Layer.Interface2D ? game.GUICamera : game.GameCamera;
 		if (camera == null)
 		{
 			return new Vector3(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2, 0);

@@ -121,6 +121,22 @@ public class UIManager : MonoBehaviour
 		return true;
 	}
 
+	// Host: the mouse button goes down on the control (PRESS; the pointer is over it) or up again
+	// (RELEASE), as the input pump hands a drag that starts on a control. Returns whether it was a control.
+	public bool Press(GameObject control, bool down)
+	{
+		AutoSpriteControlBase target = Receiver(control);
+		if (target == null)
+		{
+			return false;
+		}
+		m_mouseOver = down ? control : null;
+		POINTER_INFO ptr = Pointer(target, down ? POINTER_INFO.INPUT_EVENT.PRESS : POINTER_INFO.INPUT_EVENT.RELEASE);
+		ptr.active = down;
+		target.OnInput(ptr);
+		return true;
+	}
+
 	// Host: the pointer is now over this control (null: over no control). The control left gets
 	// MOVE_OFF, the new one MOVE.
 	public void Hover(GameObject control)

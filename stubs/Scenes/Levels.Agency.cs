@@ -54,6 +54,8 @@ public static partial class Levels
 		Desk<HotelStation>(desks, "HotelStation_Version1", 5, checkbox, 1, ServicesManager.ServiceType.Hotel, ServicesManager.ServiceType.Activities);
 		Desk<TicketsStation>(desks, "TicketStation_Version1", 6, checkbox, 1, ServicesManager.ServiceType.Tickets);
 		Desk<CashStation>(desks, "CashStation_Version1", 7, checkbox, 2, ServicesManager.ServiceType.Pay);
+		// The furniture bought in the shop (Levels.Shop.cs): the station manager puts up the owned versions.
+		ShopFurniture(root);
 		Child<StationManager>(root, "StationManager");
 
 		CharacterManager characterManager = Child<CharacterManager>(root, "CharacterManager");
@@ -163,8 +165,10 @@ public static partial class Levels
 
 	/// <summary>
 	/// The customer: clicked and dragged by its box on the MouseOver layer, with its patience hearts,
-	/// speech balloon and micro-game portrait. It wants the brochure, flight and tickets desks before it
-	/// pays: the services of the other micro-games (not played in the agency yet) are left out.
+	/// speech balloon and micro-game portraits (a face on the GUI layer with a frame per emotion, a photo
+	/// with a frame per blur step). On the first day at an agency (stage 0) it keeps to the chain the
+	/// career tutorial teaches, brochure, flight and tickets before it pays; from the second day each
+	/// service is an even chance, so the micro-games' services come up too, in chains the wallet affords.
 	/// </summary>
 	private static Customer CustomerPrefab(GameObject prefabs)
 	{
@@ -176,7 +180,12 @@ public static partial class Levels
 		Customer customer = Add<Customer>(go);
 		customer.m_mouseOverCollider = customer.m_mouseDragReleaseCollider = box;
 		Customer.ServiceProbabilities wants = customer.m_serviceProbabilities;
-		wants.m_flightMeal = wants.m_date = wants.m_passport = wants.m_hotel = wants.m_activities = 0.0f;
+		bool firstDay = ProfileManager.Instance.CurrentPlayerProfile.GetLocationStageNumber(Game.CurrentLocation) == 0;
+		wants.m_flightMeal = wants.m_date = wants.m_passport = wants.m_hotel = wants.m_activities = firstDay ? 0.0f : 50.0f;
+		if (!firstDay)
+		{
+			wants.m_brochure = wants.m_flight = wants.m_tickets = 50.0f;
+		}
 
 		EffectGroup heartEffect = Add<EffectGroup>(Prefab(prefabs, "HeartEffect"));
 		GameObject patience = Prefab(prefabs, "PatienceController");
@@ -185,7 +194,13 @@ public static partial class Levels
 		patienceController.m_heartLoseEffectGroup = patienceController.m_heartGainEffectGroup = heartEffect;
 		customer.m_patienceControllerPrefab = patience;
 		customer.m_balloonControllerPrefab = Fill(Add<BalloonController>(Prefab(prefabs, "BalloonController"))).gameObject;
-		customer.m_microGamePortraitPrefab = Fill(Add<MicroGamePortrait>(Prefab(prefabs, "MicroGamePortrait"))).gameObject;
+		MicroGamePortrait portrait = Fill(Add<MicroGamePortrait>(Prefab(prefabs, "MicroGamePortrait")));
+		portrait.m_expressionSprite.animations = new UVAnimation[] { Frames("expression", (int)Customer.EmotionType.Num) };
+		portrait.gameObject.layer = (int)Global.Layer.Interface2D;
+		customer.m_microGamePortraitPrefab = portrait.gameObject;
+		MicroGamePhotographPortrait photo = Fill(Add<MicroGamePhotographPortrait>(Prefab(prefabs, "MicroGamePhotographPortrait")));
+		photo.m_portrait1.animations = new UVAnimation[] { Frames("blur", 5) };
+		customer.m_microGamePhotographPortraitPrefab = photo.gameObject;
 		return Facings(prefabs, customer);
 	}
 }

@@ -72,23 +72,99 @@ public static partial class Levels
 		flightTally.m_seatingPlanPrefab = Fill(seatingPlan).gameObject;
 		inGameRoot.m_inGameFlightDestinationTallyScreen = flightTally;
 
-		MicroGameFlight flight = Child<MicroGameFlight>(root, "MicroGameFlight");
-		flight.m_tutorialRoot = Child(flight.gameObject, "TutorialRoot").transform;
-		flight.m_tutorialInfoPanels = Children<InGameTutorialInfoWindow>(flight.m_tutorialRoot.gameObject, "TutorialInfoPanel", 2);
+		MicroGames(inGameRoot, particles);
+		Fill(inGameRoot);
+		return inGameRoot;
+	}
+
+	/// <summary>
+	/// The six micro-games the desks open, played with their buttons; the passport's curtain and camera
+	/// focus are dragged, on the GUI layer (seen through the GUI camera): the curtain's button along its
+	/// path to the customer's portrait, behind which the curtain then slides, and the focus arrow (the
+	/// focus button rides on it) onto the sweet spot beside it.
+	/// </summary>
+	private static void MicroGames(InGameRoot inGameRoot, GameObject particles)
+	{
+		GameObject root = inGameRoot.gameObject;
+		MicroGameFlight flight = MicroGame<MicroGameFlight>(root, particles, 2);
 		flight.m_pushPinSprite = Child<PackedSprite>(flight.gameObject, "PushPinSprite");
-		Add<MeshRenderer>(flight.m_pushPinSprite.gameObject);
-		flight.m_likeEffectPrefab = flight.m_dislikeEffectPrefab = flight.m_pushPinSpangleEffect = particles;
+		flight.m_pushPinSpangleEffect = particles;
 		inGameRoot.m_microGameFlight = flight;
-		// The other micro-games only wake here: the meal and activity games read their first sprite.
-		MicroGameFlightMeal flightMeal = Child<MicroGameFlightMeal>(root, "MicroGameFlightMeal");
+
+		MicroGameFlightMeal flightMeal = MicroGame<MicroGameFlightMeal>(root, particles, 0);
 		flightMeal.m_foodSprites = Children<PackedSprite>(flightMeal.gameObject, "FoodSprite", 3);
 		inGameRoot.m_microGameFlightMeal = flightMeal;
-		MicroGameActivities activities = Child<MicroGameActivities>(root, "MicroGameActivities");
+
+		// A calendar page per month; five dates to pick from.
+		MicroGameDate date = MicroGame<MicroGameDate>(root, particles, 1);
+		date.m_calendarSprite = Child<PackedSprite>(date.gameObject, "CalendarSprite");
+		date.m_calendarSprite.animations = new UVAnimation[] { Frames("month", 12) };
+		date.m_dateMarkers = Children<PackedSprite>(date.m_calendarSprite.gameObject, "DateMarker", 5);
+		inGameRoot.m_microGameDate = date;
+
+		MicroGameActivities activities = MicroGame<MicroGameActivities>(root, particles, 1);
 		activities.m_activitySprites = Children<PackedSprite>(activities.gameObject, "ActivitySprite", 3);
 		inGameRoot.m_microGameActivities = activities;
 
-		Fill(inGameRoot);
-		return inGameRoot;
+		// Five hotels, 100 apart from the top down, and below them the blank item the game opens on.
+		MicroGameHotel hotel = MicroGame<MicroGameHotel>(root, particles, 1);
+		SpinControl spin = Child<SpinControl>(hotel.gameObject, "SpinControl1");
+		Add<UIButton>(spin.gameObject);
+		spin.m_scrollContainer = Child(spin.gameObject, "ScrollContainer");
+		spin.m_items = new SpinControl.SpinControlItem[6];
+		for (int i = 0; i < spin.m_items.Length; ++i)
+		{
+			spin.m_items[i] = new SpinControl.SpinControlItem();
+			spin.m_items[i].m_gameObject = Child<PackedSprite>(spin.m_scrollContainer, "Hotel" + (i + 1)).gameObject;
+			spin.m_items[i].m_gameObject.transform.localPosition = new Vector3(0.0f, -100.0f * i, 0.0f);
+		}
+		hotel.m_spinControl1 = spin;
+		inGameRoot.m_microGameHotel = hotel;
+
+		MicroGamePassport passport = MicroGame<MicroGamePassport>(root, particles, 0);
+		passport.m_cameraFlashEffectPrefab = particles;
+		passport.m_portraitPosition = new Vector3(300.0f, 250.0f, 0.0f);
+		passport.m_curtain = Child<PackedSprite>(passport.gameObject, "Curtain");
+		passport.m_curtain.transform.localPosition = passport.m_portraitPosition;
+		// The gesture's path (its own renderer fades in) runs from the button's start to the right.
+		GestureControl gesture = Child<GestureControl>(passport.gameObject, "CurtainGesture");
+		Add<MeshRenderer>(gesture.gameObject);
+		gesture.transform.localPosition = new Vector3(0.0f, 250.0f, 0.0f);
+		GestureControl.Segment line = new GestureControl.Segment();
+		line.m_p0 = new Vector3(-200.0f, 0.0f, 0.0f);
+		line.m_p3 = new Vector3(100.0f, 0.0f, 0.0f);
+		gesture.m_segments = new GestureControl.Segment[] { line };
+		gesture.m_button = Child<UIButton>(gesture.gameObject, "Button");
+		gesture.m_button.gameObject.layer = (int)Global.Layer.Interface2D;
+		passport.m_curtainGesture = gesture;
+		passport.m_camera = Child<PackedSprite>(passport.gameObject, "Camera");
+		passport.m_camera.transform.localPosition = new Vector3(-350.0f, 0.0f, 0.0f);
+		passport.m_cameraFocusArrow = Child<PackedSprite>(passport.m_camera.gameObject, "CameraFocusArrow");
+		passport.m_cameraFocusArrow.transform.localPosition = new Vector3(120.0f, 0.0f, 0.0f);
+		passport.m_cameraFocusButton = Child<UIButton>(passport.m_cameraFocusArrow.gameObject, "CameraFocusButton");
+		passport.m_cameraFocusButton.gameObject.layer = (int)Global.Layer.Interface2D;
+		passport.m_cameraFocusSweetSpot = Child<PackedSprite>(passport.m_camera.gameObject, "CameraFocusSweetSpot");
+		passport.m_cameraFocusSweetSpot.transform.localPosition = passport.m_cameraFocusArrow.transform.localPosition;
+		passport.m_cameraFocusSweetSpot.gameObject.layer = (int)Global.Layer.Interface2D;
+		inGameRoot.m_microGamePassport = passport;
+	}
+
+	/// <summary>
+	/// A micro-game window with its result effects and its tutorial's info panels (text STR_TUTORIAL_MICROGAMEDATE_01, ...).
+	/// </summary>
+	private static T MicroGame<T>(GameObject root, GameObject particles, int tutorialPanels) where T : MicroGame
+	{
+		T game = Child<T>(root, typeof(T).Name);
+		game.m_tutorialRoot = Child(game.gameObject, "TutorialRoot").transform;
+		game.m_tutorialInfoPanels = Children<InGameTutorialInfoWindow>(game.m_tutorialRoot.gameObject, "TutorialInfoPanel", tutorialPanels);
+		for (int i = 0; i < tutorialPanels; ++i)
+		{
+			// A panel wakes when the game first shows it: it must not hide itself then.
+			game.m_tutorialInfoPanels[i].m_startWindowActive = true;
+			Child<BMTextMesh>(game.m_tutorialInfoPanels[i].gameObject, "Label").m_text = "STR_TUTORIAL_" + typeof(T).Name.ToUpperInvariant() + "_0" + (i + 1);
+		}
+		game.m_likeEffectPrefab = game.m_dislikeEffectPrefab = particles;
+		return game;
 	}
 
 	private static YesNoDialog Prompt(GameObject parent, string name, ScreenManager.ScreenType yesScreen, Window noWindow)

@@ -1,0 +1,165 @@
+// Stand-in for the lost destination scenes' shared parts (stubs/Scenes): the DestinationRoot with the
+// top bar and its pause menu, the tally, failed and tutorial windows and the notifiers; the stage with
+// its day, paths and characters; and the gestures of the micro-games. Each destination level
+// (Levels.Destination<Type>.cs) builds its stations and micro-games between these.
+using UnityEngine;
+using static SceneBuilder;
+
+public static partial class Levels
+{
+	/// <summary>
+	/// The StageRoot of a destination with its prefabs node, day, services, the tourists' and the
+	/// clerk's paths, and the stations node for the level's own. Built after ScreenRoots (the character manager
+	/// fills the object pools while it wakes).
+	/// </summary>
+	private static GameObject DestinationStage(out GameObject prefabs, out GameObject stations)
+	{
+		GameObject root = Root("StageRoot");
+		Add<StageRoot>(root).m_musicTracks = new AudioClip[] { new AudioClip() };
+		prefabs = Child(root, "Prefabs");
+
+		DayManager dayManager = Child<DayManager>(root, "DayManager");
+		dayManager.m_minutes = 1.0f;
+		Child<ServicesManager>(root, "ServicesManager");
+
+		// Tourists come and go along the walkway at the bottom, the clerk along the top; each path has a
+		// branch across the middle, so every spot lies within reach of a path (a route starts and ends at
+		// the path segment nearest its ends, less than about 300 away).
+		AgencyPath(root, "CustomerPath", -450.0f, -50.0f, true);
+		AgencyPath(root, "PlayerPath", 450.0f, 100.0f, true);
+		stations = Child(root, "Stations");
+		return root;
+	}
+
+	/// <summary>
+	/// The station manager (after the level's stations, which it sorts by the type they set while
+	/// waking) and the character manager with the clerk and the tourists, and no passers-by.
+	/// </summary>
+	private static void DestinationCharacters(GameObject stage, GameObject prefabs, Customer tourist)
+	{
+		Child<StationManager>(stage, "StationManager");
+		CharacterManager characterManager = Child<CharacterManager>(stage, "CharacterManager");
+		characterManager.m_playerSpawnInfo = SpawnInfo(CharacterPrefab<Player>(prefabs, "Player"));
+		characterManager.m_customerSpawnInfo = new CharacterManager.CharacterSpawnInfo[] { SpawnInfo(tourist) };
+		characterManager.m_pedestrianSpawnInfo = new CharacterManager.CharacterSpawnInfo[0];
+	}
+
+	/// <summary>
+	/// The clerk's queue number over a station: animations number1..number9, one per queued task.
+	/// </summary>
+	private static GameObject DestinationCheckbox(GameObject prefabs)
+	{
+		PackedSprite checkbox = Add<PackedSprite>(Prefab(prefabs, "Checkbox"));
+		checkbox.animations = new UVAnimation[9];
+		for (int i = 0; i < 9; ++i)
+		{
+			checkbox.animations[i] = Frames("number" + (i + 1), 1);
+		}
+		return checkbox.gameObject;
+	}
+
+	/// <summary>
+	/// A station (Levels.Agency's desk) placed at x, y.
+	/// </summary>
+	private static T DestinationStation<T>(GameObject stations, string name, float x, float y, GameObject checkbox, int customerSpots, params ServicesManager.ServiceType[] services) where T : Station
+	{
+		T station = Desk<T>(stations, name, 0, checkbox, customerSpots, services);
+		station.transform.localPosition = new Vector3(x, y, 0.0f);
+		return station;
+	}
+
+	/// <summary>
+	/// An item the clerk picks up and carries (a drink, a sea shell): a sprite clicked on the MouseOver
+	/// layer, with a spot beside it for the clerk.
+	/// </summary>
+	private static T CarriedItemPrefab<T>(GameObject prefabs, string name, GameObject checkbox, params UVAnimation[] animations) where T : Station
+	{
+		GameObject go = Prefab(prefabs, name);
+		go.layer = (int)Global.Layer.MouseOver;
+		Add<BoxCollider>(go).size = new Vector3(60.0f, 60.0f, 10.0f);
+		Add<PackedSprite>(go).animations = animations;
+		T item = Add<T>(go);
+		item.m_checkboxPrefab = checkbox;
+		item.m_playerLocations = new Station.Location[] { new Station.Location() };
+		item.m_playerLocations[0].m_position = new Vector3(60.0f, 0.0f, 0.0f);
+		item.m_customerLocations = new Station.Location[0];
+		return Fill(item);
+	}
+
+	/// <summary>
+	/// The DestinationRoot every destination shares, with the screen; the level adds its game mode.
+	/// The top bar opens the pause menu; the notifiers, tutorial windows and failed screen are the
+	/// plain windows Fill gives.
+	/// </summary>
+	private static DestinationRoot DestinationInterface(GameObject particles)
+	{
+		GameObject root = Root("DestinationRoot");
+		DestinationRoot destinationRoot = Add<DestinationRoot>(root);
+		destinationRoot.m_musicTracks = new AudioClip[] { new AudioClip() };
+
+		InGameMainMenu menu = Child<InGameMainMenu>(root, "InGameMainMenu");
+		menu.m_mainMenuYesNoPrompt = Prompt(root, "MainMenuYesNoPrompt", ScreenManager.ScreenType.Frontend, menu);
+		menu.m_worldMapYesNoPrompt = Prompt(root, "WorldMapYesNoPrompt", ScreenManager.ScreenType.WorldMap, menu);
+		InGameOptionsDialogPC options = Child<InGameOptionsDialogPC>(root, "OptionsDialogPC");
+		options.m_mainMenuWindow = menu;
+		menu.m_optionsDialogPC = options;
+		menu.m_optionsDialogIOS = Child<InGameOptionsDialogIOS>(root, "OptionsDialogIOS");
+
+		// Made first, so the bar is awake when the top bar sets its value while waking.
+		ProgressBarAdvanced satisfactionBar = ProgressBar(root, "SatisfactionProgressBar");
+		DestinationTopInterfaceBar topBar = Child<DestinationTopInterfaceBar>(root, "DestinationTopInterfaceBar");
+		satisfactionBar.transform.parent = topBar.transform;
+		topBar.m_satisfactionProgressBar = satisfactionBar;
+		topBar.m_startWindowActive = true;
+		topBar.m_inGameMainMenu = menu;
+		topBar.m_addSatisfactionTrailPrefab = topBar.m_progressBarGlintPrefab = topBar.m_loseLifeTrailPrefab = particles;
+		topBar.m_lifeSprites = Children<PackedSprite>(topBar.gameObject, "LifeSprite", 3);
+		topBar.m_clockSprite = Child<PackedSprite>(topBar.gameObject, "ClockSprite");
+		topBar.m_clockSprite.animations = new UVAnimation[] { Frames("clock", 12) };
+		topBar.m_satisfactionProgressBarBadge = Child<PackedSprite>(topBar.gameObject, "SatisfactionProgressBarBadge");
+		Add<RenderQueue>(topBar.m_satisfactionProgressBarBadge.gameObject).m_renderType = RenderQueue.RenderType.InterfaceTopBar;
+		destinationRoot.m_destinationTopInterfaceBar = topBar;
+
+		DestinationTallyScreen tally = Child<DestinationTallyScreen>(root, "DestinationTallyScreen");
+		tally.m_satisfactionProgressBar = ProgressBar(tally.gameObject, "SatisfactionProgressBar");
+		tally.m_barFillParticleSystemPrefab = tally.m_progressBarGlintPrefab = particles;
+		destinationRoot.m_destinationTallyScreen = tally;
+
+		Fill(destinationRoot);
+		Add<DestinationScreen>(root);
+		return destinationRoot;
+	}
+
+	/// <summary>
+	/// A gesture whose button the player drags along a line from one point to another of its window;
+	/// its End child marks where the drag ends. Button and end are on the GUI layer, where the host's
+	/// drag sees them through the GUI camera.
+	/// </summary>
+	private static GestureControl Gesture(GameObject window, string name, Vector3 from, Vector3 to)
+	{
+		GestureControl gesture = Child<GestureControl>(window, name);
+		Add<MeshRenderer>(gesture.gameObject);
+		GestureControl.Segment line = new GestureControl.Segment();
+		line.m_p0 = from;
+		line.m_p3 = to;
+		gesture.m_segments = new GestureControl.Segment[] { line };
+		gesture.m_button = Child<UIButton>(gesture.gameObject, "Button");
+		GameObject end = Child(gesture.gameObject, "End");
+		end.transform.localPosition = to;
+		gesture.m_button.gameObject.layer = end.layer = (int)Global.Layer.Interface2D;
+		return Fill(gesture);
+	}
+
+	/// <summary>
+	/// A micro-game played with gestures alone (MicroGameGestureWindow), with its tutorial's panel; the
+	/// level gives it its gestures.
+	/// </summary>
+	private static MicroGameGestureWindow GestureWindow(GameObject root, string name, BaseMicroGame.MicroGameType type)
+	{
+		MicroGameGestureWindow window = Child<MicroGameGestureWindow>(root, name);
+		window.m_microGameType = type;
+		window.m_tutorialRoot = Child(window.gameObject, "TutorialRoot").transform;
+		window.m_tutorialInfoPanels = Children<InGameTutorialInfoWindow>(window.m_tutorialRoot.gameObject, "TutorialInfoPanel", 1);
+		return window;
+	}
+}
