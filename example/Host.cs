@@ -81,7 +81,17 @@ public class Host
 	public void Tap(string path)
 	{
 		GameObject control = Find(path);
-		if (control != null && !UIManager.instance.Tap(control))
+		if (control == null)
+		{
+			return;
+		}
+		// The pointer is over the control while the mouse button goes down and up, so the screens
+		// see the press and the release as well (and know it was over a control).
+		UIManager.instance.Hover(control);
+		Engine.SetMouseButton(0, true);
+		Frame();
+		Engine.SetMouseButton(0, false);
+		if (!UIManager.instance.Tap(control))
 		{
 			m_output.WriteLine("tap: " + path + " does not take input now");
 		}
@@ -148,6 +158,8 @@ public class Host
 		{
 			return false;
 		}
+		// The pointer leaves the control it was over.
+		UIManager.instance.Hover(null);
 		Engine.SetMousePosition(ScreenPosition(target));
 		return true;
 	}

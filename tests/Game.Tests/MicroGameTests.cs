@@ -289,7 +289,7 @@ public class MicroGameTests
 	{
 		GameRun run = StartDay(1);
 		System.Collections.Generic.List<string> games = new System.Collections.Generic.List<string>();
-		for (int i = 0; i < 300 && !run.Find("InGameRoot/InGameTallyScreen").active; ++i)
+		for (int i = 0; i < 600 && !run.Find("InGameRoot/InGameTallyScreen").active; ++i)
 		{
 			string game = PlayOpenGame(run);
 			if (game != null)
@@ -311,7 +311,7 @@ public class MicroGameTests
 					}
 				}
 			}
-			run.Do("wait 1");
+			run.Do("wait 0.5");
 		}
 		// Every chain books a flight; the day's three customers asked for other games' services too.
 		Assert.Equal(3, games.FindAll(game => game == "Flight").Count);

@@ -60,26 +60,13 @@ public class ShopTests
 	}
 
 	/// <summary>
-	/// Taps a window's button as a player's mouse does: the press and the release (on which EZ GUI
-	/// taps) reach the shop screen too, which pairs them (the host's tap hands the control its events
-	/// only).
-	/// </summary>
-	private static void TapWithMouse(GameRun run, string path)
-	{
-		Engine.SetMouseButton(0, true);
-		run.Host.Frame();
-		Engine.SetMouseButton(0, false);
-		run.Do("tap " + path + "\nwait 1");
-	}
-
-	/// <summary>
 	/// Clicks the item, checks that the purchase window offers it and buys it.
 	/// </summary>
 	private static void Buy(GameRun run, string item)
 	{
 		run.Do("click " + Furniture + item + "\nwait 1");
 		Assert.True(Active(run, Purchase + "PurchaseButton"), item + " is not offered");
-		TapWithMouse(run, Purchase + "PurchaseButton");
+		run.Do("tap " + Purchase + "PurchaseButton\nwait 1");
 	}
 
 	[Fact]
@@ -211,7 +198,7 @@ public class ShopTests
 		Assert.Contains("text " + Purchase + "CantAffordLabel: You can't afford this yet.", show);
 		Assert.DoesNotContain(Purchase + "PurchaseButton", show);
 		Assert.DoesNotContain(Purchase + "CancelButton", show);
-		TapWithMouse(run, Purchase + "CantAffordButton");
+		run.Do("tap " + Purchase + "CantAffordButton\nwait 1");
 		Assert.DoesNotContain(Purchase, run.Show());
 		Assert.Null(Bought("Sofa"));
 
@@ -220,7 +207,7 @@ public class ShopTests
 		show = run.Show();
 		Assert.Contains("control " + Purchase + "PurchaseButton", show);
 		Assert.DoesNotContain(Purchase + "CantAfford", show);
-		TapWithMouse(run, Purchase + "CancelButton");
+		run.Do("tap " + Purchase + "CancelButton\nwait 1");
 		Assert.Null(Bought("Plant"));
 		Assert.Contains("text " + TopBar + "MoneyAvailableLabel: $600", run.Show());
 	}
