@@ -1,58 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// Turns a resting character (e.g. a sunbather on a mat) over from its back sprite to its front sprite,
-/// keeping its lying, sitting or standing pose, and goes back to resting that way.
+/// Turns a resting character over from its back sprite to its front sprite, as
+/// CharacterMotionState_TurnFrontToBack does the other way.
 /// </summary>
-public class CharacterMotionState_TurnBackToFront : MotionState
+public class CharacterMotionState_TurnBackToFront : CharacterMotionState_TurnFrontToBack
 {
-    private Character.MotionType m_restMotion;
-
-    public CharacterMotionState_TurnBackToFront(string name, MotionController motionController) : base(name, motionController) { }
-
-    public override void Enter(object param1, object param2)
+    public CharacterMotionState_TurnBackToFront(string name, MotionController motionController) : base(name, motionController)
     {
-        // Actions and start motions turn into the pose they belong to.
-        switch (m_character.CurrentMotionType)
-        {
-        case Character.MotionType.SitStart:
-        case Character.MotionType.SitAction01:
-        case Character.MotionType.SitAction02:
-        case Character.MotionType.Eat:
-            m_restMotion = Character.MotionType.SitIdle;
-            break;
-        case Character.MotionType.StandIdle:
-        case Character.MotionType.StandAction01:
-        case Character.MotionType.StandAction02:
-            m_restMotion = Character.MotionType.StandIdle;
-            break;
-        case Character.MotionType.CrouchStart:
-        case Character.MotionType.CrouchIdle:
-            m_restMotion = Character.MotionType.CrouchIdle;
-            break;
-        default:
-            m_restMotion = Character.MotionType.Lie;
-            break;
-        }
-
-        // The new facing shows its own sprite, so the pose is played again on it.
-        m_character.ChangeDirection(Character.DirectionType.Front);
-        m_character.ChangeMotion(m_restMotion);
-    }
-
-    public override void Exit()
-    {
-    }
-
-    public override void Update()
-    {
-        if (m_restMotion == Character.MotionType.StandIdle)
-        {
-            m_character.MotionController.ChangeState("Idle", Character.DirectionType.Front, m_restMotion);
-        }
-        else
-        {
-            m_character.MotionController.ChangeState("SitDown", Character.DirectionType.Front, m_restMotion);
-        }
+        m_direction = Character.DirectionType.Front;
     }
 }

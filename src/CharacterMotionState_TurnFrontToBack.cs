@@ -8,6 +8,9 @@ public class CharacterMotionState_TurnFrontToBack : MotionState
 {
     private Character.MotionType m_restMotion;
 
+    // The facing the character turns to; CharacterMotionState_TurnBackToFront turns the other way.
+    protected Character.DirectionType m_direction = Character.DirectionType.Back;
+
     public CharacterMotionState_TurnFrontToBack(string name, MotionController motionController) : base(name, motionController) { }
 
     public override void Enter(object param1, object param2)
@@ -36,7 +39,7 @@ public class CharacterMotionState_TurnFrontToBack : MotionState
         }
 
         // The new facing shows its own sprite, so the pose is played again on it.
-        m_character.ChangeDirection(Character.DirectionType.Back);
+        m_character.ChangeDirection(m_direction);
         m_character.ChangeMotion(m_restMotion);
     }
 
@@ -48,11 +51,11 @@ public class CharacterMotionState_TurnFrontToBack : MotionState
     {
         if (m_restMotion == Character.MotionType.StandIdle)
         {
-            m_character.MotionController.ChangeState("Idle", Character.DirectionType.Back, m_restMotion);
+            m_character.MotionController.ChangeState("Idle", m_direction, m_restMotion);
         }
         else
         {
-            m_character.MotionController.ChangeState("SitDown", Character.DirectionType.Back, m_restMotion);
+            m_character.MotionController.ChangeState("SitDown", m_direction, m_restMotion);
         }
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 /// The clerk walks to its spot at the station given as param1 and performs the station's own action
 /// there (pick up a plate, dump what it carries), then reports the task finished and goes idle.
 /// </summary>
-public class PlayerBrainState_PerformActionAtEmptyStation : PlayerBrainState
+public class PlayerBrainState_PerformActionAtEmptyStation : PlayerBrainStateAtStation
 {
 	private enum SubState
 	{
@@ -13,52 +13,15 @@ public class PlayerBrainState_PerformActionAtEmptyStation : PlayerBrainState
 		Done
 	}
 
-	private Station		m_station;
 	private SubState	m_subState;
-	private bool		m_finished;
 
 	public PlayerBrainState_PerformActionAtEmptyStation(string name, BrainController brainController) : base(name, brainController)
 	{
 	}
 
-	~PlayerBrainState_PerformActionAtEmptyStation()
-	{
-		m_station = null;
-	}
-
 	public override void Enter(object param1, object param2)
 	{
-		m_station = (Station)param1;
-		m_finished = false;
-
-		m_station.AddReservation(m_player);
-		Station.Location location = m_station.GetReservedLocation(m_player);
-		if (location == null)
-		{
-			m_subState = SubState.Done;
-			return;
-		}
-
-		Vector3 target = m_station.TransformPointNoScale(location.Position);
-		if ((m_player.Position - target).sqrMagnitude > 25.0f && !m_player.MoveTo(target))
-		{
-			m_subState = SubState.Done;
-			return;
-		}
-		m_subState = SubState.MovingToStation;
-	}
-
-	public override void Exit()
-	{
-		if (!m_finished)
-		{
-			if (m_player.SteeringController.FollowRoute.IsOn)
-			{
-				m_player.StopMoveTo();
-			}
-			ReleaseStation();
-		}
-		m_station = null;
+		m_subState = WalkToStation(param1) ? SubState.MovingToStation : SubState.Done;
 	}
 
 	public override void Update()
@@ -89,17 +52,13 @@ public class PlayerBrainState_PerformActionAtEmptyStation : PlayerBrainState
 			}
 			break;
 		case SubState.Done:
-			m_finished = true;
-			ReleaseStation();
-			m_player.BrainController.ChangeState("Idle");
+			Finish();
 			break;
 		}
 	}
 
-	private void ReleaseStation()
+	protected override void ReportFinished()
 	{
-		m_station.RemoveOccupant(m_player);
-		m_station.RemoveReservation(m_player);
 		m_player.FinishedPerformingActionAtEmptyStation(m_station);
 	}
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// customer there waiting for a service the station offers, playing the station's work animations;
 /// then it frees the spot, reports the task finished and goes idle.
 /// </summary>
-public class PlayerBrainState_PerformServiceOnCustomerAtStation : PlayerBrainState
+public class PlayerBrainState_PerformServiceOnCustomerAtStation : PlayerBrainStateAtStation
 {
 	private enum SubState
 	{
@@ -16,60 +16,27 @@ public class PlayerBrainState_PerformServiceOnCustomerAtStation : PlayerBrainSta
 		Done
 	}
 
-	private Station		m_station;
 	private SubState	m_subState;
-	private bool		m_finished;
 
 	public PlayerBrainState_PerformServiceOnCustomerAtStation(string name, BrainController brainController) : base(name, brainController)
 	{
 	}
 
-	~PlayerBrainState_PerformServiceOnCustomerAtStation()
-	{
-		m_station = null;
-	}
-
 	public override void Enter(object param1, object param2)
 	{
-		m_station = (Station)param1;
-		m_finished = false;
-
-		m_station.AddReservation(m_player);
-		Station.Location location = m_station.GetReservedLocation(m_player);
-		if (location == null)
-		{
-			// No free clerk spot at this station: the task is dropped.
-			m_subState = SubState.Done;
-			return;
-		}
-
-		// Already standing there (e.g. after waiting at the station), so no walk is needed.
-		Vector3 target = m_station.TransformPointNoScale(location.Position);
-		if ((m_player.Position - target).sqrMagnitude > 25.0f && !m_player.MoveTo(target))
-		{
-			m_subState = SubState.Done;
-			return;
-		}
-		m_subState = SubState.MovingToStation;
+		m_subState = WalkToStation(param1) ? SubState.MovingToStation : SubState.Done;
 	}
 
-	public override void Exit()
+	/// <summary>
+	/// Cancelled before the end (right click): the station's own timer finishes any service already
+	/// started.
+	/// </summary>
+	protected override void StopWork()
 	{
-		// Cancelled before the end (right click): the walk stops, the station's own timer finishes
-		// any service already started.
-		if (!m_finished)
+		if (m_player.MotionController.CurrentState == m_player.m_motionStatePerformService)
 		{
-			if (m_player.SteeringController.FollowRoute.IsOn)
-			{
-				m_player.StopMoveTo();
-			}
-			if (m_player.MotionController.CurrentState == m_player.m_motionStatePerformService)
-			{
-				m_player.MotionController.ChangeState("Idle");
-			}
-			ReleaseStation();
+			m_player.MotionController.ChangeState("Idle");
 		}
-		m_station = null;
 	}
 
 	public override void Update()
@@ -131,17 +98,13 @@ public class PlayerBrainState_PerformServiceOnCustomerAtStation : PlayerBrainSta
 			}
 			break;
 		case SubState.Done:
-			m_finished = true;
-			ReleaseStation();
-			m_player.BrainController.ChangeState("Idle");
+			Finish();
 			break;
 		}
 	}
 
-	private void ReleaseStation()
+	protected override void ReportFinished()
 	{
-		m_station.RemoveOccupant(m_player);
-		m_station.RemoveReservation(m_player);
 		m_player.FinishedPerformingServiceOnCustomerAtStation(m_station);
 	}
 }

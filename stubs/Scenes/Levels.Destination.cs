@@ -9,8 +9,8 @@ public static partial class Levels
 {
 	/// <summary>
 	/// The StageRoot of a destination with its prefabs node, day, services, the tourists' and the
-	/// clerk's paths, and the stations node for the level's own. Built after ScreenRoots (the character manager
-	/// fills the object pools while it wakes).
+	/// clerk's paths, and the stations node for the level's own. Built after ScreenRoots (the character
+	/// manager fills the object pools while it wakes).
 	/// </summary>
 	private static GameObject DestinationStage(out GameObject prefabs, out GameObject stations)
 	{
@@ -154,10 +154,9 @@ public static partial class Levels
 	/// A micro-game played with gestures alone (MicroGameGestureWindow), with its tutorial's panel; the
 	/// level gives it its gestures.
 	/// </summary>
-	private static MicroGameGestureWindow GestureWindow(GameObject root, string name, BaseMicroGame.MicroGameType type)
+	private static MicroGameGestureWindow GestureWindow(GameObject root, string name)
 	{
 		MicroGameGestureWindow window = Child<MicroGameGestureWindow>(root, name);
-		window.m_microGameType = type;
 		window.m_tutorialRoot = Child(window.gameObject, "TutorialRoot").transform;
 		window.m_tutorialInfoPanels = Children<InGameTutorialInfoWindow>(window.m_tutorialRoot.gameObject, "TutorialInfoPanel", 1);
 		return window;

@@ -31,12 +31,12 @@ public static partial class Levels
 		bar.m_drinkPrefab = CarriedItemPrefab<FoodPlateStation>(prefabs, "Coconut", checkbox, Frames("foodplate_coconut", 2)).gameObject;
 		bar.m_drinkOffset = new Vector3(0.0f, -100.0f, 0.0f);
 		SeaShellMakerStation sand = DestinationStation<SeaShellMakerStation>(stations, "SeaShellMaker", 550.0f, 400.0f, checkbox, 0);
-		sand.m_seaShellPrefab = CarriedItemPrefab<SeaShellStation>(prefabs, "SeaShell", checkbox, Frames("seashell_01", 2), Frames("seashell_02", 2), Frames("seashell_03", 2)).gameObject;
-		sand.m_seaShellSpots = new Transform[3];
+		sand.m_itemPrefab = CarriedItemPrefab<SeaShellStation>(prefabs, "SeaShell", checkbox, Frames("seashell_01", 2), Frames("seashell_02", 2), Frames("seashell_03", 2)).gameObject;
+		sand.m_itemSpots = new Transform[3];
 		for (int i = 0; i < 3; ++i)
 		{
-			sand.m_seaShellSpots[i] = Child(sand.gameObject, "SeaShellSpot" + (i + 1)).transform;
-			sand.m_seaShellSpots[i].localPosition = new Vector3(-100.0f + 100.0f * i, -110.0f, 0.0f);
+			sand.m_itemSpots[i] = Child(sand.gameObject, "SeaShellSpot" + (i + 1)).transform;
+			sand.m_itemSpots[i].localPosition = new Vector3(-100.0f + 100.0f * i, -110.0f, 0.0f);
 		}
 		// A tourist's balloon shows its wish by the animation it plays.
 		Customer tourist = CustomerPrefab(prefabs);
@@ -50,7 +50,7 @@ public static partial class Levels
 		slush.m_gestureControl2 = Gesture(slush.gameObject, "GestureControl2", new Vector3(0.0f, 250.0f, 0.0f), new Vector3(0.0f, 50.0f, 0.0f));
 		beachRoot.m_microGameSlush = slush;
 		// The turn: a stroke from one side of the tourist to the other.
-		MicroGameGestureWindow turn = GestureWindow(beachRoot.gameObject, "MicroGameSunTanTurn", BaseMicroGame.MicroGameType.SunTanTurn);
+		MicroGameGestureWindow turn = GestureWindow(beachRoot.gameObject, "MicroGameSunTanTurn");
 		turn.m_gestureControls = new GestureControl[] { Gesture(turn.gameObject, "GestureControl1", new Vector3(-100.0f, 0.0f, 0.0f), new Vector3(100.0f, 0.0f, 0.0f)) };
 		beachRoot.m_microGameSunTanTurn = turn;
 		Fill(beachRoot);
