@@ -21,8 +21,8 @@ public static partial class Levels
 
 		// The volume bars show a volume step (0..5) as the frame of their first animation.
 		FrontendOptionsDialogPC options = Child<FrontendOptionsDialogPC>(root, "OptionsDialogPC");
-		options.m_musicBar = VolumeBar(options.gameObject, "MusicBar", Global.DEFAULT_MUSIC_VOLUMEBARS);
-		options.m_sfxBar = VolumeBar(options.gameObject, "SfxBar", Global.DEFAULT_SOUNDEFFECT_VOLUMEBARS);
+		options.m_musicBar = Sprite(options.gameObject, "MusicBar", Global.DEFAULT_MUSIC_VOLUMEBARS);
+		options.m_sfxBar = Sprite(options.gameObject, "SfxBar", Global.DEFAULT_SOUNDEFFECT_VOLUMEBARS);
 		frontendRoot.m_optionsDialogPC = options;
 
 		// The credits wait 2 s, then scroll up 50 units a second and start over past 1000.
@@ -37,12 +37,5 @@ public static partial class Levels
 		Add<FrontendScreen>(root);
 		Root("FrontendBackgroundRoot");
 		ScreenRoots();
-	}
-
-	private static PackedSprite VolumeBar(GameObject parent, string name, int bars)
-	{
-		PackedSprite bar = Child<PackedSprite>(parent, name);
-		bar.animations = new UVAnimation[] { new UVAnimation { frames = new CSpriteFrame[bars] } };
-		return bar;
 	}
 }

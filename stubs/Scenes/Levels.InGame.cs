@@ -188,19 +188,4 @@ public static partial class Levels
 		bar.m_maxFillBarWidth = 200.0f;
 		return bar;
 	}
-
-	/// <summary>
-	/// An animation of blank frames, for sprites whose frame the code steps by hand.
-	/// </summary>
-	private static UVAnimation Frames(string name, int count)
-	{
-		UVAnimation animation = new UVAnimation();
-		animation.name = name;
-		animation.frames = new CSpriteFrame[count];
-		for (int i = 0; i < count; ++i)
-		{
-			animation.frames[i] = new CSpriteFrame();
-		}
-		return animation;
-	}
 }

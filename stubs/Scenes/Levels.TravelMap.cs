@@ -33,11 +33,11 @@ public static partial class Levels
 		{
 			GameObject panel = Child(interfaceScreen.gameObject, "FlightStatusPanel" + (i + 1));
 			FlightSeatingPlan plan = Child<FlightSeatingPlan>(panel, "FlightSeatingPlan");
-			plan.m_postCardSprite = TravelMapSprite(plan.gameObject, "PostCardSprite", numDestinations);
+			plan.m_postCardSprite = Sprite(plan.gameObject, "PostCardSprite", numDestinations);
 			plan.m_seatSprites = new PackedSprite[12];
 			for (int seat = 0; seat < plan.m_seatSprites.Length; ++seat)
 			{
-				plan.m_seatSprites[seat] = TravelMapSprite(plan.gameObject, "SeatSprite" + (seat + 1), 2);
+				plan.m_seatSprites[seat] = Sprite(plan.gameObject, "SeatSprite" + (seat + 1), 2);
 			}
 			interfaceScreen.m_flightStatusPanels[i] = new TravelMapInterfaceScreen.FlightStatusPanel { m_panel = panel, m_flightSeatingPlan = Fill(plan) };
 		}
@@ -57,21 +57,11 @@ public static partial class Levels
 			Add<MeshRenderer>(pointer.gameObject);
 			pointer.m_flightDestinationType = type;
 			pointer.m_globalAngle = new Vector3(0.0f, i * 30.0f, 0.0f);
-			pointer.m_postCardSprite = TravelMapSprite(pointer.gameObject, "PostCardSprite", numDestinations);
+			pointer.m_postCardSprite = Sprite(pointer.gameObject, "PostCardSprite", numDestinations);
 			globe.m_destinationPointers[i] = pointer;
 		}
 		Add<TravelMapBackgroundRoot>(backgroundRoot).m_travelMapGlobe = globe;
 
 		ScreenRoots();
-	}
-
-	/// <summary>
-	/// A sprite whose first animation has the frames the code picks by index.
-	/// </summary>
-	private static PackedSprite TravelMapSprite(GameObject parent, string name, int numFrames)
-	{
-		PackedSprite sprite = Child<PackedSprite>(parent, name);
-		sprite.animations = new UVAnimation[] { new UVAnimation { frames = new CSpriteFrame[numFrames] } };
-		return sprite;
 	}
 }

@@ -60,7 +60,7 @@ public static partial class Levels
 	private static void ScreenRoots()
 	{
 		// The notifier's icon: frame 0 the locked trophy, frame N+1 trophy N.
-		Fill(Add<TrophyManager>(Root("TrophyRoot"))).m_trophyUnlockNotifier.m_iconSprite.animations = new UVAnimation[] { new UVAnimation { frames = new CSpriteFrame[(int)TrophyManager.TrophyType.Num + 1] } };
+		Fill(Add<TrophyManager>(Root("TrophyRoot"))).m_trophyUnlockNotifier.m_iconSprite.animations = new UVAnimation[] { Frames("icon", (int)TrophyManager.TrophyType.Num + 1) };
 		Root("TrophyLocationRoot");
 		Add<InterfaceManager>(Root("InterfaceManager"));
 		Add<ObjectPoolManager>(Root("ObjectPoolManager"));

@@ -46,6 +46,31 @@ public static class SceneBuilder
 		return array;
 	}
 
+	/// <summary>
+	/// An animation of blank frames, for sprites whose frame the code picks or steps by hand.
+	/// </summary>
+	public static UVAnimation Frames(string name, int count)
+	{
+		UVAnimation animation = new UVAnimation();
+		animation.name = name;
+		animation.frames = new CSpriteFrame[count];
+		for (int i = 0; i < count; ++i)
+		{
+			animation.frames[i] = new CSpriteFrame();
+		}
+		return animation;
+	}
+
+	/// <summary>
+	/// A sprite whose one animation has the frames the code picks by index.
+	/// </summary>
+	public static PackedSprite Sprite(GameObject parent, string name, int count)
+	{
+		PackedSprite sprite = Child<PackedSprite>(parent, name);
+		sprite.animations = new UVAnimation[] { Frames(name, count) };
+		return sprite;
+	}
+
 	public static Component Add(GameObject gameObject, Type type)
 	{
 		Component component = gameObject.GetComponent(type) ?? gameObject.AddComponent(type);
