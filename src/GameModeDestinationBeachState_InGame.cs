@@ -33,6 +33,14 @@ public class GameModeDestinationBeachState_InGame : GameModeDestinationBeachStat
 		//Variable setup.
 		m_numCustomersSpawned = 0;
 
+		StartRound();
+	}
+
+	/// <summary>
+	/// What the destination readies as its round starts: at the beach, the hint pointing at the bar.
+	/// </summary>
+	protected virtual void StartRound()
+	{
 		ProfileManager.PlayerProfile currentProfile = ProfileManager.Instance.CurrentPlayerProfile;
 		if ( !currentProfile.GetHasSeenTutorial( Global.TutorialType.DestinationBeachStartSlush ) )
 		{
@@ -86,12 +94,16 @@ public class GameModeDestinationBeachState_InGame : GameModeDestinationBeachStat
 		}
 	}
 
-	private void SpawnInCustomers()
+	protected virtual void SpawnInCustomers()
 	{
 		GameModeDestinationBeach destinationBeach = (GameModeDestinationBeach)m_gameMode;
+		SpawnInCustomers( destinationBeach.m_maxCustomersForStage, destinationBeach.m_maxActiveCustomers, destinationBeach.m_minCustomerSpawnTime, destinationBeach.m_maxCustomerSpawnTime );
+	}
 
+	protected void SpawnInCustomers( int maxCustomersForStage, int maxActiveCustomers, float minCustomerSpawnTime, float maxCustomerSpawnTime )
+	{
 		// Once the stage quota is reached no more guests arrive, even before the day ends.
-		if ( m_numCustomersSpawned >= destinationBeach.m_maxCustomersForStage )
+		if ( m_numCustomersSpawned >= maxCustomersForStage )
 		{
 			return;
 		}
@@ -99,12 +111,13 @@ public class GameModeDestinationBeachState_InGame : GameModeDestinationBeachStat
 		m_customerSpawnTimer -= Time.deltaTime;
 		// While active guests are at the cap the timer stays below zero, so a spawn is tried every
 		// frame until a slot frees up.
-		if ( ( m_customerSpawnTimer <= 0 ) && ( CharacterManager.NumActiveCustomers < destinationBeach.m_maxActiveCustomers ) )
+		if ( ( m_customerSpawnTimer <= 0 ) && ( CharacterManager.NumActiveCustomers < maxActiveCustomers ) )
 		{
 			int area = Random.Range( 0, CharacterManager.Instance.m_customerSpawnInfo.Length );
 			if ( SpawnInCustomer( CharacterManager.Instance.m_customerSpawnInfo[area].m_character ) )
 			{
-				m_customerSpawnTimer = Random.Range( destinationBeach.m_minCustomerSpawnTime, destinationBeach.m_maxCustomerSpawnTime );
+				m_numCustomersSpawned++;
+				m_customerSpawnTimer = Random.Range( minCustomerSpawnTime, maxCustomerSpawnTime );
 			}
 			else
 			{
@@ -114,7 +127,7 @@ public class GameModeDestinationBeachState_InGame : GameModeDestinationBeachStat
 		}
 	}
 
-	private bool SpawnInCustomer( Character characterTemplate )
+	protected virtual bool SpawnInCustomer( Character characterTemplate )
 	{
 		// A free umbrella is checked first, so no character is taken when there is nowhere to send
 		// it.
@@ -183,7 +196,6 @@ public class GameModeDestinationBeachState_InGame : GameModeDestinationBeachStat
 			destinationBeachCustomer.m_minPoolTime = destinationBeach.m_minPoolTime;
 			destinationBeachCustomer.m_maxPoolTime = destinationBeach.m_maxPoolTime;
 		}
-		m_numCustomersSpawned++;
 		return true;
 	}
 }

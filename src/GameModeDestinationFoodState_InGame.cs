@@ -5,71 +5,21 @@ using System.Collections.Generic;
 /// The food round: diners arrive and sit at the tables until the day ends, each table keeping one
 /// satisfaction meter for the diners sitting at it.
 /// </summary>
-public class GameModeDestinationFoodState_InGame : GameModeDestinationFoodState
+public class GameModeDestinationFoodState_InGame : GameModeDestinationBeachState_InGame
 {
-	private float m_customerSpawnTimer = 0;
-	private int m_numCustomersSpawned = 0;
-
 	public GameModeDestinationFoodState_InGame( string name, GameStateController gameStateController ) : base( name, gameStateController )
 	{
 	}
 
-	public override void Enter( object param1, object param2 )
+	protected override void StartRound()
 	{
-		DestinationRoot destinationRoot = ((DestinationScreen)ScreenManager.Instance.CurrentScreen).DestinationRoot;
-		if ( destinationRoot != null )
-		{
-			destinationRoot.m_gameStartNotifierWindow.ShowWindow( false );
-			destinationRoot.m_destinationTopInterfaceBar.ShowClock( true );
-		}
-		CharacterManager.Player.ReadyToAcceptTasks = true;
-		CharacterManager.Player.MotionController.ChangeState( "Cheer" );
-		DayManager.ClockCountdownEnabled = true;
-
-		m_customerSpawnTimer = 1.0f;
-		m_numCustomersSpawned = 0;
-
 		SetupTableSatisfactionControllers();
 	}
 
-	public override void Exit()
+	protected override void SpawnInCustomers()
 	{
-	}
-
-	public override void Update()
-	{
-		bool endOfDay = DayManager.EndOfDay;
-
-		DestinationRoot destinationRoot = ((DestinationScreen)ScreenManager.Instance.CurrentScreen).DestinationRoot;
-		int numLivesRemaining = destinationRoot.m_destinationTopInterfaceBar.NumLivesRemaining;
-
-		if ( !endOfDay )
-		{
-			SpawnInCustomers();
-		}
-
-		// The day ends once every diner has gone and nothing is being dragged.
-		if ( ( CharacterManager.NumActiveCustomers <= 0 ) && endOfDay && ( numLivesRemaining > 0 ) && ( ((BaseGameScreen)ScreenManager.Instance.CurrentScreen).DraggingObject == null ) )
-		{
-			m_gameMode.GameStateController.ChangeState( "GameOver" );
-		}
-
-		if ( numLivesRemaining <= 0 )
-		{
-			m_gameMode.GameStateController.ChangeState( "Failed" );
-		}
-		else if ( Global.CheatEnabled() )
-		{
-			if ( Input.GetKeyDown( KeyCode.F1 ) )
-			{
-				m_gameMode.GameStateController.ChangeState( "GameOver" );
-			}
-			if ( Input.GetKeyDown( KeyCode.F2 ) )
-			{
-				destinationRoot.m_destinationTopInterfaceBar.AddToSatisfaction( 10000, destinationRoot.m_destinationTopInterfaceBar.gameObject );
-				m_gameMode.GameStateController.ChangeState( "GameOver" );
-			}
-		}
+		GameModeDestinationFood destinationFood = (GameModeDestinationFood)m_gameMode;
+		SpawnInCustomers( destinationFood.m_maxCustomersForStage, destinationFood.m_maxActiveCustomers, destinationFood.m_minCustomerSpawnTime, destinationFood.m_maxCustomerSpawnTime );
 	}
 
 	/// <summary>
@@ -105,29 +55,6 @@ public class GameModeDestinationFoodState_InGame : GameModeDestinationFoodState
 			satisfactionController.ObjectPoolReset();
 
 			table.SatisfactionController = satisfactionController;
-		}
-	}
-
-	private void SpawnInCustomers()
-	{
-		GameModeDestinationFood destinationFood = (GameModeDestinationFood)m_gameMode;
-
-		if ( m_numCustomersSpawned >= destinationFood.m_maxCustomersForStage )
-		{
-			return;
-		}
-
-		m_customerSpawnTimer -= Time.deltaTime;
-		if ( ( m_customerSpawnTimer <= 0 ) && ( CharacterManager.NumActiveCustomers < destinationFood.m_maxActiveCustomers ) )
-		{
-			if ( SpawnInCustomer() )
-			{
-				m_customerSpawnTimer = Random.Range( destinationFood.m_minCustomerSpawnTime, destinationFood.m_maxCustomerSpawnTime );
-			}
-			else
-			{
-				m_customerSpawnTimer = 2.0f;
-			}
 		}
 	}
 
@@ -171,7 +98,7 @@ public class GameModeDestinationFoodState_InGame : GameModeDestinationFoodState
 		return sharedTables[ Random.Range( 0, sharedTables.Count ) ];
 	}
 
-	private bool SpawnInCustomer()
+	protected override bool SpawnInCustomer( Character characterTemplate )
 	{
 		Station table = ChooseTable();
 		if ( table == null )
@@ -221,7 +148,6 @@ public class GameModeDestinationFoodState_InGame : GameModeDestinationFoodState
 			newActiveCustomer.MotionController.ChangeState( "Idle" );
 			newActiveCustomer.BrainController.ChangeState( "MoveToStation", table );
 		}
-		m_numCustomersSpawned++;
 		return true;
 	}
 }

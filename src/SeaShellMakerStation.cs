@@ -1,15 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Lays a sea shell of each kind on its spot in the sand; when the player picks one up, another of
-/// that kind is laid in its place.
+/// Lays a sea shell of each kind on its spot in the sand (one spot per SeaShellStation.SeaShellType,
+/// in the order of that enum).
 /// </summary>
-public class SeaShellMakerStation : Station
+public class SeaShellMakerStation : ItemMakerStation
 {
-	public GameObject m_seaShellPrefab = null;
-	// One spot per SeaShellStation.SeaShellType, in the order of that enum.
-	public Transform[] m_seaShellSpots = null;
-
 	public override void Awake()
 	{
 		base.Awake();
@@ -17,38 +13,16 @@ public class SeaShellMakerStation : Station
 		m_stationType = StationType.SeaShellMaker;
 	}
 
-	public override void OnDestroy()
+	protected override void Stock(GameObject item, int spotIndex)
 	{
-		base.OnDestroy();
-
-		m_seaShellPrefab = null;
-		m_seaShellSpots = null;
-	}
-
-	public override void Start()
-	{
-		base.Start();
-
-		for (int i = 0; i < m_seaShellSpots.Length; i++)
-		{
-			LaySeaShell((SeaShellStation.SeaShellType)i);
-		}
-	}
-
-	private void LaySeaShell(SeaShellStation.SeaShellType shellType)
-	{
-		Transform spot = m_seaShellSpots[(int)shellType];
-		GameObject shellObject = ObjectPoolManager.Instance.CreatePooled(m_seaShellPrefab, spot.position, spot.rotation);
-		shellObject.transform.parent = spot;
-
-		SeaShellStation seaShell = shellObject.GetComponent<SeaShellStation>();
-		seaShell.ShellType = shellType;
+		SeaShellStation seaShell = item.GetComponent<SeaShellStation>();
+		seaShell.ShellType = (SeaShellStation.SeaShellType)spotIndex;
 		seaShell.SpawnedIn(gameObject);
 	}
 
 	// Sent by a shell of this maker when the player picks it up.
 	private void PlayerPickedUpSeaShell(SeaShellStation seaShell)
 	{
-		LaySeaShell(seaShell.ShellType);
+		LayItem((int)seaShell.ShellType);
 	}
 }
