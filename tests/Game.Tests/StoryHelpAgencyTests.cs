@@ -172,9 +172,7 @@ public class StoryHelpAgencyTests
 		Assert.Equal(ScreenManager.ScreenType.HowToPlay, GameRun.CurrentScreen);
 
 		Play(run, $"tap {Help}TutorialButton\nwait 1");
-		// The tutorial's own level belongs to its job: only the screen asked for is checked here.
-		run.Host.Execute("tap HowToPlayRoot/PlayTutorialYesNoDialog/YesButton");
-		run.Host.Wait(1);
+		Play(run, "tap HowToPlayRoot/PlayTutorialYesNoDialog/YesButton\nwait 1");
 		Assert.Equal(ScreenManager.ScreenType.InGameTutorial, GameRun.CurrentScreen);
 		Assert.True(Game.LoadedTutorialFromHowToPlay);
 		Assert.Equal(Global.LocationType.Location1, Game.CurrentLocation);

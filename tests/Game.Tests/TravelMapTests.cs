@@ -74,8 +74,7 @@ public class TravelMapTests
 		run.Do("tap " + Interface + "LeftArrowButton\nwait 1.5\ntap " + Interface + "PlayButton\nwait 0.2");
 		Assert.Equal(Global.FlightDestinationType.NewYork, Game.CurrentFlightDestination);
 		Assert.Equal(Global.DestinationType.Food, Game.CurrentDestination);
-		// The destination's own level is another job's.
-		run.Host.Wait(1);
+		run.Do("wait 1");
 		Assert.Equal(ScreenManager.ScreenType.Destination, GameRun.CurrentScreen);
 	}
 

@@ -51,13 +51,11 @@ public class WorldMapTests
 	}
 
 	/// <summary>
-	/// Taps and lets the fade run, without the next level's own state counting: J19-J21 and J23
-	/// end when their screen is asked for.
+	/// Taps and lets the fade run: J19-J21 and J23 end when their screen is loaded.
 	/// </summary>
 	private static ScreenManager.ScreenType ScreenAfterTap(GameRun run, string path)
 	{
-		run.Do("tap " + path);
-		run.Host.Execute("wait 1");
+		run.Do("tap " + path + "\nwait 1");
 		return GameRun.CurrentScreen;
 	}
 
