@@ -88,10 +88,14 @@ public class Host
 		// The pointer is over the control while the mouse button goes down and up, so the screens
 		// see the press and the release as well (and know it was over a control).
 		UIManager.instance.Hover(control);
+		Engine.SetMousePosition(ScreenPosition(control, true));
 		Engine.SetMouseButton(0, true);
 		Frame();
 		Engine.SetMouseButton(0, false);
-		if (!UIManager.instance.Tap(control))
+		// A control under an interface that a window above it has taken the focus from is covered:
+		// EZ GUI's raycast hits the window first.
+		InterfaceManager interfaceManager = UnityEngine.Object.FindObjectOfType(typeof(InterfaceManager)) as InterfaceManager;
+		if ((interfaceManager != null && interfaceManager.IsCovered(control)) || !UIManager.instance.Tap(control))
 		{
 			m_output.WriteLine("tap: " + path + " does not take input now");
 		}
@@ -136,7 +140,7 @@ public class Host
 		GameObject target = Find(paths[1]);
 		if (target != null)
 		{
-			Vector3 to = ScreenPosition(target);
+			Vector3 to = ScreenPosition(target, target.layer == (int)Global.Layer.Interface2D);
 			for (int step = 1; step <= 10; ++step)
 			{
 				Engine.SetMousePosition(Vector3.Lerp(from, to, step / 10.0f));
@@ -160,16 +164,19 @@ public class Host
 		}
 		// The pointer leaves the control it was over.
 		UIManager.instance.Hover(null);
-		Engine.SetMousePosition(ScreenPosition(target));
+		Engine.SetMousePosition(ScreenPosition(target, target.layer == (int)Global.Layer.Interface2D));
 		return true;
 	}
 
-	private static Vector3 ScreenPosition(GameObject target)
+	/// <summary>
+	/// Where the object is on the screen: EZ GUI controls and the GUI layer are seen through the
+	/// GUI camera, the world through the game camera.
+	/// </summary>
+	private static Vector3 ScreenPosition(GameObject target, bool onGui)
 	{
 		Vector3 position = target.collider != null ? target.collider.bounds.center : target.transform.position;
 		Game game = UnityEngine.Object.FindObjectOfType(typeof(Game)) as Game;
-		// Objects on the GUI layer are seen through the GUI camera, the world through the game camera.
-		Camera camera = game == null ? Camera.main : target.layer == (int)Global.Layer.Interface2D ? game.GUICamera : game.GameCamera;
+		Camera camera = game == null ? Camera.main : onGui ? game.GUICamera : game.GameCamera;
 		if (camera == null)
 		{
 			return new Vector3(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2, 0);

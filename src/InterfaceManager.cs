@@ -64,6 +64,22 @@ public class InterfaceManager : Base
 	}
 
 	/// <summary>
+	/// True when the object lies under an interface that a window above it has taken the focus
+	/// from: the window covers it.
+	/// </summary>
+	public bool IsCovered(GameObject interfaceObject)
+	{
+		for (int i = 0; i < m_focusStack.Count - 1; ++i)
+		{
+			if (interfaceObject.transform.IsChildOf(m_focusStack[i].transform))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
 	/// True while a window sits above the interface that took focus first.
 	/// </summary>
 	public static bool DoesWindowAlreadyHaveFocus

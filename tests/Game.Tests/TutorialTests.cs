@@ -178,7 +178,7 @@ public class TutorialTests
 		Assert.True(TutorialSeen);
 
 		run = StartTutorialFromHelp();
-		Play(run, "tap " + Skip + "\nwait 1\ntap " + Tutorial + "SkipDialog/YesButton\nwait 2");
+		Play(run, "tap " + Tutorial + "StartDialog/ContinueButton\nwait 1\ntap " + Skip + "\nwait 1\ntap " + Tutorial + "SkipDialog/YesButton\nwait 2");
 		Assert.Equal(ScreenManager.ScreenType.Frontend, GameRun.CurrentScreen);
 		Assert.True(TutorialSeen);
 	}
