@@ -8,6 +8,7 @@ using UnityEngine;
 public class CustomerBrainState_AtStation : CustomerBrainState
 {
     private Station m_station;
+    private Station.Location m_location;
 
     public CustomerBrainState_AtStation(string name, BrainController brainController) : base(name, brainController) { }
 
@@ -28,11 +29,7 @@ public class CustomerBrainState_AtStation : CustomerBrainState
         m_station.AddReservation(m_customer);
         m_station.AddOccupant(m_customer);
 
-        Station.Location location = m_station.GetReservedLocation(m_customer);
-        if (location != null)
-        {
-            m_customer.transform.position = m_station.TransformPointNoScale(location.Position);
-        }
+        TakeReservedLocation();
 
         m_character.IdleActionsEnabled = m_station.IdleActionsEnabled;
         if (m_station.ShouldStandAtStation)
@@ -61,8 +58,26 @@ public class CustomerBrainState_AtStation : CustomerBrainState
         m_customer.IsHighlightable = false;
     }
 
+    /// <summary>
+    /// Places the customer on its reserved spot. Reservations shift down when an earlier one is given
+    /// up (Station.RemoveReservation), so the customers behind move up.
+    /// </summary>
+    private void TakeReservedLocation()
+    {
+        m_location = m_station.GetReservedLocation(m_customer);
+        if (m_location != null)
+        {
+            m_customer.transform.position = m_station.TransformPointNoScale(m_location.Position);
+        }
+    }
+
     public override void Update()
     {
+        if (m_station.GetReservedLocation(m_customer) != m_location)
+        {
+            TakeReservedLocation();
+        }
+
         // Only a waiting customer can run out of patience; one being served has both flags off.
         if (m_customer.PatienceController != null &&
             m_customer.PatienceController.HeartsRemaining <= 0 &&

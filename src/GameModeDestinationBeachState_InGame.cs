@@ -66,9 +66,9 @@ public class GameModeDestinationBeachState_InGame : GameModeDestinationBeachStat
 			SpawnInCustomers();
 		}
 
-		// Ends the day only when every guest has gone and nothing is being dragged, so an object
-		// in hand is not cut off.
-		if ( ( CharacterManager.NumActiveCustomers <= 0 ) && endOfDay && ( numLivesRemaining > 0 ) && ( ((BaseGameScreen)ScreenManager.Instance.CurrentScreen).DraggingObject == null ) )
+		// Ends the day only when the round is over and nothing is being dragged, so an object in
+		// hand is not cut off.
+		if ( IsRoundOver() && endOfDay && ( numLivesRemaining > 0 ) && ( ((BaseGameScreen)ScreenManager.Instance.CurrentScreen).DraggingObject == null ) )
 		{
 			m_gameMode.GameStateController.ChangeState( "GameOver" );
 		}
@@ -92,6 +92,14 @@ public class GameModeDestinationBeachState_InGame : GameModeDestinationBeachStat
 				m_gameMode.GameStateController.ChangeState( "GameOver" );
 			}
 		}
+	}
+
+	/// <summary>
+	/// Whether the day may end once the clock has run out: when every guest has gone.
+	/// </summary>
+	protected virtual bool IsRoundOver()
+	{
+		return CharacterManager.NumActiveCustomers <= 0;
 	}
 
 	protected virtual void SpawnInCustomers()
@@ -137,6 +145,47 @@ public class GameModeDestinationBeachState_InGame : GameModeDestinationBeachStat
 			return false;
 		}
 
+		GameModeDestinationBeachCustomer destinationBeachCustomer;
+		if ( !SpawnCustomer( randomStationType, out destinationBeachCustomer ) )
+		{
+			return false;
+		}
+
+		if ( destinationBeachCustomer != null )
+		{
+			GameModeDestinationBeach destinationBeach = (GameModeDestinationBeach)m_gameMode;
+			// ObjectPoolReset clears a pooled guest's per-visit state.
+			destinationBeachCustomer.ObjectPoolReset();
+
+			if ( destinationBeachCustomer.SatisfactionController != null )
+			{
+				destinationBeachCustomer.SatisfactionController.Owner = destinationBeachCustomer.Customer;
+				// Each guest starts at half satisfaction.
+				destinationBeachCustomer.SatisfactionController.SetSatisfaction( .5f );
+				destinationBeachCustomer.SatisfactionController.FillDuration = destinationBeach.m_satisfactionFillDuration;
+				destinationBeachCustomer.SatisfactionController.DrainDuration = destinationBeach.m_satisfactionDrainDuration;
+			}
+
+			//Set the time to make a decision from here so we can inspect it in the editor.
+			destinationBeachCustomer.m_minCustomerDecisionTime = destinationBeach.m_minCustomerDecisionTime;
+			destinationBeachCustomer.m_maxCustomerDecisionTime = destinationBeach.m_maxCustomerDecisionTime;
+			destinationBeachCustomer.m_serviceSatisfactionBoost = destinationBeach.m_serviceSatisfactionBoost;
+			destinationBeachCustomer.m_minPoolTime = destinationBeach.m_minPoolTime;
+			destinationBeachCustomer.m_maxPoolTime = destinationBeach.m_maxPoolTime;
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Spawns the next guest at the start of its path and sends it to the station, wanting nothing
+	/// yet, with the destination's part T (added the first time; a pooled guest keeps it). False
+	/// when no guest could be spawned; a spawned character that is not a Customer still counts, with
+	/// no part.
+	/// </summary>
+	protected bool SpawnCustomer<T>( Station station, out T gameModeCustomer ) where T : GameModeCustomer
+	{
+		gameModeCustomer = null;
+
 		//Attempt to get an active customer to place back if it's done with the cycle.
 		Character customer = CharacterManager.Instance.GetNextCharacterToSpawn( CharacterManager.Instance.CustomerSpawnData );
 
@@ -152,22 +201,16 @@ public class GameModeDestinationBeachState_InGame : GameModeDestinationBeachStat
 			return false;
 		}
 
-		// A spawned character that is not a Customer still counts toward the quota.
 		if ( newCharacter is Customer )
 		{
-			GameModeDestinationBeach destinationBeach = (GameModeDestinationBeach)m_gameMode;
-
 			Customer newActiveCustomer = (Customer)newCharacter;
-			GameModeDestinationBeachCustomer destinationBeachCustomer = newCharacter.gameObject.GetComponent<GameModeDestinationBeachCustomer>();
-			// The component is added only the first time; a pooled character keeps it, and
-			// ObjectPoolReset clears its per-visit state.
-			if ( destinationBeachCustomer == null )
+			gameModeCustomer = newCharacter.gameObject.GetComponent<T>();
+			if ( gameModeCustomer == null )
 			{
-				destinationBeachCustomer = newActiveCustomer.gameObject.AddComponent<GameModeDestinationBeachCustomer>();
-				destinationBeachCustomer.Customer = newActiveCustomer;
+				gameModeCustomer = newActiveCustomer.gameObject.AddComponent<T>();
+				gameModeCustomer.Customer = newActiveCustomer;
 			}
-			newActiveCustomer.GameModeCustomer = destinationBeachCustomer;
-			destinationBeachCustomer.ObjectPoolReset();
+			newActiveCustomer.GameModeCustomer = gameModeCustomer;
 
 			// Replaces the default services with a single None entry.
 			newActiveCustomer.OverrideDefaultServices = true;
@@ -178,23 +221,7 @@ public class GameModeDestinationBeachState_InGame : GameModeDestinationBeachStat
 			newActiveCustomer.transform.position = startNode.Position;
 
 			newActiveCustomer.MotionController.ChangeState( "Idle" );
-			newActiveCustomer.BrainController.ChangeState( "MoveToStation", randomStationType );
-
-			if ( destinationBeachCustomer.SatisfactionController != null )
-			{
-				destinationBeachCustomer.SatisfactionController.Owner = newActiveCustomer;
-				// Each guest starts at half satisfaction.
-				destinationBeachCustomer.SatisfactionController.SetSatisfaction( .5f );
-				destinationBeachCustomer.SatisfactionController.FillDuration = destinationBeach.m_satisfactionFillDuration;
-				destinationBeachCustomer.SatisfactionController.DrainDuration = destinationBeach.m_satisfactionDrainDuration;
-			}
-
-			//Set the time to make a decision from here so we can inspect it in the editor.
-			destinationBeachCustomer.m_minCustomerDecisionTime = destinationBeach.m_minCustomerDecisionTime;
-			destinationBeachCustomer.m_maxCustomerDecisionTime = destinationBeach.m_maxCustomerDecisionTime;
-			destinationBeachCustomer.m_serviceSatisfactionBoost = destinationBeach.m_serviceSatisfactionBoost;
-			destinationBeachCustomer.m_minPoolTime = destinationBeach.m_minPoolTime;
-			destinationBeachCustomer.m_maxPoolTime = destinationBeach.m_maxPoolTime;
+			newActiveCustomer.BrainController.ChangeState( "MoveToStation", station );
 		}
 		return true;
 	}

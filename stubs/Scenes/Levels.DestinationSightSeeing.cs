@@ -1,5 +1,5 @@
 // Stand-in for the lost sightseeing destination scene (stubs/Scenes): above the walkway the waiting
-// spots where the visitors arrive and a photo spot; above them the viewfinders and another photo spot.
+// spots where the visitors arrive; above them the viewfinders and the photo spots.
 // The clerk gives information wherever a visitor stands, plays the panorama game at a viewfinder and
 // the photograph game at a photo spot.
 using UnityEngine;
@@ -16,14 +16,21 @@ public static partial class Levels
 		GameObject particles = Prefab(prefabs, "ParticleSystem");
 		GameObject checkbox = DestinationCheckbox(prefabs);
 
+		// A spot for each visitor there may be (one each: a station keeps its spots in the order they
+		// were reserved, and one given up moves the next visitor's spot onto a taken one).
 		const ServicesManager.ServiceType info = ServicesManager.ServiceType.Info;
+		for (int i = 0; i < 6; ++i)
+		{
+			DestinationStation<WaitingStation>(stations, "Waiting" + (i + 1), -625.0f + 250.0f * i, -170.0f, checkbox, 1, info);
+		}
 		for (int i = 0; i < 3; ++i)
 		{
-			DestinationStation<WaitingStation>(stations, "Waiting" + (i + 1), -450.0f + 300.0f * i, -170.0f, checkbox, 2, info);
-			DestinationStation<ViewfinderStation>(stations, "Viewfinder" + (i + 1), -450.0f + 300.0f * i, 100.0f, checkbox, 1, ServicesManager.ServiceType.Sightseeing, info);
+			DestinationStation<ViewfinderStation>(stations, "Viewfinder" + (i + 1), -600.0f + 300.0f * i, 100.0f, checkbox, 1, ServicesManager.ServiceType.Sightseeing, info);
 		}
-		DestinationStation<PhotographStation>(stations, "Photograph1", 450.0f, -170.0f, checkbox, 1, ServicesManager.ServiceType.Picture, info);
-		DestinationStation<PhotographStation>(stations, "Photograph2", 450.0f, 100.0f, checkbox, 1, ServicesManager.ServiceType.Picture, info);
+		for (int i = 0; i < 2; ++i)
+		{
+			DestinationStation<PhotographStation>(stations, "Photograph" + (i + 1), 300.0f + 300.0f * i, 100.0f, checkbox, 1, ServicesManager.ServiceType.Picture, info);
+		}
 
 		Customer visitor = CustomerPrefab(prefabs);
 		visitor.m_balloonControllerPrefab.GetComponent<BalloonController>().m_balloonSprite.animations = new UVAnimation[] { Frames("moveto_picture", 1), Frames("moveto_viewfinder", 1), Frames("moveto_info", 1), Frames("request_photo", 1), Frames("request_viewfinder", 1), Frames("request_info", 1) };

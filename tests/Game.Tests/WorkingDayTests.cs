@@ -151,6 +151,21 @@ public class WorkingDayTests
 	}
 
 	[Fact]
+	public void WhenAWaitingCustomerLeavesItsSeatTheOneBehindMovesUp()
+	{
+		GameRun run = StartDay();
+		Customer first = WaitForTheFirstCustomer(run);
+		Vector3 firstSeat = first.transform.position;
+		WaitFor(run, () => CharacterManager.NumActiveCustomers > 1 && CharacterManager.ActiveCustomers[1].CurrentStation != null, 40.0f);
+		Customer second = CharacterManager.ActiveCustomers[1];
+		Assert.NotEqual(firstSeat, second.transform.position);
+
+		run.Do("drag " + Customers + first.name + " " + Desks + "BrochureStation_Version1\nwait 1");
+		Assert.Equal("WaitingStation_Version1", second.CurrentStation.name);
+		Assert.Equal(firstSeat, second.transform.position);
+	}
+
+	[Fact]
 	public void ARightClickClearsTheClerksQueueAndTheDeskCanBeQueuedAgain()
 	{
 		GameRun run = StartDay();
