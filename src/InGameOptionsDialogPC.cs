@@ -172,7 +172,7 @@ public class InGameOptionsDialogPC : Window
             else if (pointerInfo.targetObj == m_difficultyPlusButton)
             {
                 // Difficulty is bounded here instead of in ChangeDifficulty, so the label lookup
-                // never gets a value outside Easy..Hard from these buttons.
+                // never gets a value outside Beginner..Expert from these buttons.
                 if (m_difficulty < Global.DifficultyType.Expert)
                 {
                     ChangeDifficulty(m_difficulty + 1, true);

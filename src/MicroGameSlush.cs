@@ -259,7 +259,7 @@ public class MicroGameSlush : MicroGame
                 // abandoned later.
                 m_numCoconutsSliced++;
 
-                // Unlocks on the fourth slice or later, only at Location01, and only once because
+                // Unlocks on the fourth slice or later, only at Location1, and only once because
                 // of the IsTrophyUnlocked guard.
                 if (Game.CurrentLocation == Global.LocationType.Location1 && m_numCoconutsSliced >= 4 && !TrophyManager.Instance.IsTrophyUnlocked(TrophyManager.TrophyType.Trophy05_Location01_FruitNinja))
                 {

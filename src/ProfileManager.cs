@@ -847,8 +847,8 @@ public class ProfileManager : Base
 					
 					locationData.m_moneyEarned = 2000;
 
-					// Yacht is given Rank4 with maxed stats only when the stage value is 5.
-					// Otherwise Yacht follows the same rule as any other location.
+					// Location3 is given Rank4 with maxed stats only when the stage value is 5.
+					// Otherwise Location3 follows the same rule as any other location.
 					if (index == (int) Global.LocationType.Location3 && stages - 1 == 4)
 					{
 						SetServiceRank((Global.LocationType) index, (RankManager.ServiceRank) RankManager.ServiceRank.Rank4);
