@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Arrival on the agency map: keeps what the log books marked as seen (a newly unlocked agency's
-/// sequence, which the interface plays on its own) and goes idle once the screen has faded in.
+/// Arrival on the agency map (a newly unlocked agency's sequence plays in the interface on its own):
+/// goes idle once the screen has faded in.
 /// </summary>
 public class GameModeAgencyMapState_Intro : GameModeAgencyMapState
 {
@@ -13,9 +13,6 @@ public class GameModeAgencyMapState_Intro : GameModeAgencyMapState
 
 	public override void Enter(object param1, object param2)
 	{
-		// The interface marks the unlock sequence as seen when it starts it; saving here keeps it
-		// from playing again after a restart.
-		ProfileManager.Instance.WriteProfiles();
 	}
 
 	public override void Exit()

@@ -93,7 +93,8 @@ public class StoryHelpAgencyTests
 		Play(run, $"tap {Balloon}3/ContinueButton\nwait 1");
 		Assert.Equal(ScreenManager.ScreenType.AgencyMap, GameRun.CurrentScreen);
 
-		// Seen is saved: the next boot starts at the agency map.
+		// Seen is saved on quitting: the next boot starts at the agency map.
+		run.Do("quit");
 		Play(new GameRun(saveFolder: run.SaveFolder), "wait 6\n" + Start);
 		Assert.True(Profile.HasSeenIntroStory);
 		Assert.Equal(ScreenManager.ScreenType.AgencyMap, GameRun.CurrentScreen);
@@ -233,7 +234,8 @@ public class StoryHelpAgencyTests
 		Assert.Equal(ScreenManager.ScreenType.WorldMap, GameRun.CurrentScreen);
 		Assert.Equal(Global.LocationType.Location2, Game.CurrentLocation);
 
-		// Seen once and saved: the next visit starts at the new agency, ready to play.
+		// Seen once and saved on quitting: the next visit starts at the new agency, ready to play.
+		run.Do("quit");
 		GameRun again = Play(new GameRun(saveFolder: run.SaveFolder), "wait 6\n" + Start);
 		Assert.True(Profile.GetHasSeenLocationUnlockSequence(Global.LocationType.Location2));
 		Assert.Contains("control " + Book + "2/PlayButton", again.Show());
