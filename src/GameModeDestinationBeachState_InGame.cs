@@ -178,9 +178,9 @@ public class GameModeDestinationBeachState_InGame : GameModeDestinationBeachStat
 
 	/// <summary>
 	/// Spawns the next guest at the start of its path and sends it to the station, wanting nothing
-	/// yet, with the destination's part T (added the first time; a pooled guest keeps it). False
-	/// when no guest could be spawned; a spawned character that is not a Customer still counts, with
-	/// no part.
+	/// yet, with the destination's part T (added the first time; a pooled guest keeps it), readied by
+	/// PrepareCustomer before the guest sets off. False when no guest could be spawned; a spawned
+	/// character that is not a Customer still counts, with no part.
 	/// </summary>
 	protected bool SpawnCustomer<T>( Station station, out T gameModeCustomer ) where T : GameModeCustomer
 	{
@@ -211,6 +211,7 @@ public class GameModeDestinationBeachState_InGame : GameModeDestinationBeachStat
 				gameModeCustomer.Customer = newActiveCustomer;
 			}
 			newActiveCustomer.GameModeCustomer = gameModeCustomer;
+			PrepareCustomer( gameModeCustomer );
 
 			// Replaces the default services with a single None entry.
 			newActiveCustomer.OverrideDefaultServices = true;
@@ -224,5 +225,13 @@ public class GameModeDestinationBeachState_InGame : GameModeDestinationBeachStat
 			newActiveCustomer.BrainController.ChangeState( "MoveToStation", station );
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// What the destination readies in a guest's part as SpawnCustomer gives it, before the guest
+	/// sets off: nothing here (the beach readies its guest once spawned).
+	/// </summary>
+	protected virtual void PrepareCustomer( GameModeCustomer gameModeCustomer )
+	{
 	}
 }

@@ -106,48 +106,22 @@ public class GameModeDestinationFoodState_InGame : GameModeDestinationBeachState
 			return false;
 		}
 
-		Character customer = CharacterManager.Instance.GetNextCharacterToSpawn( CharacterManager.Instance.CustomerSpawnData );
+		GameModeDestinationFoodCustomer destinationFoodCustomer;
+		return SpawnCustomer( table, out destinationFoodCustomer );
+	}
 
-		Character newCharacter = null;
-		if ( customer != null )
-		{
-			newCharacter = CharacterManager.Instance.SpawnCharacter( CharacterManager.Instance.CustomerSpawnData, customer );
-		}
+	/// <summary>
+	/// A diner picks its order (ObjectPoolReset, for a pooled diner too) and takes the day's decision
+	/// times before it sets off: the order is drawn before its start on the path.
+	/// </summary>
+	protected override void PrepareCustomer( GameModeCustomer gameModeCustomer )
+	{
+		GameModeDestinationFood destinationFood = (GameModeDestinationFood)m_gameMode;
+		GameModeDestinationFoodCustomer destinationFoodCustomer = (GameModeDestinationFoodCustomer)gameModeCustomer;
+		destinationFoodCustomer.ObjectPoolReset();
 
-		if ( newCharacter == null )
-		{
-			return false;
-		}
-
-		if ( newCharacter is Customer )
-		{
-			GameModeDestinationFood destinationFood = (GameModeDestinationFood)m_gameMode;
-
-			Customer newActiveCustomer = (Customer)newCharacter;
-			GameModeDestinationFoodCustomer destinationFoodCustomer = newCharacter.gameObject.GetComponent<GameModeDestinationFoodCustomer>();
-			// A pooled character keeps its component; ObjectPoolReset picks a new order.
-			if ( destinationFoodCustomer == null )
-			{
-				destinationFoodCustomer = newActiveCustomer.gameObject.AddComponent<GameModeDestinationFoodCustomer>();
-				destinationFoodCustomer.Customer = newActiveCustomer;
-			}
-			newActiveCustomer.GameModeCustomer = destinationFoodCustomer;
-			destinationFoodCustomer.ObjectPoolReset();
-
-			destinationFoodCustomer.m_minCustomerDecisionTime = destinationFood.m_minCustomerDecisionTime;
-			destinationFoodCustomer.m_maxCustomerDecisionTime = destinationFood.m_maxCustomerDecisionTime;
-			destinationFoodCustomer.m_serviceSatisfactionBoost = destinationFood.m_serviceSatisfactionBoost;
-
-			newActiveCustomer.OverrideDefaultServices = true;
-			newActiveCustomer.ClearDesiredServices();
-			newActiveCustomer.AddDesiredService( ServicesManager.ServiceType.None );
-
-			PathNode startNode = newActiveCustomer.Path.GetRandomSpawnStartNode();
-			newActiveCustomer.transform.position = startNode.Position;
-
-			newActiveCustomer.MotionController.ChangeState( "Idle" );
-			newActiveCustomer.BrainController.ChangeState( "MoveToStation", table );
-		}
-		return true;
+		destinationFoodCustomer.m_minCustomerDecisionTime = destinationFood.m_minCustomerDecisionTime;
+		destinationFoodCustomer.m_maxCustomerDecisionTime = destinationFood.m_maxCustomerDecisionTime;
+		destinationFoodCustomer.m_serviceSatisfactionBoost = destinationFood.m_serviceSatisfactionBoost;
 	}
 }

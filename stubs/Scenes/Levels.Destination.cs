@@ -8,12 +8,15 @@ using static SceneBuilder;
 public static partial class Levels
 {
 	/// <summary>
-	/// The StageRoot of a destination with its prefabs node, day, services, the tourists' and the
-	/// clerk's paths, and the stations node for the level's own. Built after ScreenRoots (the character
-	/// manager fills the object pools while it wakes).
+	/// What every destination level starts with: ScreenRoots (first: the character manager fills the
+	/// object pools while it wakes), the background, and the StageRoot with its prefabs node (the
+	/// particles and the clerk's checkbox among them), day, services, the tourists' and the clerk's
+	/// paths, and the stations node for the level's own.
 	/// </summary>
-	private static GameObject DestinationStage(out GameObject prefabs, out GameObject stations)
+	private static GameObject DestinationStage(out GameObject prefabs, out GameObject stations, out GameObject particles, out GameObject checkbox)
 	{
+		ScreenRoots();
+		Root("DestinationBackgroundRoot");
 		GameObject root = Root("StageRoot");
 		Add<StageRoot>(root).m_musicTracks = new AudioClip[] { new AudioClip() };
 		prefabs = Child(root, "Prefabs");
@@ -28,6 +31,8 @@ public static partial class Levels
 		AgencyPath(root, "CustomerPath", -450.0f, -50.0f, true);
 		AgencyPath(root, "PlayerPath", 450.0f, 100.0f, true);
 		stations = Child(root, "Stations");
+		particles = Prefab(prefabs, "ParticleSystem");
+		checkbox = DestinationCheckbox(prefabs);
 		return root;
 	}
 
@@ -87,6 +92,19 @@ public static partial class Levels
 	}
 
 	/// <summary>
+	/// The meter over a tourist (or a table): a heart sprite with its fill's foreground and background.
+	/// </summary>
+	private static GameObject DestinationSatisfactionPrefab(GameObject prefabs)
+	{
+		GameObject satisfaction = Prefab(prefabs, "SatisfactionController");
+		Add<PackedSprite>(satisfaction);
+		SatisfactionController satisfactionController = Add<SatisfactionController>(satisfaction);
+		satisfactionController.m_foregroundObject = Child<PackedSprite>(satisfaction, "Foreground").transform;
+		satisfactionController.m_backgroundObject = Child<PackedSprite>(satisfaction, "Background").transform;
+		return Fill(satisfactionController).gameObject;
+	}
+
+	/// <summary>
 	/// The DestinationRoot every destination shares, with the screen; the level adds its game mode.
 	/// The top bar opens the pause menu; the notifiers, tutorial windows and failed screen are the
 	/// plain windows Fill gives.
@@ -97,20 +115,10 @@ public static partial class Levels
 		DestinationRoot destinationRoot = Add<DestinationRoot>(root);
 		destinationRoot.m_musicTracks = new AudioClip[] { new AudioClip() };
 
-		InGameMainMenu menu = Child<InGameMainMenu>(root, "InGameMainMenu");
-		menu.m_mainMenuYesNoPrompt = Prompt(root, "MainMenuYesNoPrompt", ScreenManager.ScreenType.Frontend, menu);
-		menu.m_worldMapYesNoPrompt = Prompt(root, "WorldMapYesNoPrompt", ScreenManager.ScreenType.WorldMap, menu);
-		InGameOptionsDialogPC options = Child<InGameOptionsDialogPC>(root, "OptionsDialogPC");
-		options.m_mainMenuWindow = menu;
-		menu.m_optionsDialogPC = options;
-		menu.m_optionsDialogIOS = Child<InGameOptionsDialogIOS>(root, "OptionsDialogIOS");
-
-		// Made first, so the bar is awake when the top bar sets its value while waking.
+		InGameMainMenu menu = InGameMenu(root);
 		ProgressBarAdvanced satisfactionBar = ProgressBar(root, "SatisfactionProgressBar");
-		DestinationTopInterfaceBar topBar = Child<DestinationTopInterfaceBar>(root, "DestinationTopInterfaceBar");
-		satisfactionBar.transform.parent = topBar.transform;
+		DestinationTopInterfaceBar topBar = TopBar<DestinationTopInterfaceBar>(root, satisfactionBar);
 		topBar.m_satisfactionProgressBar = satisfactionBar;
-		topBar.m_startWindowActive = true;
 		topBar.m_inGameMainMenu = menu;
 		topBar.m_addSatisfactionTrailPrefab = topBar.m_progressBarGlintPrefab = topBar.m_loseLifeTrailPrefab = particles;
 		topBar.m_lifeSprites = Children<PackedSprite>(topBar.gameObject, "LifeSprite", 3);

@@ -9,12 +9,8 @@ public static partial class Levels
 {
 	private static void DestinationBeach()
 	{
-		ScreenRoots();
-		Root("DestinationBackgroundRoot");
-		GameObject prefabs, stations;
-		GameObject stage = DestinationStage(out prefabs, out stations);
-		GameObject particles = Prefab(prefabs, "ParticleSystem");
-		GameObject checkbox = DestinationCheckbox(prefabs);
+		GameObject prefabs, stations, particles, checkbox;
+		GameObject stage = DestinationStage(out prefabs, out stations, out particles, out checkbox);
 
 		for (int i = 0; i < 4; ++i)
 		{
@@ -56,12 +52,7 @@ public static partial class Levels
 		Fill(beachRoot);
 
 		GameModeDestinationBeach gameMode = Add<GameModeDestinationBeach>(DestinationInterface(particles).gameObject);
-		GameObject satisfaction = Prefab(prefabs, "SatisfactionController");
-		Add<PackedSprite>(satisfaction);
-		SatisfactionController satisfactionController = Add<SatisfactionController>(satisfaction);
-		satisfactionController.m_foregroundObject = Child<PackedSprite>(satisfaction, "Foreground").transform;
-		satisfactionController.m_backgroundObject = Child<PackedSprite>(satisfaction, "Background").transform;
-		gameMode.m_satisfactionControllerPrefab = Fill(satisfactionController).gameObject;
+		gameMode.m_satisfactionControllerPrefab = DestinationSatisfactionPrefab(prefabs);
 		Fill(gameMode);
 	}
 }

@@ -12,12 +12,8 @@ public static partial class Levels
 
 	private static void DestinationDance()
 	{
-		ScreenRoots();
-		Root("DestinationBackgroundRoot");
-		GameObject prefabs, stations;
-		GameObject stage = DestinationStage(out prefabs, out stations);
-		GameObject particles = Prefab(prefabs, "ParticleSystem");
-		GameObject checkbox = DestinationCheckbox(prefabs);
+		GameObject prefabs, stations, particles, checkbox;
+		GameObject stage = DestinationStage(out prefabs, out stations, out particles, out checkbox);
 
 		for (int i = 0; i < 8; ++i)
 		{
@@ -61,18 +57,5 @@ public static partial class Levels
 		gameMode.m_danceMicroGameSongInfo = new TextAsset(song.ToString(), null, "DanceSong");
 		gameMode.m_satisfactionControllerPrefab = DestinationSatisfactionPrefab(prefabs);
 		Fill(gameMode);
-	}
-
-	/// <summary>
-	/// The meter over a tourist (or a table): a heart sprite with its fill's foreground and background.
-	/// </summary>
-	private static GameObject DestinationSatisfactionPrefab(GameObject prefabs)
-	{
-		GameObject satisfaction = Prefab(prefabs, "SatisfactionController");
-		Add<PackedSprite>(satisfaction);
-		SatisfactionController satisfactionController = Add<SatisfactionController>(satisfaction);
-		satisfactionController.m_foregroundObject = Child<PackedSprite>(satisfaction, "Foreground").transform;
-		satisfactionController.m_backgroundObject = Child<PackedSprite>(satisfaction, "Background").transform;
-		return Fill(satisfactionController).gameObject;
 	}
 }

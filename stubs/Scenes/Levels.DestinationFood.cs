@@ -9,12 +9,8 @@ public static partial class Levels
 {
 	private static void DestinationFood()
 	{
-		ScreenRoots();
-		Root("DestinationBackgroundRoot");
-		GameObject prefabs, stations;
-		GameObject stage = DestinationStage(out prefabs, out stations);
-		GameObject particles = Prefab(prefabs, "ParticleSystem");
-		GameObject checkbox = DestinationCheckbox(prefabs);
+		GameObject prefabs, stations, particles, checkbox;
+		GameObject stage = DestinationStage(out prefabs, out stations, out particles, out checkbox);
 
 		for (int i = 0; i < 4; ++i)
 		{

@@ -9,12 +9,8 @@ public static partial class Levels
 {
 	private static void DestinationSightSeeing()
 	{
-		ScreenRoots();
-		Root("DestinationBackgroundRoot");
-		GameObject prefabs, stations;
-		GameObject stage = DestinationStage(out prefabs, out stations);
-		GameObject particles = Prefab(prefabs, "ParticleSystem");
-		GameObject checkbox = DestinationCheckbox(prefabs);
+		GameObject prefabs, stations, particles, checkbox;
+		GameObject stage = DestinationStage(out prefabs, out stations, out particles, out checkbox);
 
 		// A spot for each visitor there may be (one each: a station keeps its spots in the order they
 		// were reserved, and one given up moves the next visitor's spot onto a taken one).

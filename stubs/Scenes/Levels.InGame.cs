@@ -30,27 +30,16 @@ public static partial class Levels
 		Add<TextEffect>(floatingText);
 		inGameRoot.m_floatingMoneyTextPrefab = floatingText;
 
-		InGameMainMenu menu = Child<InGameMainMenu>(root, "InGameMainMenu");
-		menu.m_mainMenuYesNoPrompt = Prompt(root, "MainMenuYesNoPrompt", ScreenManager.ScreenType.Frontend, menu);
-		menu.m_worldMapYesNoPrompt = Prompt(root, "WorldMapYesNoPrompt", ScreenManager.ScreenType.WorldMap, menu);
-		InGameOptionsDialogPC options = Child<InGameOptionsDialogPC>(root, "OptionsDialogPC");
-		options.m_mainMenuWindow = menu;
-		menu.m_optionsDialogPC = options;
-		menu.m_optionsDialogIOS = Child<InGameOptionsDialogIOS>(root, "OptionsDialogIOS");
-
-		// Made first, so the bar is awake when the top bar sets its value while waking.
+		InGameMainMenu menu = InGameMenu(root);
 		ProgressBarAdvanced excitementBar = ProgressBar(root, "ExcitementProgressBar");
-		InGameTopInterfaceBar topBar = Child<InGameTopInterfaceBar>(root, "InGameTopInterfaceBar");
-		excitementBar.transform.parent = topBar.transform;
+		InGameTopInterfaceBar topBar = TopBar<InGameTopInterfaceBar>(root, excitementBar);
 		topBar.m_excitementProgressBar = excitementBar;
-		topBar.m_startWindowActive = true;
 		topBar.m_inGameMainMenu = menu;
 		topBar.m_addExcitementTrailPrefab = topBar.m_progressBarGlintPrefab = topBar.m_loseLifeTrailPrefab = particles;
 		topBar.m_lifeSprites = Children<PackedSprite>(topBar.gameObject, "LifeSprite", 3);
 		topBar.m_clockSprite = Child<PackedSprite>(topBar.gameObject, "ClockSprite");
 		topBar.m_clockSprite.animations = new UVAnimation[] { Frames("clock", 12) };
 		topBar.m_excitementProgressBarBadge = Child<PackedSprite>(topBar.gameObject, "ExcitementProgressBarBadge");
-		Add<MeshRenderer>(topBar.m_excitementProgressBarBadge.gameObject);
 		Add<RenderQueue>(topBar.m_excitementProgressBarBadge.gameObject).m_renderType = RenderQueue.RenderType.InterfaceTopBar;
 		inGameRoot.m_inGameTopInterfaceBar = topBar;
 
@@ -165,6 +154,42 @@ public static partial class Levels
 		}
 		game.m_likeEffectPrefab = game.m_dislikeEffectPrefab = particles;
 		return game;
+	}
+
+	/// <summary>
+	/// The pause menu of a day (at the agency or a destination) with its prompts and options windows.
+	/// </summary>
+	private static InGameMainMenu InGameMenu(GameObject root)
+	{
+		InGameMainMenu menu = Child<InGameMainMenu>(root, "InGameMainMenu");
+		menu.m_optionsDialogPC = MenuDialogs(root, menu, out menu.m_mainMenuYesNoPrompt, out menu.m_worldMapYesNoPrompt);
+		menu.m_optionsDialogIOS = Child<InGameOptionsDialogIOS>(root, "OptionsDialogIOS");
+		return menu;
+	}
+
+	/// <summary>
+	/// A pause menu's two prompts (to the main menu and to the world map; no goes back to the menu)
+	/// and its options window, which goes back to the menu too.
+	/// </summary>
+	private static InGameOptionsDialogPC MenuDialogs(GameObject root, Window menu, out Window mainMenuPrompt, out Window worldMapPrompt)
+	{
+		mainMenuPrompt = Prompt(root, "MainMenuYesNoPrompt", ScreenManager.ScreenType.Frontend, menu);
+		worldMapPrompt = Prompt(root, "WorldMapYesNoPrompt", ScreenManager.ScreenType.WorldMap, menu);
+		InGameOptionsDialogPC options = Child<InGameOptionsDialogPC>(root, "OptionsDialogPC");
+		options.m_mainMenuWindow = menu;
+		return options;
+	}
+
+	/// <summary>
+	/// A top bar, named after its type and shown from the start, over its progress bar: the caller
+	/// makes the bar first, so the bar is awake when the top bar sets its value while waking.
+	/// </summary>
+	private static T TopBar<T>(GameObject root, ProgressBarAdvanced bar) where T : Window
+	{
+		T topBar = Child<T>(root, typeof(T).Name);
+		bar.transform.parent = topBar.transform;
+		topBar.m_startWindowActive = true;
+		return topBar;
 	}
 
 	private static YesNoDialog Prompt(GameObject parent, string name, ScreenManager.ScreenType yesScreen, Window noWindow)

@@ -29,24 +29,16 @@ public static partial class Levels
 		shopRoot.m_shop = shop;
 
 		ShopMainMenu menu = Child<ShopMainMenu>(root, "ShopMainMenu");
-		menu.m_mainMenuYesNoPrompt = Prompt(root, "MainMenuYesNoPrompt", ScreenManager.ScreenType.Frontend, menu);
-		menu.m_worldMapYesNoPrompt = Prompt(root, "WorldMapYesNoPrompt", ScreenManager.ScreenType.WorldMap, menu);
-		InGameOptionsDialogPC options = Child<InGameOptionsDialogPC>(root, "OptionsDialogPC");
-		options.m_mainMenuWindow = menu;
-		menu.m_optionsDialogPC = options;
+		menu.m_optionsDialogPC = MenuDialogs(root, menu, out menu.m_mainMenuYesNoPrompt, out menu.m_worldMapYesNoPrompt);
 
-		// Made first (with its scrolling layer), so the bar is awake when the top bar sets its value
-		// while waking.
+		// The bar and its scrolling layer are made before the top bar (TopBar).
 		ProgressBarAdvanced appealBar = ProgressBar(root, "AppealProgressBar");
 		appealBar.m_scrollingFillLayer = Fill(Child<ProgressBarLayer>(appealBar.gameObject, "ScrollingFillLayer"));
-		ShopTopInterfaceBar topBar = Child<ShopTopInterfaceBar>(root, "ShopTopInterfaceBar");
-		appealBar.transform.parent = topBar.transform;
+		ShopTopInterfaceBar topBar = TopBar<ShopTopInterfaceBar>(root, appealBar);
 		topBar.m_appealProgressBar = appealBar;
-		topBar.m_startWindowActive = true;
 		topBar.m_shopMainMenu = menu;
 		topBar.m_addAppealTrailPrefab = topBar.m_progressBarGlintPrefab = particles;
 		topBar.m_appealProgressBarBadge = Child<PackedSprite>(topBar.gameObject, "AppealProgressBarBadge");
-		Add<MeshRenderer>(topBar.m_appealProgressBarBadge.gameObject);
 		Add<RenderQueue>(topBar.m_appealProgressBarBadge.gameObject).m_renderType = RenderQueue.RenderType.InterfaceTopBar;
 		shopRoot.m_shopTopInterfaceBar = topBar;
 

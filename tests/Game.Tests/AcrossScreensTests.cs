@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Runs;
 
 public class AcrossScreensTests
 {
@@ -14,18 +15,15 @@ public class AcrossScreensTests
 	/// </summary>
 	internal static GameRun WorldMap(Global.LocationType location, Action<ProfileManager.PlayerProfile> setup, string saveFolder = null)
 	{
-		GameRun run = new GameRun(saveFolder: saveFolder).Do("wait 6");
-		if (saveFolder == null)
+		GameRun run = saveFolder != null ? new GameRun(saveFolder: saveFolder).Do("wait 6") : NewProfile(profile =>
 		{
-			ProfileManager.Instance.CreateProfile(ProfileManager.SlotType.Slot1, "Ann", true);
-			ProfileManager.PlayerProfile profile = ProfileManager.Instance.CurrentPlayerProfile;
 			for (int tutorial = 0; tutorial < (int)Global.TutorialType.Num; ++tutorial)
 			{
 				profile.SetHasSeenTutorial((Global.TutorialType)tutorial, true);
 			}
 			profile.DestinationTravelUnlocked = true;
 			setup(profile);
-		}
+		});
 		Game.CurrentLocation = location;
 		ScreenManager.Instance.LoadAndChangeScreen(ScreenManager.ScreenType.WorldMap);
 		return run.Do("wait 1.5");

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Destinations;
 
 /// <summary>
 /// A day at the beach (J32) and the destination's end (J36), flown to from the travel map with a full
@@ -11,7 +12,6 @@ public class BeachTests
 {
 	private const string Stations = "StageRoot/Stations/";
 	private const string Tourists = "StageRoot/CharacterManager/";
-	private const string Root = "DestinationRoot/";
 	private const string Slush = "DestinationTypeRoot/MicroGameSlush/";
 	private const string Turn = "DestinationTypeRoot/MicroGameSunTanTurn/";
 
@@ -21,25 +21,7 @@ public class BeachTests
 	/// </summary>
 	private static GameRun Beach(Action<ProfileManager.PlayerProfile> setup = null)
 	{
-		return AcrossScreensTests.WorldMap(Global.LocationType.Location1, profile =>
-		{
-			profile.AddFlightData(Global.LocationType.Location1, Global.FlightDestinationType.MayanRiviera, new ProfileManager.PlayerProfile.FlightData { m_numPassengers = 8 });
-			setup?.Invoke(profile);
-		}).Do("tap WorldMapRoot/WorldMapLogBook/Travel/TravelButton\nwait 2\ntap TravelMapRoot/TravelMapInterfaceScreen/PlayButton\nwait 2");
-	}
-
-	private static void Beginner(ProfileManager.PlayerProfile profile)
-	{
-		profile.Difficulty = Global.DifficultyType.Beginner;
-	}
-
-	private static void WaitFor(GameRun run, Func<bool> condition, float seconds, string what = "")
-	{
-		for (float waited = 0.0f; !condition(); waited += 0.1f)
-		{
-			Assert.True(waited < seconds, "waited " + seconds + " s in vain " + what);
-			run.Do("wait 0.1");
-		}
+		return FlyTo(Global.FlightDestinationType.MayanRiviera, setup);
 	}
 
 	private static GameModeDestinationBeach Mode()
@@ -47,24 +29,9 @@ public class BeachTests
 		return (GameModeDestinationBeach)ScreenManager.Instance.CurrentScreen.GameMode;
 	}
 
-	private static DestinationTopInterfaceBar Bar()
-	{
-		return ((DestinationScreen)ScreenManager.Instance.CurrentScreen).DestinationRoot.m_destinationTopInterfaceBar;
-	}
-
 	private static float Satisfaction(Customer tourist)
 	{
 		return tourist.GetComponent<GameModeDestinationBeachCustomer>().SatisfactionController.Satisfaction;
-	}
-
-	private static bool HasWish(Customer tourist)
-	{
-		return tourist.WaitingForServiceAtStation || tourist.WaitingToMoveToAnotherStation;
-	}
-
-	private static List<GameObject> Carried()
-	{
-		return CharacterManager.Player.GetItemsBeingCarried();
 	}
 
 	/// <summary>
@@ -312,19 +279,7 @@ public class BeachTests
 		ProfileManager.PlayerProfile profile = ProfileManager.Instance.CurrentPlayerProfile;
 		int satisfaction = profile.GetLocationData(Global.LocationType.Location1).m_satisfactionEarned;
 		ServeEveryone(run);
-		int tourists = CharacterManager.Instance.CustomerSpawnData.m_numSpawned;
-		Assert.Equal(tourists, Bar().CustomersServed);
-		Assert.Equal(0, Bar().CustomersLost);
-
-		WaitFor(run, () => run.Find(Root + "DestinationTallyScreen/ContinueButton").active, 10.0f);
-		string show = run.Show();
-		Assert.Contains("text " + Root + "DestinationTallyScreen/CustomersServedLabel: " + tourists, show);
-		Assert.Contains("text " + Root + "DestinationTallyScreen/CustomersLostLabel: 0", show);
-		Assert.Equal(satisfaction + tourists, profile.GetLocationData(Global.LocationType.Location1).m_satisfactionEarned);
-		Assert.Null(profile.GetFlightData(Global.LocationType.Location1, Global.FlightDestinationType.MayanRiviera));
-
-		run.Do("tap " + Root + "DestinationTallyScreen/ContinueButton\nwait 2");
-		Assert.Equal(ScreenManager.ScreenType.WorldMap, GameRun.CurrentScreen);
+		AssertTheTallyBanksTheDay(run, profile, satisfaction, Global.FlightDestinationType.MayanRiviera);
 	}
 
 	/// <summary>

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static Destinations;
 
 /// <summary>
 /// A night at the dance (J34), flown to from the travel map with a full plane to the Galapagos: the
@@ -9,7 +10,6 @@ using Xunit;
 public class DanceTests
 {
 	private const string Game = "DestinationTypeRoot/MicroGameDance/";
-	private const string Root = "DestinationRoot/";
 
 	/// <summary>
 	/// From the world map of the first agency at the rank that flies to the Galapagos (every tutorial
@@ -17,42 +17,12 @@ public class DanceTests
 	/// </summary>
 	private static GameRun Dance(Action<ProfileManager.PlayerProfile> setup = null)
 	{
-		return AcrossScreensTests.WorldMap(Global.LocationType.Location1, profile =>
-		{
-			profile.SetServiceRank(Global.LocationType.Location1, RankManager.ServiceRank.Rank3);
-			profile.SetHasSeenRankUpSequenceFor(Global.LocationType.Location1, RankManager.ServiceRank.Rank3, true);
-			profile.AddFlightData(Global.LocationType.Location1, Global.FlightDestinationType.Galapagos, new ProfileManager.PlayerProfile.FlightData { m_numPassengers = 8 });
-			setup?.Invoke(profile);
-		}).Do("tap WorldMapRoot/WorldMapLogBook/Travel/TravelButton\nwait 2\ntap TravelMapRoot/TravelMapInterfaceScreen/PlayButton\nwait 2");
-	}
-
-	private static void Beginner(ProfileManager.PlayerProfile profile)
-	{
-		profile.Difficulty = Global.DifficultyType.Beginner;
-	}
-
-	private static void WaitFor(GameRun run, Func<bool> condition, float seconds, string what = "")
-	{
-		for (float waited = 0.0f; !condition(); waited += 0.1f)
-		{
-			Assert.True(waited < seconds, "waited " + seconds + " s in vain " + what);
-			run.Do("wait 0.1");
-		}
+		return FlyTo(Global.FlightDestinationType.Galapagos, setup, RankManager.ServiceRank.Rank3);
 	}
 
 	private static MicroGameDance DanceGame()
 	{
 		return ((DestinationTypeDanceRoot)((DestinationScreen)ScreenManager.Instance.CurrentScreen).DestinationTypeRoot).m_microGameDance;
-	}
-
-	private static string State()
-	{
-		return ScreenManager.Instance.CurrentScreen.GameMode.GameStateController.CurrentState.Name;
-	}
-
-	private static DestinationTopInterfaceBar Bar()
-	{
-		return ((DestinationScreen)ScreenManager.Instance.CurrentScreen).DestinationRoot.m_destinationTopInterfaceBar;
 	}
 
 	private static float Satisfaction(Customer dancer)
@@ -120,15 +90,12 @@ public class DanceTests
 		WaitFor(run, () => State() == "InGame", 10.0f);
 		Assert.Contains("control " + Game + "UpButton", run.Show());
 		DanceUntil(run, () => run.Find(Root + "DestinationTallyScreen").active, 200.0f);
-		int dancers = CharacterManager.Instance.CustomerSpawnData.m_numSpawned;
+		int dancers = AssertEveryoneServed();
 		Assert.Equal(((GameModeDestinationDance)ScreenManager.Instance.CurrentScreen.GameMode).m_maxCustomersForStage, dancers);
-		Assert.Equal(dancers, Bar().CustomersServed);
-		Assert.Equal(0, Bar().CustomersLost);
 		Assert.False(run.Find(Game.TrimEnd('/')).active);
 		// 40 arrows in a row at the Galapagos.
 		Assert.True(TrophyManager.Instance.IsTrophyUnlocked(TrophyManager.TrophyType.Trophy08_Location01_DoTheDarwin));
-		WaitFor(run, () => run.Find(Root + "DestinationTallyScreen/ContinueButton").active, 10.0f);
-		Assert.Contains("text " + Root + "DestinationTallyScreen/CustomersServedLabel: " + dancers, run.Show());
+		AssertTallyShows(run, dancers);
 	}
 
 	/// <summary>
@@ -220,10 +187,6 @@ public class DanceTests
 		Assert.Equal(0.0f, Satisfaction(dancer));
 		Assert.InRange(Bar().CustomersLost, 1, 2);
 		Assert.Equal(3 - Bar().CustomersLost, Bar().NumLivesRemaining);
-		WaitFor(run, () => State() == "Failed", 60.0f);
-		Assert.Equal(0, Bar().NumLivesRemaining);
-		Assert.Equal(0, Bar().CustomersServed);
-		run.Do("wait 1");
-		Assert.Contains("control " + Root + "DestinationFailedScreen/YesButton", run.Show());
+		AssertTheTripFails(run, 60.0f);
 	}
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Destinations;
 
 /// <summary>
 /// A day at the food destination (J33) and its end (J36), flown to from the travel map with a full
@@ -12,7 +13,6 @@ public class FoodTests
 {
 	private const string Stations = "StageRoot/Stations/";
 	private const string Diners = "StageRoot/CharacterManager/";
-	private const string Root = "DestinationRoot/";
 	private const string Barista = "DestinationTypeRoot/MicroGameBarista/";
 	// The dishes on the pass, spot by spot.
 	private static readonly FoodPlateStation.FoodType[] Pass = { FoodPlateStation.FoodType.CheeseCake, FoodPlateStation.FoodType.Steak, FoodPlateStation.FoodType.Soup, FoodPlateStation.FoodType.Salad };
@@ -23,35 +23,12 @@ public class FoodTests
 	/// </summary>
 	private static GameRun Food(Action<ProfileManager.PlayerProfile> setup = null)
 	{
-		return AcrossScreensTests.WorldMap(Global.LocationType.Location1, profile =>
-		{
-			profile.AddFlightData(Global.LocationType.Location1, Global.FlightDestinationType.NewYork, new ProfileManager.PlayerProfile.FlightData { m_numPassengers = 8 });
-			setup?.Invoke(profile);
-		}).Do("tap WorldMapRoot/WorldMapLogBook/Travel/TravelButton\nwait 2\ntap TravelMapRoot/TravelMapInterfaceScreen/PlayButton\nwait 2");
-	}
-
-	private static void Beginner(ProfileManager.PlayerProfile profile)
-	{
-		profile.Difficulty = Global.DifficultyType.Beginner;
-	}
-
-	private static void WaitFor(GameRun run, Func<bool> condition, float seconds, string what = "")
-	{
-		for (float waited = 0.0f; !condition(); waited += 0.1f)
-		{
-			Assert.True(waited < seconds, "waited " + seconds + " s in vain " + what);
-			run.Do("wait 0.1");
-		}
+		return FlyTo(Global.FlightDestinationType.NewYork, setup);
 	}
 
 	private static GameModeDestinationFood Mode()
 	{
 		return (GameModeDestinationFood)ScreenManager.Instance.CurrentScreen.GameMode;
-	}
-
-	private static DestinationTopInterfaceBar Bar()
-	{
-		return ((DestinationScreen)ScreenManager.Instance.CurrentScreen).DestinationRoot.m_destinationTopInterfaceBar;
 	}
 
 	private static bool Asks(Customer diner)
@@ -71,11 +48,6 @@ public class FoodTests
 	{
 		string balloon = diner.BalloonController.m_balloonSprite.GetCurAnim().name;
 		return Enum.GetValues<FoodPlateStation.FoodType>().First(dish => balloon == "request_foodplate_" + dish.ToString().ToLowerInvariant());
-	}
-
-	private static List<GameObject> Carried()
-	{
-		return CharacterManager.Player.GetItemsBeingCarried();
 	}
 
 	private static bool Holding(FoodPlateStation.FoodType dish)
@@ -366,19 +338,7 @@ public class FoodTests
 			run.Do("wait 0.5");
 			Assert.True(Time.time < 900.0f, "the day never ended");
 		}
-		int diners = CharacterManager.Instance.CustomerSpawnData.m_numSpawned;
-		Assert.Equal(diners, Bar().CustomersServed);
-		Assert.Equal(0, Bar().CustomersLost);
-
-		WaitFor(run, () => run.Find(Root + "DestinationTallyScreen/ContinueButton").active, 10.0f);
-		string show = run.Show();
-		Assert.Contains("text " + Root + "DestinationTallyScreen/CustomersServedLabel: " + diners, show);
-		Assert.Contains("text " + Root + "DestinationTallyScreen/CustomersLostLabel: 0", show);
-		Assert.Equal(satisfaction + diners, profile.GetLocationData(Global.LocationType.Location1).m_satisfactionEarned);
-		Assert.Null(profile.GetFlightData(Global.LocationType.Location1, Global.FlightDestinationType.NewYork));
-
-		run.Do("tap " + Root + "DestinationTallyScreen/ContinueButton\nwait 2");
-		Assert.Equal(ScreenManager.ScreenType.WorldMap, GameRun.CurrentScreen);
+		AssertTheTallyBanksTheDay(run, profile, satisfaction, Global.FlightDestinationType.NewYork);
 	}
 
 	/// <summary>
@@ -411,10 +371,6 @@ public class FoodTests
 		Assert.Equal(3 - seated.Count, Bar().NumLivesRemaining);
 		Assert.All(seated, lost => Assert.Equal("LeaveAgency", lost.BrainController.CurrentState.Name));
 
-		WaitFor(run, () => Mode().GameStateController.CurrentState.Name == "Failed", 120.0f);
-		Assert.Equal(0, Bar().NumLivesRemaining);
-		Assert.Equal(0, Bar().CustomersServed);
-		run.Do("wait 1");
-		Assert.Contains("control " + Root + "DestinationFailedScreen/YesButton", run.Show());
+		AssertTheTripFails(run, 120.0f);
 	}
 }

@@ -1,6 +1,7 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Runs;
 
 public class FrontendTests
 {
@@ -15,17 +16,6 @@ public class FrontendTests
 	{
 		return "tap FrontendRoot/ProfileSelectDialog/ProfileButton" + slot + "\nwait 1\ntype " + name
 			+ "\nkey Return\nwait 1\ntap FrontendRoot/DifficultySelectDialog/OkButton\nwait 1";
-	}
-
-	/// <summary>
-	/// Runs host commands; every tap must reach its control.
-	/// </summary>
-	static GameRun Play(GameRun run, string commands)
-	{
-		run.Do(commands);
-		Assert.DoesNotContain("does not take input", run.Output.ToString());
-		Assert.DoesNotContain("no object", run.Output.ToString());
-		return run;
 	}
 
 	static string Text(GameRun run, string path)

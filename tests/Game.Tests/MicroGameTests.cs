@@ -19,16 +19,14 @@ public class MicroGameTests
 	/// </summary>
 	private static GameRun StartDay(int stage = 0, Global.TutorialType unseenTutorial = Global.TutorialType.Num)
 	{
-		GameRun run = new GameRun().Do("wait 6");
-		ProfileManager.Instance.CreateProfile(ProfileManager.SlotType.Slot1, "Ann", true);
-		ProfileManager.PlayerProfile profile = ProfileManager.Instance.CurrentPlayerProfile;
-		for (Global.TutorialType tutorial = 0; tutorial < Global.TutorialType.Num; ++tutorial)
+		return WorkingDayTests.StartDay(profile =>
 		{
-			profile.SetHasSeenTutorial(tutorial, tutorial != unseenTutorial);
-		}
-		profile.SetLocationStageNumber(Global.LocationType.Location1, stage);
-		ScreenManager.Instance.LoadAndChangeScreen(ScreenManager.ScreenType.WorldMap);
-		return run.Do("wait 3\ntap WorldMapRoot/WorldMapLogBook/Play/PlayButtonActive\nwait 2");
+			for (Global.TutorialType tutorial = 0; tutorial < Global.TutorialType.Num; ++tutorial)
+			{
+				profile.SetHasSeenTutorial(tutorial, tutorial != unseenTutorial);
+			}
+			profile.SetLocationStageNumber(Global.LocationType.Location1, stage);
+		});
 	}
 
 	/// <summary>
@@ -296,21 +294,7 @@ public class MicroGameTests
 			{
 				games.Add(game);
 			}
-			foreach (Customer customer in CharacterManager.ActiveCustomers.ToArray())
-			{
-				if (customer.WaitingForServiceAtStation)
-				{
-					run.Do("click StageRoot/CharacterManager/" + customer.name);
-				}
-				else if (customer.WaitingToMoveToAnotherStation)
-				{
-					Station desk = Array.Find(StationManager.Stations, s => s.SatisfiesService(customer.DesiredService) && s.CheckAvailability(customer));
-					if (desk != null)
-					{
-						run.Do("drag StageRoot/CharacterManager/" + customer.name + " " + Desks + desk.name);
-					}
-				}
-			}
+			WorkingDayTests.MoveCustomersOn(run);
 			run.Do("wait 0.5");
 		}
 		// Every chain books a flight; the day's three customers asked for other games' services too.

@@ -2,6 +2,7 @@ using System;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static Runs;
 
 /// <summary>
 /// The shop (J37, J38): the furniture of Location1 is a plant to buy (500, then 1000 from Rank2 on)
@@ -26,16 +27,15 @@ public class ShopTests
 
 	private static GameRun Profile(Action<ProfileManager.PlayerProfile, ProfileManager.PlayerProfile.LocationData> setup)
 	{
-		GameRun run = new GameRun().Do("wait 6");
-		ProfileManager.Instance.CreateProfile(ProfileManager.SlotType.Slot1, "Ann", true);
-		ProfileManager.PlayerProfile profile = ProfileManager.Instance.CurrentPlayerProfile;
-		profile.ShoppingUnlocked = true;
-		for (Global.TutorialType tutorial = Global.TutorialType.WorldMapExplainBars; tutorial <= Global.TutorialType.WorldMapPlaneFull; ++tutorial)
+		return NewProfile(profile =>
 		{
-			profile.SetHasSeenTutorial(tutorial, true);
-		}
-		setup(profile, profile.GetLocationData(Game.CurrentLocation));
-		return run;
+			profile.ShoppingUnlocked = true;
+			for (Global.TutorialType tutorial = Global.TutorialType.WorldMapExplainBars; tutorial <= Global.TutorialType.WorldMapPlaneFull; ++tutorial)
+			{
+				profile.SetHasSeenTutorial(tutorial, true);
+			}
+			setup(profile, profile.GetLocationData(Game.CurrentLocation));
+		});
 	}
 
 	private static ProfileManager.PlayerProfile.PurchaseData Bought(string item)

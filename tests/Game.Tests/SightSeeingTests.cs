@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Destinations;
 
 /// <summary>
 /// A day of sightseeing (J35), flown to from the travel map with a full plane to the Niagara Falls:
@@ -12,7 +13,6 @@ public class SightSeeingTests
 {
 	private const string Stations = "StageRoot/Stations/";
 	private const string Visitors = "StageRoot/CharacterManager/";
-	private const string Root = "DestinationRoot/";
 	private const string Photograph = "DestinationTypeRoot/MicroGamePhotograph/";
 	private const string Panorama = "DestinationTypeRoot/MicroGameSightSeeing/";
 
@@ -23,18 +23,7 @@ public class SightSeeingTests
 	private static GameRun SightSeeing(Action<ProfileManager.PlayerProfile> setup = null)
 	{
 		Visits.Clear();
-		return AcrossScreensTests.WorldMap(Global.LocationType.Location1, profile =>
-		{
-			profile.SetServiceRank(Global.LocationType.Location1, RankManager.ServiceRank.Rank2);
-			profile.SetHasSeenRankUpSequenceFor(Global.LocationType.Location1, RankManager.ServiceRank.Rank2, true);
-			profile.AddFlightData(Global.LocationType.Location1, Global.FlightDestinationType.NiagaraFalls, new ProfileManager.PlayerProfile.FlightData { m_numPassengers = 8 });
-			setup?.Invoke(profile);
-		}).Do("tap WorldMapRoot/WorldMapLogBook/Travel/TravelButton\nwait 2\ntap TravelMapRoot/TravelMapInterfaceScreen/PlayButton\nwait 2");
-	}
-
-	private static void Beginner(ProfileManager.PlayerProfile profile)
-	{
-		profile.Difficulty = Global.DifficultyType.Beginner;
+		return FlyTo(Global.FlightDestinationType.NiagaraFalls, setup, RankManager.ServiceRank.Rank2);
 	}
 
 	/// <summary>
@@ -49,28 +38,9 @@ public class SightSeeingTests
 	}
 	private static readonly Dictionary<Customer, Visit> Visits = new Dictionary<Customer, Visit>();
 
-	private static void WaitFor(GameRun run, Func<bool> condition, float seconds, string what = "")
-	{
-		for (float waited = 0.0f; !condition(); waited += 0.1f)
-		{
-			Assert.True(waited < seconds, "waited " + seconds + " s in vain " + what);
-			run.Do("wait 0.1");
-		}
-	}
-
-	private static DestinationTopInterfaceBar Bar()
-	{
-		return ((DestinationScreen)ScreenManager.Instance.CurrentScreen).DestinationRoot.m_destinationTopInterfaceBar;
-	}
-
 	private static float Satisfaction(Customer visitor)
 	{
 		return ((GameModeDestinationSightSeeingCustomer)visitor.GameModeCustomer).SatisfactionController.Satisfaction;
-	}
-
-	private static bool HasWish(Customer visitor)
-	{
-		return visitor.WaitingForServiceAtStation || visitor.WaitingToMoveToAnotherStation;
 	}
 
 	/// <summary>
@@ -246,11 +216,8 @@ public class SightSeeingTests
 		Assert.Equal(new HashSet<string> { "move:Sightseeing", "Sightseeing", "move:Picture", "Info" }, served);
 		Assert.True(profile.GetHasSeenTutorial(Global.TutorialType.MicroGamePhotograph));
 		Assert.True(profile.GetHasSeenTutorial(Global.TutorialType.MicroGameSightSeeing));
-		int visitors = CharacterManager.Instance.CustomerSpawnData.m_numSpawned;
-		Assert.Equal(visitors, Bar().CustomersServed);
-		Assert.Equal(0, Bar().CustomersLost);
-		WaitFor(run, () => run.Find(Root + "DestinationTallyScreen/ContinueButton").active, 10.0f);
-		Assert.Contains("text " + Root + "DestinationTallyScreen/CustomersServedLabel: " + visitors, run.Show());
+		int visitors = AssertEveryoneServed();
+		AssertTallyShows(run, visitors);
 	}
 
 	/// <summary>

@@ -1,4 +1,5 @@
 using Xunit;
+using static Runs;
 
 public class StartTests
 {
@@ -32,11 +33,7 @@ public class StartTests
 	[Fact]
 	public void WithAProfileTheTitleShowsItsName()
 	{
-		GameRun first = new GameRun().Do("wait 6");
-		ProfileManager.Instance.CreateProfile(ProfileManager.SlotType.Slot1, "Ann", true);
-		ProfileManager.Instance.WriteProfiles();
-
-		GameRun run = new GameRun(saveFolder: first.SaveFolder).Do("wait 6");
+		GameRun run = AtTitle();
 		Assert.Contains("text FrontendRoot/TitleScreen/CurrentProfilePlayerName: Ann", run.Show());
 		Assert.DoesNotContain("ProfileSelectDialog/ProfileButton1", run.Show());
 	}

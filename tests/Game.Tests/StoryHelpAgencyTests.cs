@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static Runs;
 
 public class StoryHelpAgencyTests
 {
@@ -9,32 +10,6 @@ public class StoryHelpAgencyTests
 	private const string Help = "HowToPlayRoot/HowToPlayInterfaceScreen/";
 	private const string Map = "AgencyMapRoot/AgencyMapInterfaceScreen/";
 	private const string Book = Map + "LogBookContainer/LogBook";
-
-	/// <summary>
-	/// A run at the title with a saved current profile "Ann", set up as the test needs.
-	/// </summary>
-	private static GameRun AtTitle(Action<ProfileManager.PlayerProfile> setup = null)
-	{
-		GameRun first = new GameRun().Do("wait 6");
-		ProfileManager.Instance.CreateProfile(ProfileManager.SlotType.Slot1, "Ann", true);
-		if (setup != null)
-		{
-			setup(ProfileManager.Instance.CurrentPlayerProfile);
-		}
-		ProfileManager.Instance.WriteProfiles();
-		return new GameRun(saveFolder: first.SaveFolder).Do("wait 6");
-	}
-
-	/// <summary>
-	/// Runs host commands; every tap must reach its control.
-	/// </summary>
-	private static GameRun Play(GameRun run, string commands)
-	{
-		run.Do(commands);
-		Assert.DoesNotContain("does not take input", run.Output.ToString());
-		Assert.DoesNotContain("no object", run.Output.ToString());
-		return run;
-	}
 
 	private static void IntroSeen(ProfileManager.PlayerProfile profile)
 	{

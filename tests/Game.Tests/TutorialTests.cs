@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static Runs;
 
 /// <summary>
 /// The career tutorial's day (J29), its skip (J30) and its end when started from the help pages (J13),
@@ -19,9 +20,7 @@ public class TutorialTests
 	/// </summary>
 	private static GameRun StartTutorial(Global.LocationType location = Global.LocationType.Location1)
 	{
-		GameRun run = new GameRun().Do("wait 6");
-		ProfileManager.Instance.CreateProfile(ProfileManager.SlotType.Slot1, "Ann", true);
-		ProfileManager.Instance.CurrentPlayerProfile.SetHasSeenTutorial(Global.TutorialType.WorldMapExplainBars, true);
+		GameRun run = NewProfile(profile => profile.SetHasSeenTutorial(Global.TutorialType.WorldMapExplainBars, true));
 		Game.CurrentLocation = location;
 		ScreenManager.Instance.LoadAndChangeScreen(ScreenManager.ScreenType.WorldMap);
 		return Play(run, "wait 3\ntap WorldMapRoot/WorldMapLogBook/Play/PlayButtonActive\nwait 5");
@@ -32,23 +31,8 @@ public class TutorialTests
 	/// </summary>
 	private static GameRun StartTutorialFromHelp()
 	{
-		GameRun first = new GameRun().Do("wait 6");
-		ProfileManager.Instance.CreateProfile(ProfileManager.SlotType.Slot1, "Ann", true);
-		ProfileManager.Instance.WriteProfiles();
-		GameRun run = new GameRun(saveFolder: first.SaveFolder).Do("wait 6");
-		return Play(run, "tap FrontendRoot/TitleScreen/HowToPlayButton\nwait 1.5\ntap HowToPlayRoot/HowToPlayInterfaceScreen/TutorialButton\nwait 1\n" +
+		return Play(AtTitle(), "tap FrontendRoot/TitleScreen/HowToPlayButton\nwait 1.5\ntap HowToPlayRoot/HowToPlayInterfaceScreen/TutorialButton\nwait 1\n" +
 			"tap HowToPlayRoot/PlayTutorialYesNoDialog/YesButton\nwait 6");
-	}
-
-	/// <summary>
-	/// Runs host commands; every tap and click must reach its object.
-	/// </summary>
-	private static GameRun Play(GameRun run, string commands)
-	{
-		run.Do(commands);
-		Assert.DoesNotContain("does not take input", run.Output.ToString());
-		Assert.DoesNotContain("no object", run.Output.ToString());
-		return run;
 	}
 
 	private static void WaitFor(GameRun run, Func<bool> condition)

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static Runs;
 
 /// <summary>
 /// A working day at the agency (J24, J26, J27, J28), played through the host from the world map with a
@@ -14,13 +15,22 @@ public class WorkingDayTests
 
 	private static GameRun StartDay(Global.DifficultyType difficulty = Global.DifficultyType.Casual)
 	{
-		GameRun run = new GameRun().Do("wait 6");
-		ProfileManager.Instance.CreateProfile(ProfileManager.SlotType.Slot1, "Ann", true);
-		ProfileManager.PlayerProfile profile = ProfileManager.Instance.CurrentPlayerProfile;
-		profile.Difficulty = difficulty;
-		profile.SetHasSeenTutorial(Global.TutorialType.Career, true);
-		profile.SetHasSeenTutorial(Global.TutorialType.MicroGameFlight, true);
-		profile.SetHasSeenTutorial(Global.TutorialType.WorldMapExplainBars, true);
+		return StartDay(profile =>
+		{
+			profile.Difficulty = difficulty;
+			profile.SetHasSeenTutorial(Global.TutorialType.Career, true);
+			profile.SetHasSeenTutorial(Global.TutorialType.MicroGameFlight, true);
+			profile.SetHasSeenTutorial(Global.TutorialType.WorldMapExplainBars, true);
+		});
+	}
+
+	/// <summary>
+	/// A working day at the agency, played from the world map with a new profile set up as the test
+	/// needs.
+	/// </summary>
+	internal static GameRun StartDay(Action<ProfileManager.PlayerProfile> setup)
+	{
+		GameRun run = NewProfile(setup);
 		ScreenManager.Instance.LoadAndChangeScreen(ScreenManager.ScreenType.WorldMap);
 		return run.Do("wait 3\ntap WorldMapRoot/WorldMapLogBook/Play/PlayButtonActive\nwait 2");
 	}
@@ -76,29 +86,37 @@ public class WorkingDayTests
 	}
 
 	/// <summary>
-	/// Plays as a player would until the day's tally shows: a customer at a desk is dragged to a desk
-	/// offering what it wants, or clicked to have the clerk serve it.
+	/// Moves the customers on as a player would: one waiting at a desk is clicked to have the clerk
+	/// serve it, one waiting to move is dragged to a free desk offering what it wants.
+	/// </summary>
+	internal static void MoveCustomersOn(GameRun run)
+	{
+		foreach (Customer customer in CharacterManager.ActiveCustomers.ToArray())
+		{
+			if (customer.WaitingForServiceAtStation)
+			{
+				run.Do("click " + Customers + customer.name);
+			}
+			else if (customer.WaitingToMoveToAnotherStation)
+			{
+				Station desk = Array.Find(StationManager.Stations, s => s.SatisfiesService(customer.DesiredService) && s.CheckAvailability(customer));
+				if (desk != null)
+				{
+					run.Do("drag " + Customers + customer.name + " " + Desks + desk.name);
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Plays as a player would until the day's tally shows, booking the flight game's first offer.
 	/// </summary>
 	private static void ServeEveryone(GameRun run)
 	{
 		for (int i = 0; i < 300 && !run.Find("InGameRoot/InGameTallyScreen").active; ++i)
 		{
 			PlayTheFlightGame(run);
-			foreach (Customer customer in CharacterManager.ActiveCustomers.ToArray())
-			{
-				if (customer.WaitingForServiceAtStation)
-				{
-					run.Do("click " + Customers + customer.name);
-				}
-				else if (customer.WaitingToMoveToAnotherStation)
-				{
-					Station desk = Array.Find(StationManager.Stations, s => s.SatisfiesService(customer.DesiredService) && s.CheckAvailability(customer));
-					if (desk != null)
-					{
-						run.Do("drag " + Customers + customer.name + " " + Desks + desk.name);
-					}
-				}
-			}
+			MoveCustomersOn(run);
 			run.Do("wait 1");
 		}
 	}

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Runs;
 
 public class WorldMapTests
 {
@@ -13,15 +14,15 @@ public class WorldMapTests
 	/// </summary>
 	private static GameRun WorldMap(Global.LocationType location, Action<ProfileManager.PlayerProfile, ProfileManager.PlayerProfile.LocationData> setup, bool tutorialsSeen = true)
 	{
-		GameRun run = new GameRun().Do("wait 6");
-		ProfileManager.Instance.CreateProfile(ProfileManager.SlotType.Slot1, "Ann", true);
-		ProfileManager.PlayerProfile profile = ProfileManager.Instance.CurrentPlayerProfile;
-		for (Global.TutorialType tutorial = Global.TutorialType.WorldMapExplainBars; tutorial <= Global.TutorialType.WorldMapPlaneFull; ++tutorial)
+		GameRun run = NewProfile(profile =>
 		{
-			profile.SetHasSeenTutorial(tutorial, tutorialsSeen);
-		}
-		Game.CurrentLocation = location;
-		setup(profile, profile.GetLocationData(location));
+			for (Global.TutorialType tutorial = Global.TutorialType.WorldMapExplainBars; tutorial <= Global.TutorialType.WorldMapPlaneFull; ++tutorial)
+			{
+				profile.SetHasSeenTutorial(tutorial, tutorialsSeen);
+			}
+			Game.CurrentLocation = location;
+			setup(profile, profile.GetLocationData(location));
+		});
 		ScreenManager.Instance.LoadAndChangeScreen(ScreenManager.ScreenType.WorldMap);
 		return run.Do("wait 1.5");
 	}
