@@ -140,7 +140,7 @@ public class MicroGameTests
 		GameRun run = StartDay();
 		Customer customer = Serve(run, ServicesManager.ServiceType.Passport, "PlanningStation_Version1");
 		run.Do("drag " + Passport + "CurtainGesture/Button " + Passport + "MicroGamePortrait(Clone)\nwait 2");
-		Assert.Contains("text " + Passport + "HeaderLabel: Stamp the passport", run.Show());
+		Assert.Contains("text " + Passport + "HeaderLabel: Focus the camera", run.Show());
 
 		// Dragging the focus arrow onto the sweet spot, until the photo is sharp.
 		for (int i = 0; PhotoBlur(run) != 0; ++i)
@@ -148,7 +148,7 @@ public class MicroGameTests
 			Assert.True(i < 5, "the photo stays blurred");
 			run.Do("drag " + FocusButton + " " + Passport + "Camera/CameraFocusSweetSpot");
 		}
-		Assert.Equal("Passport ready!", Confirm(run, "MicroGamePassport"));
+		Assert.Equal("A sharp passport photo!", Confirm(run, "MicroGamePassport"));
 		Assert.Equal(4, customer.PatienceController.HeartsRemaining);
 	}
 
@@ -250,14 +250,14 @@ public class MicroGameTests
 		Customer customer = Serve(run, ServicesManager.ServiceType.Passport, "PlanningStation_Version1");
 		run.Do("drag " + Passport + "CurtainGesture/Button " + Passport + "CurtainGesture\nwait 2");
 		Assert.False(run.Find(Passport + "Camera").active);
-		Assert.Contains("text " + Passport + "HeaderLabel: Check the passport", run.Show());
+		Assert.Contains("text " + Passport + "HeaderLabel: Open the photo booth", run.Show());
 
 		run.Do("drag " + Passport + "CurtainGesture/Button " + Passport + "MicroGamePortrait(Clone)\nwait 2");
 		Assert.True(run.Find(FocusButton).active);
 		Assert.False(run.Find(Passport + "ConfirmButton").active);
 		run.Do("drag " + FocusButton + " " + Passport + "MicroGamePortrait(Clone)");
 		Assert.NotEqual(0, PhotoBlur(run));
-		Assert.Equal("Wrong stamp!", Confirm(run, "MicroGamePassport"));
+		Assert.Equal("A blurry photo!", Confirm(run, "MicroGamePassport"));
 		Assert.Equal(2, customer.PatienceController.HeartsRemaining);
 	}
 
