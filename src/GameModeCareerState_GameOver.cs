@@ -15,16 +15,9 @@ public class GameModeCareerState_GameOver : GameModeCareerState
 
 	private GameModeCareerState_GameOver.SubState m_subState;
 
-	private NotifierWindow m_endNotifierWindow;
-
 	public GameModeCareerState_GameOver(string name, GameStateController gameStateController)
 		: base(name, gameStateController)
 	{
-	}
-
-	~GameModeCareerState_GameOver()
-	{
-		m_endNotifierWindow = null;
 	}
 
 	public override void Enter(object param1, object param2)
@@ -33,7 +26,6 @@ public class GameModeCareerState_GameOver : GameModeCareerState
 		// the customers still inside.
 		CharacterManager.SpawnCustomers = false;
 
-		m_endNotifierWindow = null;
 		m_subState = SubState.WaitingForCustomersToLeave;
 	}
 
@@ -67,8 +59,7 @@ public class GameModeCareerState_GameOver : GameModeCareerState
 
 					inGameRoot.m_inGameTopInterfaceBar.ShowClock(false);
 
-					m_endNotifierWindow = inGameRoot.m_gameEndNotifierWindow;
-					m_endNotifierWindow.ShowWindow(false);
+					inGameRoot.m_gameEndNotifierWindow.ShowWindow(false);
 
 					if (inGameRoot.m_tallyMusicTrack != null)
 					{
@@ -79,7 +70,7 @@ public class GameModeCareerState_GameOver : GameModeCareerState
 
 			case SubState.ShowingEndNotifier:
 				// Wait until the notifier has slid away and no window holds focus.
-				if (m_endNotifierWindow.gameObject.active == false &&
+				if (inGameRoot.m_gameEndNotifierWindow.gameObject.active == false &&
 					InterfaceManager.DoesWindowAlreadyHaveFocus == false)
 				{
 					// Advanced first so the tally opens once.

@@ -14,11 +14,8 @@ public class GameModeCareerState_InGame : GameModeCareerState
 	public override void Enter(object param1, object param2)
 	{
 		InGameRoot inGameRoot = ((InGameScreen)ScreenManager.Instance.CurrentScreen).InGameRoot;
-		if (inGameRoot != null)
-		{
-			inGameRoot.m_gameStartNotifierWindow.ShowWindow(false);
-			inGameRoot.m_inGameTopInterfaceBar.ShowClock(true);
-		}
+		inGameRoot.m_gameStartNotifierWindow.ShowWindow(false);
+		inGameRoot.m_inGameTopInterfaceBar.ShowClock(true);
 
 		CharacterManager.Player.ReadyToAcceptTasks = true;
 		CharacterManager.Player.MotionController.ChangeState("Cheer", null, null);

@@ -5,16 +5,9 @@ using UnityEngine;
 /// </summary>
 public class GameModeCareerState_Intro : GameModeCareerState
 {
-	private Player m_player;
-
 	public GameModeCareerState_Intro(string name, GameStateController gameStateController)
 		: base(name, gameStateController)
 	{
-	}
-
-	~GameModeCareerState_Intro()
-	{
-		m_player = null;
 	}
 
 	public override void Enter(object param1, object param2)
@@ -23,8 +16,7 @@ public class GameModeCareerState_Intro : GameModeCareerState
 		CharacterManager.SpawnCustomers = false;
 		DayManager.ClockCountdownEnabled = false;
 
-		m_player = CharacterManager.Player;
-		m_player.BrainController.ChangeState("EnterAgency", null, null);
+		CharacterManager.Player.BrainController.ChangeState("EnterAgency", null, null);
 	}
 
 	public override void Exit()
@@ -33,7 +25,7 @@ public class GameModeCareerState_Intro : GameModeCareerState
 
 	public override void Update()
 	{
-		if (m_player.ArrivedAtMoveToLocation() == true)
+		if (CharacterManager.Player.ArrivedAtMoveToLocation() == true)
 		{
 			m_gameMode.GameStateController.ChangeState("InGame", null, null);
 		}

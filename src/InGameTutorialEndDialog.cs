@@ -66,20 +66,27 @@ public class InGameTutorialEndDialog : Window
 
                 CloseWindow();
 
-                ProfileManager.PlayerProfile playerProfile = ProfileManager.Instance.CurrentPlayerProfile;
-                // The tutorial is marked as seen before leaving. It returns to the frontend if it
-                // was opened from how-to-play, and otherwise goes on into the game.
-                playerProfile.SetHasSeenTutorial(Global.TutorialType.Career, true);
-
-                if (Game.LoadedTutorialFromHowToPlay == true)
-                {
-                    ScreenManager.Instance.LoadAndChangeScreen(ScreenManager.ScreenType.Frontend, false);
-                }
-                else
-                {
-                    ScreenManager.Instance.LoadAndChangeScreen(ScreenManager.ScreenType.InGame, false);
-                }
+                LeaveTutorial();
             }
+        }
+    }
+
+    /// <summary>
+    /// The tutorial is marked as seen before leaving. It returns to the frontend if it was opened
+    /// from how-to-play, and otherwise goes on into the game.
+    /// </summary>
+    public static void LeaveTutorial()
+    {
+        ProfileManager.PlayerProfile playerProfile = ProfileManager.Instance.CurrentPlayerProfile;
+        playerProfile.SetHasSeenTutorial(Global.TutorialType.Career, true);
+
+        if (Game.LoadedTutorialFromHowToPlay == true)
+        {
+            ScreenManager.Instance.LoadAndChangeScreen(ScreenManager.ScreenType.Frontend, false);
+        }
+        else
+        {
+            ScreenManager.Instance.LoadAndChangeScreen(ScreenManager.ScreenType.InGame, false);
         }
     }
 }

@@ -60,17 +60,7 @@ public class InGameTutorialSkipDialog : Window
 
 				// Skipping counts as having seen the tutorial, and leaves where its end would: the
 				// frontend when started from how-to-play, otherwise the working day.
-				ProfileManager.PlayerProfile playerProfile = ProfileManager.Instance.CurrentPlayerProfile;
-				playerProfile.SetHasSeenTutorial(Global.TutorialType.Career, true);
-
-				if (Game.LoadedTutorialFromHowToPlay == true)
-				{
-					ScreenManager.Instance.LoadAndChangeScreen(ScreenManager.ScreenType.Frontend, false);
-				}
-				else
-				{
-					ScreenManager.Instance.LoadAndChangeScreen(ScreenManager.ScreenType.InGame, false);
-				}
+				InGameTutorialEndDialog.LeaveTutorial();
 			}
 			else if (pointerInfo.targetObj == m_noButton)
 			{

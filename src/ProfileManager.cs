@@ -24,6 +24,16 @@ public class ProfileManager : Base
 	/// </summary>
 	public enum SlotType { None = -1, Slot1, Slot2, Slot3, Slot4, Slot5, Num };
 
+	/// <summary>
+	/// A reader standing on the node's own element, so GetAttribute reads that element's attributes.
+	/// </summary>
+	private static XmlReader ReadElement(XPathNavigator node)
+	{
+		XmlReader reader = node.ReadSubtree();
+		reader.Read();
+		return reader;
+	}
+
 	public class GlobalProfile
 	{
 		/// <summary>
@@ -78,7 +88,7 @@ public class ProfileManager : Base
 			{
 				return false;
 			}
-			XmlReader globalUserReader = globalUser.ReadSubtree(); globalUserReader.Read();
+			XmlReader globalUserReader = ReadElement(globalUser);
 
 			// Parse throws on a missing or malformed attribute. The exception is caught in
 			// ReadGlobalProfile, and any fields already assigned before the failure keep their new
@@ -443,7 +453,7 @@ public class ProfileManager : Base
 			{
 				return false;
 			}
-			XmlReader playerUserReader = playerUser.ReadSubtree(); playerUserReader.Read();
+			XmlReader playerUserReader = ReadElement(playerUser);
 
 			m_slot								= (ProfileManager.SlotType)(System.Int32.Parse(playerUserReader.GetAttribute("slot")));
 			m_difficulty						= (Global.DifficultyType)(System.Int32.Parse(playerUserReader.GetAttribute("difficulty")));
@@ -457,12 +467,12 @@ public class ProfileManager : Base
 			foreach (XPathNavigator locationData in playerUser.Select("locationdata"))
 			{
 				LocationData locationProfile		= new LocationData();
-				XmlReader locationDataProfileReader = locationData.ReadSubtree(); locationDataProfileReader.Read();
+				XmlReader locationDataProfileReader = ReadElement(locationData);
 
 				foreach (XPathNavigator purchaseData in locationData.Select("purchasedata"))
 				{
 					PurchaseData purchaseProfile		= new PurchaseData();
-					XmlReader purchaseDataProfileReader	= purchaseData.ReadSubtree(); purchaseDataProfileReader.Read();
+					XmlReader purchaseDataProfileReader	= ReadElement(purchaseData);
 					
 					String itemName			= purchaseDataProfileReader.GetAttribute("name");
 					purchaseProfile.m_version		= System.Int32.Parse(purchaseDataProfileReader.GetAttribute("version"));
@@ -477,7 +487,7 @@ public class ProfileManager : Base
 				foreach (XPathNavigator flightData in locationData.Select("flightdata"))
 				{
 					FlightData flightProfile							= new FlightData();
-					XmlReader flightDataProfileReader					= flightData.ReadSubtree(); flightDataProfileReader.Read();
+					XmlReader flightDataProfileReader					= ReadElement(flightData);
 					
 					Global.FlightDestinationType destinationType		= (Global.FlightDestinationType)(System.Int32.Parse(flightDataProfileReader.GetAttribute("type")));
 					flightProfile.m_numPassengers		= System.Int32.Parse(flightDataProfileReader.GetAttribute("numpassengers"));
@@ -491,7 +501,7 @@ public class ProfileManager : Base
 
 				foreach (XPathNavigator flightDestinationStage in locationData.Select("flightdestinationstage"))
 				{
-					XmlReader flightDestinationStageProfileReader	= flightDestinationStage.ReadSubtree(); flightDestinationStageProfileReader.Read();
+					XmlReader flightDestinationStageProfileReader	= ReadElement(flightDestinationStage);
 					
 					Global.FlightDestinationType destinationType	= (Global.FlightDestinationType)(System.Int32.Parse(flightDestinationStageProfileReader.GetAttribute("destination")));
 					// A destination index outside the array is ignored, so a save written with
@@ -504,7 +514,7 @@ public class ProfileManager : Base
 
 				foreach (XPathNavigator hasSeenRankUpSequence in locationData.Select("hasseenrankupsequence"))
 				{
-					XmlReader hasSeenRankUpSequenceReader	= hasSeenRankUpSequence.ReadSubtree(); hasSeenRankUpSequenceReader.Read();
+					XmlReader hasSeenRankUpSequenceReader	= ReadElement(hasSeenRankUpSequence);
 
 					RankManager.ServiceRank serviceRank	= (RankManager.ServiceRank)(System.Int32.Parse(hasSeenRankUpSequenceReader.GetAttribute("rank")));
 					locationProfile.m_hasSeenRankUpSequence[(int)serviceRank]	= System.Boolean.Parse(hasSeenRankUpSequenceReader.GetAttribute("value"));
@@ -571,7 +581,7 @@ public class ProfileManager : Base
 
 			foreach (XPathNavigator tutorialData in playerUser.Select("hasSeenTutorial"))
 			{
-				XmlReader tutorialDataReader = tutorialData.ReadSubtree(); tutorialDataReader.Read();
+				XmlReader tutorialDataReader = ReadElement(tutorialData);
 
 				String attributeValue	= tutorialDataReader.GetAttribute("type");
 				if (attributeValue != null)
@@ -593,7 +603,7 @@ public class ProfileManager : Base
 
 			foreach (XPathNavigator locationUnlockData in playerUser.Select("hasSeenLocationUnlockSequence"))
 			{
-				XmlReader locationUnlockDataReader	= locationUnlockData.ReadSubtree(); locationUnlockDataReader.Read();
+				XmlReader locationUnlockDataReader	= ReadElement(locationUnlockData);
 
 				String attributeValue	= locationUnlockDataReader.GetAttribute("type");
 				if (attributeValue != null)
@@ -616,7 +626,7 @@ public class ProfileManager : Base
 			foreach (XPathNavigator trophyData in playerUser.Select("trophydata"))
 			{
 				TrophyData trophyProfile		= new TrophyData();
-				XmlReader	trophyDataReader	= trophyData.ReadSubtree(); trophyDataReader.Read();
+				XmlReader	trophyDataReader	= ReadElement(trophyData);
 
 				String trophyName				= trophyDataReader.GetAttribute("id");
 				if (trophyName != null)

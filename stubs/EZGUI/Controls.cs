@@ -4,10 +4,8 @@ using UnityEngine;
 
 public class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 {
-	// Set by a scene: the text shown, and a method sent by name when whenToInvoke happens.
+	// Set by a scene: the text shown, and the event that acts (UIActionBtn reads it).
 	public string text = "";
-	public MonoBehaviour scriptWithMethodToInvoke;
-	public string methodToInvoke = "";
 	public POINTER_INFO.INPUT_EVENT whenToInvoke = POINTER_INFO.INPUT_EVENT.TAP;
 
 	protected int m_state;		// index of the shown state (UIButton.CONTROL_STATE for buttons)
@@ -15,7 +13,7 @@ public class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 	EZInputDelegate m_inputDelegate;
 	protected EZValueChangedDelegate m_changeDelegate;
 
-	public virtual string Text
+	public string Text
 	{
 		get { return text; }
 		set { text = value ?? ""; }
@@ -84,10 +82,6 @@ public class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 		{
 			m_inputDelegate(ref ptr);
 		}
-		if (ptr.evt == whenToInvoke && scriptWithMethodToInvoke != null && !string.IsNullOrEmpty(methodToInvoke))
-		{
-			scriptWithMethodToInvoke.gameObject.SendMessage(methodToInvoke, SendMessageOptions.DontRequireReceiver);
-		}
 	}
 }
 
@@ -112,8 +106,6 @@ public class UIButton : AutoSpriteControlBase
 // Takes typed characters while it has UIManager's focus (UIManager feeds it Input.inputString).
 public class UITextField : AutoSpriteControlBase
 {
-	public int maxLength = 0;		// 0: no limit
-
 	public override bool GotFocus()
 	{
 		return controlIsEnabled;
@@ -125,17 +117,13 @@ public class UITextField : AutoSpriteControlBase
 		return text;
 	}
 
-	// Takes the edited text (cut to maxLength); the value-changed delegate hears of each change.
+	// Takes the edited text; the value-changed delegate hears of each change.
 	// Setting Text does not call it, so the delegate may rewrite Text.
 	public override string SetInputText(string inputText, int insert)
 	{
 		if (inputText == null)
 		{
 			inputText = "";
-		}
-		if (maxLength > 0 && inputText.Length > maxLength)
-		{
-			inputText = inputText.Substring(0, maxLength);
 		}
 		if (inputText != text)
 		{
@@ -146,18 +134,5 @@ public class UITextField : AutoSpriteControlBase
 			}
 		}
 		return text;
-	}
-
-	public override string Text
-	{
-		get { return text; }
-		set
-		{
-			text = value ?? "";
-			if (maxLength > 0 && text.Length > maxLength)
-			{
-				text = text.Substring(0, maxLength);
-			}
-		}
 	}
 }

@@ -211,64 +211,23 @@ namespace UnityEngine
         }
     }
 
-    // For the scene stand-in: a named clip of a length in seconds, added to an Animation with AddClip.
-    public class AnimationClip : Object
-    {
-        internal float m_length;
-        public AnimationClip(string name, float length) { this.name = name; m_length = length; }
-    }
-
     public class AnimationState
     {
-        internal string m_name;
-        internal AnimationClip m_clip;
-        internal bool m_playing;
-        internal float m_startTime;
         public WrapMode wrapMode;
     }
 
-    // Legacy animation: named states made from clips; Play runs one (game time). isPlaying holds while a
-    // Default/Once/Clamp state is within its clip's length; Loop/PingPong/ClampForever play until another.
+    // Legacy animation, as the game's Door uses it. No scene gives an object an Animation or clips, so
+    // it has no states: the indexer gives null, Play finds nothing and nothing is playing.
     public class Animation : Behaviour
     {
-        readonly List<AnimationState> m_states = new List<AnimationState>();
-
-        // null when there is no state of that name, as in Unity.
-        public AnimationState this[string name]
-        {
-            get { foreach (AnimationState s in m_states) if (s.m_name == name) return s; return null; }
-        }
-
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            AnimationState s = this[newName];
-            if (s == null) { s = new AnimationState { m_name = newName }; m_states.Add(s); }
-            s.m_clip = clip;
-        }
+        public AnimationState this[string name] { get { return null; } }
 
         public bool Play(string name)
         {
-            AnimationState s = this[name];
-            if (s == null) { Debug.Log("The animation state " + name + " could not be played because it couldn't be found!"); return false; }
-            foreach (AnimationState o in m_states) o.m_playing = false;
-            s.m_playing = true;
-            s.m_startTime = Time.time;
-            return true;
+            Debug.Log("The animation state " + name + " could not be played because it couldn't be found!");
+            return false;
         }
 
-        public bool isPlaying
-        {
-            get
-            {
-                foreach (AnimationState s in m_states)
-                {
-                    if (!s.m_playing) continue;
-                    WrapMode m = s.wrapMode;
-                    if (m == WrapMode.Loop || m == WrapMode.PingPong || m == WrapMode.ClampForever) return true;
-                    if (Time.time - s.m_startTime < (s.m_clip == null ? 0f : s.m_clip.m_length)) return true;
-                }
-                return false;
-            }
-        }
+        public bool isPlaying { get { return false; } }
     }
 }

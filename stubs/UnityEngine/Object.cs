@@ -202,7 +202,7 @@ namespace UnityEngine
                 return n;
             }
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>)) return Activator.CreateInstance(t, v);
-            // Engine helper classes (AnimationState, AnimationCurve...): a shallow copy of their own.
+            // Engine helper classes (AnimationCurve, AnimationState...): a shallow copy of their own.
             if (t.Assembly == s_engine) return t.IsValueType ? v : s_memberwise.Invoke(v, null);
             if (!t.IsSerializable || t.Assembly == typeof(object).Assembly) return v;
             // A [Serializable] class or struct of the game: copied by value, as Unity serializes it.
