@@ -202,13 +202,15 @@ public static partial class Levels
 	}
 
 	/// <summary>
-	/// A bar with one fill layer 200 units long.
+	/// A bar with one fill layer 200 units long and its scrolling layer, each with its mesh before
+	/// anything sets the bar's value.
 	/// </summary>
 	private static ProgressBarAdvanced ProgressBar(GameObject parent, string name)
 	{
 		ProgressBarAdvanced bar = Child<ProgressBarAdvanced>(parent, name);
 		ProgressBarAdvanced.FillBarInfo fill = new ProgressBarAdvanced.FillBarInfo();
 		fill.m_layer = Fill(Child<ProgressBarLayer>(bar.gameObject, "FillLayer"));
+		bar.m_scrollingFillLayer = Fill(Child<ProgressBarLayer>(bar.gameObject, "ScrollingFillLayer"));
 		bar.m_fillBarInfos = new ProgressBarAdvanced.FillBarInfo[] { fill };
 		bar.m_maxFillBarWidth = 200.0f;
 		return bar;

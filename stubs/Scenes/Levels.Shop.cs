@@ -31,9 +31,8 @@ public static partial class Levels
 		ShopMainMenu menu = Child<ShopMainMenu>(root, "ShopMainMenu");
 		menu.m_optionsDialogPC = MenuDialogs(root, menu, out menu.m_mainMenuYesNoPrompt, out menu.m_worldMapYesNoPrompt);
 
-		// The bar and its scrolling layer are made before the top bar (TopBar).
+		// The bar is made before the top bar (TopBar).
 		ProgressBarAdvanced appealBar = ProgressBar(root, "AppealProgressBar");
-		appealBar.m_scrollingFillLayer = Fill(Child<ProgressBarLayer>(appealBar.gameObject, "ScrollingFillLayer"));
 		ShopTopInterfaceBar topBar = TopBar<ShopTopInterfaceBar>(root, appealBar);
 		topBar.m_appealProgressBar = appealBar;
 		topBar.m_shopMainMenu = menu;

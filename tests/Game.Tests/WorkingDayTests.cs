@@ -273,6 +273,10 @@ public class WorkingDayTests
 
 		run.Do("tap InGameRoot/InGameFlightDestinationTallyScreen/ContinueButton\nwait 2");
 		Assert.Equal(ScreenManager.ScreenType.WorldMap, GameRun.CurrentScreen);
+
+		// The second day starts with the excitement earned on the first.
+		Play(run, "wait 3\ntap WorldMapRoot/WorldMapLogBook/Play/PlayButtonActive\nwait 2");
+		Assert.Equal(excitement, Bar().Excitement);
 	}
 
 	[Fact]
