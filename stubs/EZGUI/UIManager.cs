@@ -62,6 +62,14 @@ public class UIManager : MonoBehaviour
 		}
 	}
 
+	// EZ GUI's UIManager is an object of the scene: a new level starts with input unlocked and
+	// nothing focused, whatever the old level's windows held.
+	void OnLevelWasLoaded(int level)
+	{
+		m_lockCount = 0;
+		m_focus = null;
+	}
+
 	public IUIObject FocusObject
 	{
 		get { return m_focus; }

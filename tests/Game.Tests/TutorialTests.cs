@@ -148,6 +148,7 @@ public class TutorialTests
 		Play(run, "tap " + Skip + "\nwait 1\ntap " + Tutorial + "SkipDialog/YesButton\nwait 2");
 		Assert.Equal(ScreenManager.ScreenType.InGame, GameRun.CurrentScreen);
 		Assert.True(TutorialSeen);
+		Assert.False(UIManager.instance.blockInput);
 	}
 
 	[Fact]
@@ -160,11 +161,16 @@ public class TutorialTests
 		Play(run, "tap " + Tutorial + "EndDialog/ContinueButton\nwait 2");
 		Assert.Equal(ScreenManager.ScreenType.Frontend, GameRun.CurrentScreen);
 		Assert.True(TutorialSeen);
+		// The frontend takes input at once.
+		Play(run, "tap FrontendRoot/TitleScreen/HowToPlayButton\nwait 1.5");
+		Assert.Equal(ScreenManager.ScreenType.HowToPlay, GameRun.CurrentScreen);
 
 		run = StartTutorialFromHelp();
 		Play(run, "tap " + Tutorial + "StartDialog/ContinueButton\nwait 1\ntap " + Skip + "\nwait 1\ntap " + Tutorial + "SkipDialog/YesButton\nwait 2");
 		Assert.Equal(ScreenManager.ScreenType.Frontend, GameRun.CurrentScreen);
 		Assert.True(TutorialSeen);
+		Play(run, "tap FrontendRoot/TitleScreen/HowToPlayButton\nwait 1.5");
+		Assert.Equal(ScreenManager.ScreenType.HowToPlay, GameRun.CurrentScreen);
 	}
 
 	[Fact]
