@@ -30,6 +30,7 @@ public static partial class Levels
 
 		ShopMainMenu menu = Child<ShopMainMenu>(root, "ShopMainMenu");
 		menu.m_optionsDialogPC = MenuDialogs(root, menu, out menu.m_mainMenuYesNoPrompt, out menu.m_worldMapYesNoPrompt);
+		menu.m_optionsDialogIOS = Child<InGameOptionsDialogIOS>(root, "OptionsDialogIOS");
 
 		// The bar is made before the top bar (TopBar).
 		ProgressBarAdvanced appealBar = ProgressBar(root, "AppealProgressBar");

@@ -141,6 +141,7 @@ public class ShopTests
 		Assert.Contains("control ShopRoot/MainMenuYesNoPrompt/YesButton", run.Show());
 		run.Do("tap ShopRoot/MainMenuYesNoPrompt/NoButton\nwait 1");
 		Assert.Contains("control ShopRoot/ShopMainMenu/ResumeButton", run.Show());
+		Assert.DoesNotContain("OptionsDialogIOS", run.Show());
 		run.Do("tap ShopRoot/ShopMainMenu/OptionsButton\nwait 1");
 		Assert.Contains("control ShopRoot/OptionsDialogPC/ApplyButton", run.Show());
 		run.Do("tap ShopRoot/OptionsDialogPC/ApplyButton\nwait 1\ntap ShopRoot/ShopMainMenu/WorldMapButton\nwait 1\ntap ShopRoot/WorldMapYesNoPrompt/YesButton\nwait 2");
