@@ -70,9 +70,17 @@ public class ScreenManager : Base
 	// Sort orders of the modal windows the darkness layer is showing behind, innermost last.
 	private List<int> m_darknessSortOrders = new List<int>();
 
+	// The game learns whether its window has focus only through OnApplicationFocus.
+	private bool m_hasFocus = true;
+
 	private void OnApplicationQuit()
 	{
 		m_instance = null;
+	}
+
+	private void OnApplicationFocus(bool value)
+	{
+		m_hasFocus = value;
 	}
 
 	public override void Awake()
@@ -162,12 +170,17 @@ public class ScreenManager : Base
 		m_darknessSortOrders.Clear();
 		HideDarknessLayer();
 
-		// Pauses asked for by the old screen end with it. A level played on its own, without the
-		// boot level, has no Game to resume.
+		// Pauses asked for by the old screen end with it, but not the one a window without focus
+		// holds. A level played on its own, without the boot level, has no Game to resume.
 		if (FindObjectOfType(typeof(Game)) != null)
 		{
 			Game.ForceResumeGame();
 			Game.ForceResumeAudio();
+			if (!m_hasFocus)
+			{
+				Game.PauseGame();
+				Game.PauseAudio();
+			}
 
 			// The level's objects read the mode while they wake.
 			Game.GameModeType = GameModeTypeOf(m_currentScreenType);

@@ -85,9 +85,10 @@ public class AcrossScreensTests
 	}
 
 	[Fact]
-	public void LosingFocusPausesTheGameAndItsAudioUntilFocusReturns()
+	public void LosingFocusPausesTheGameAndItsAudioUntilFocusReturnsEvenAcrossAScreenChange()
 	{
-		GameRun run = new GameRun().Do("wait 6\nfocus off\nwait 0.2");
+		GameRun run = WorldMap(Global.LocationType.Location1, profile => { }).Do("tap WorldMapRoot/WorldMapLogBook/Play/PlayButtonActive\nfocus off\nwait 2");
+		Assert.Equal(ScreenManager.ScreenType.InGame, GameRun.CurrentScreen);
 		Assert.True(Time.timeScale < 0.001f);
 		Assert.True(AudioListener.pause);
 
