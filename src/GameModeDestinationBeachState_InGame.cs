@@ -154,8 +154,6 @@ public class GameModeDestinationBeachState_InGame : GameModeDestinationBeachStat
 		if ( destinationBeachCustomer != null )
 		{
 			GameModeDestinationBeach destinationBeach = (GameModeDestinationBeach)m_gameMode;
-			// ObjectPoolReset clears a pooled guest's per-visit state.
-			destinationBeachCustomer.ObjectPoolReset();
 
 			if ( destinationBeachCustomer.SatisfactionController != null )
 			{
@@ -229,9 +227,15 @@ public class GameModeDestinationBeachState_InGame : GameModeDestinationBeachStat
 
 	/// <summary>
 	/// What the destination readies in a guest's part as SpawnCustomer gives it, before the guest
-	/// sets off: nothing here (the beach readies its guest once spawned).
+	/// sets off: the beach's guest is reset (its other settings are readied once spawned).
 	/// </summary>
 	protected virtual void PrepareCustomer( GameModeCustomer gameModeCustomer )
 	{
+		GameModeDestinationBeachCustomer destinationBeachCustomer = gameModeCustomer as GameModeDestinationBeachCustomer;
+		if ( destinationBeachCustomer != null )
+		{
+			// ObjectPoolReset clears a pooled guest's per-visit state.
+			destinationBeachCustomer.ObjectPoolReset();
+		}
 	}
 }

@@ -100,7 +100,6 @@ public class AutoSpriteBase : SpriteRoot
 		return -1;
 	}
 
-	public void PlayAnim(int index) { PlayAnim(index, 0); }
 	public void PlayAnim(string animName) { PlayAnim(GetStateIndex(animName), 0); }
 	public void PlayAnim(string animName, int frame) { PlayAnim(GetStateIndex(animName), frame); }
 

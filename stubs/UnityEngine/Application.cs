@@ -7,8 +7,7 @@ namespace UnityEngine
 {
     public static class Application
     {
-        public static void LoadLevel(string name) { Engine.QueueLoad(name, false); }
-        public static void LoadLevelAdditive(string name) { Engine.QueueLoad(name, true); }
+        public static void LoadLevelAdditive(string name) { Engine.QueueLoad(name); }
         public static void Quit() { Engine.Quit(); }
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
         public static bool isPlaying { get { return true; } }

@@ -15,7 +15,7 @@ namespace UnityEngine
         public bool orthographic;
         public float orthographicSize = 100f;
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f, farClipPlane = 1000f;
+        public float nearClipPlane = 0.3f;
         public DepthTextureMode depthTextureMode;
         Rect m_rect = new Rect(0f, 0f, 1f, 1f);
 
@@ -41,14 +41,14 @@ namespace UnityEngine
                 return null;
             }
         }
-        // Enabled cameras of active objects, by depth.
+        // Cameras of active objects, by depth.
         public static Camera[] allCameras
         {
             get
             {
                 List<Camera> r = new List<Camera>();
                 foreach (GameObject go in Engine.SceneObjects())
-                    if (go.m_active) foreach (Component c in go.m_components) if (c is Camera cam && !c.m_destroyed && cam.m_enabled) r.Add(cam);
+                    if (go.m_active) foreach (Component c in go.m_components) if (c is Camera cam && !c.m_destroyed) r.Add(cam);
                 r.Sort((a, b) => a.depth.CompareTo(b.depth));
                 return r.ToArray();
             }

@@ -20,7 +20,7 @@ namespace UnityEngine
         static readonly List<GameObject> s_objects = new List<GameObject>();
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<Object, float>> s_destroys = new List<KeyValuePair<Object, float>>();
-        static readonly List<KeyValuePair<string, bool>> s_loads = new List<KeyValuePair<string, bool>>();
+        static readonly List<string> s_loads = new List<string>();
         static readonly List<string> s_levelNames = new List<string>();
         static readonly List<GameObject> s_pending = new List<GameObject>();
         static int s_defer;
@@ -58,9 +58,9 @@ namespace UnityEngine
             RunDestroys();
             while (s_loads.Count > 0)
             {
-                KeyValuePair<string, bool> l = s_loads[0];
+                string l = s_loads[0];
                 s_loads.RemoveAt(0);
-                DoLoad(l.Key, l.Value);
+                DoLoad(l, true);
             }
             Input.EndFrame();
         }
@@ -75,12 +75,6 @@ namespace UnityEngine
         }
         public static void PressKey(KeyCode key) { Input.s_keysDown.Add(key); }
         public static void TypeText(string text) { Input.s_inputString += text; }
-        // The desktop resolution and the full-screen modes that Screen reports.
-        public static void SetDisplay(Resolution desktop, Resolution[] fullScreenModes)
-        {
-            Screen.s_desktop = desktop;
-            Screen.s_resolutions = (Resolution[])fullScreenModes.Clone();
-        }
 
         public static void Reset()
         {
@@ -115,7 +109,7 @@ namespace UnityEngine
                 if (go.m_active) foreach (Component c in go.m_components) if (c is MonoBehaviour b) r.Add(b);
             return r;
         }
-        static bool IsLive(MonoBehaviour b) { return !b.m_destroyed && b.m_enableCalled && b.m_gameObject.m_active && b.m_enabled; }
+        static bool IsLive(MonoBehaviour b) { return !b.m_destroyed && b.m_enableCalled && b.m_gameObject.m_active; }
 
         // ---- life cycle ----
         internal static void BeginDefer() { s_defer++; }
@@ -127,7 +121,7 @@ namespace UnityEngine
             foreach (GameObject go in pending) Sync(go);
         }
 
-        // Something changed on the object (activated, component added or enabled): bring its components
+        // Something changed on the object (activated or component added): bring its components
         // up to date (Awake once when active, OnEnable/OnDisable), unless a level or clone is being built.
         internal static void Touch(GameObject go)
         {
@@ -149,7 +143,7 @@ namespace UnityEngine
                     Call(c, "Awake");
                     if (c.m_destroyed) continue;
                 }
-                bool want = go.m_active && c.EnabledFlag;
+                bool want = go.m_active;
                 if (want && !c.m_enableCalled) { c.m_enableCalled = true; Call(c, "OnEnable"); }
                 else if (!want && c.m_enableCalled) { c.m_enableCalled = false; Call(c, "OnDisable"); }
             }
@@ -201,11 +195,11 @@ namespace UnityEngine
         {
             if (c.m_enableCalled) { c.m_enableCalled = false; Call(c, "OnDisable"); }
             if (c.m_awoken) { c.m_awoken = false; Call(c, "OnDestroy"); }
-            if (c is MonoBehaviour b) StopCoroutines(b, null);
+            if (c is MonoBehaviour b) StopCoroutines(b);
         }
 
         // ---- level loading ----
-        internal static void QueueLoad(string name, bool additive) { s_loads.Add(new KeyValuePair<string, bool>(name, additive)); }
+        internal static void QueueLoad(string name) { s_loads.Add(name); }
 
         static void DoLoad(string name, bool additive)
         {
@@ -342,10 +336,9 @@ namespace UnityEngine
                 if (w.m_waitFor == co && !w.m_done && !w.m_owner.m_destroyed && w.m_lastFrame < Time.frameCount && Time.time >= w.m_resumeTime) Resume(w);
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, string name)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (Coroutine co in s_coroutines)
-                if (co.m_owner == (object)owner && (name == null || co.m_name == name)) co.m_done = true;
+            foreach (Coroutine co in s_coroutines) if (co.m_owner == (object)owner) co.m_done = true;
         }
         static void StopCoroutines(GameObject go)
         {

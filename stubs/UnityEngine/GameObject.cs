@@ -67,8 +67,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && ReferenceEquals(GetComponent(req), null)) AddComponent(req);
+                if (ReferenceEquals(GetComponent(rc.m_Type0), null)) AddComponent(rc.m_Type0);
             Component c = AddComponentRaw(type);
             Engine.Touch(this);
             return c;
@@ -81,57 +80,42 @@ namespace UnityEngine
             return null;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-        public Component[] GetComponents(Type type) { return AsComponents(Collect(type, false, false)); }
-        public T[] GetComponents<T>() { return (T[])Collect(typeof(T), false, false); }
+        public T[] GetComponents<T>() { return (T[])Collect(typeof(T), false); }
 
         // Self first, then children depth first; only active objects.
         public Component GetComponentInChildren(Type type)
         {
-            Array all = Collect(type, true, false);
+            Array all = Collect(type, true);
             return all.Length > 0 ? (Component)all.GetValue(0) : null;
         }
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
-        public Component[] GetComponentsInChildren(Type type) { return AsComponents(Collect(type, true, false)); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return AsComponents(Collect(type, true, includeInactive)); }
-        public T[] GetComponentsInChildren<T>() { return (T[])Collect(typeof(T), true, false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return (T[])Collect(typeof(T), true, includeInactive); }
+        public T[] GetComponentsInChildren<T>() { return (T[])Collect(typeof(T), true); }
 
         // The array's runtime type is type[] so that callers can cast it.
-        Array Collect(Type type, bool children, bool includeInactive)
+        Array Collect(Type type, bool children)
         {
             List<Component> found = new List<Component>();
-            CollectInto(type, children, includeInactive, found);
+            CollectInto(type, children, found);
             Array arr = Array.CreateInstance(type, found.Count);
             for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
             return arr;
         }
-        static Component[] AsComponents(Array a)
+        void CollectInto(Type type, bool children, List<Component> found)
         {
-            Component[] c = a as Component[];
-            if (c != null) return c;
-            c = new Component[a.Length];
-            a.CopyTo(c, 0);
-            return c;
-        }
-        void CollectInto(Type type, bool children, bool includeInactive, List<Component> found)
-        {
-            if (children && !includeInactive && !m_active) return;
+            if (children && !m_active) return;
             foreach (Component c in m_components) if (!c.m_destroyed && type.IsInstanceOfType(c)) found.Add(c);
             if (children)
-                foreach (Transform t in m_transform.m_children) t.gameObject.CollectInto(type, true, includeInactive, found);
+                foreach (Transform t in m_transform.m_children) t.gameObject.CollectInto(type, true, found);
         }
 
         // Shortcuts of Unity 3.x.
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
         public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 
         // ---- messages ----
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's math types: Vector2, Vector3, Quaternion, Color, Rect, Mathf, Plane, Ray,
-// Bounds, AnimationCurve/Keyframe and WrapMode. They compute for real (Unity's documented conventions:
+// Bounds, AnimationCurve and WrapMode. They compute for real (Unity's documented conventions:
 // degrees, Euler order Z then X then Y, clamped Lerps, ToString with one decimal).
 using System;
 using System.Globalization;
@@ -341,42 +341,9 @@ namespace UnityEngine
         ClampForever = 8,
     }
 
-    public struct Keyframe
-    {
-        public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
-        }
-    }
-
-    // Keys sorted by time; between two keys a cubic Hermite over their out/in tangents; outside the keys
-    // the end values hold (Unity's default clamp).
+    // No scene builds a curve: a curve without keys evaluates to 0, as in Unity.
     public class AnimationCurve
     {
-        Keyframe[] m_keys;
-        public AnimationCurve(params Keyframe[] keys)
-        {
-            m_keys = keys == null ? new Keyframe[0] : (Keyframe[])keys.Clone();
-            Array.Sort(m_keys, (a, b) => a.time.CompareTo(b.time));
-        }
-
-        public float Evaluate(float time)
-        {
-            int n = m_keys.Length;
-            if (n == 0) return 0f;
-            if (time <= m_keys[0].time) return m_keys[0].value;
-            if (time >= m_keys[n - 1].time) return m_keys[n - 1].value;
-            int i = 0;
-            while (time > m_keys[i + 1].time) i++;
-            Keyframe k0 = m_keys[i], k1 = m_keys[i + 1];
-            float dt = k1.time - k0.time;
-            if (dt <= 0f) return k1.value;
-            if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent)) return k0.value; // stepped
-            float s = (time - k0.time) / dt, s2 = s * s, s3 = s2 * s;
-            float h00 = 2f * s3 - 3f * s2 + 1f, h10 = s3 - 2f * s2 + s, h01 = -2f * s3 + 3f * s2, h11 = s3 - s2;
-            return h00 * k0.value + h10 * dt * k0.outTangent + h01 * k1.value + h11 * dt * k1.inTangent;
-        }
+        public float Evaluate(float time) { return 0f; }
     }
 }

@@ -119,7 +119,6 @@ namespace UnityEngine
             {
                 if (c.m_destroyed || c is Transform) continue;
                 Component n = go.AddComponentRaw(c.GetType());
-                if (c is Behaviour b) ((Behaviour)n).m_enabled = b.m_enabled;
                 map[c] = n;
             }
             Engine.Touch(go);

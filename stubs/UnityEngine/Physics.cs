@@ -61,19 +61,6 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);   // all but "Ignore Raycast"
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers); }
-        // The nearest hit.
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
-        {
-            RaycastHit[] hits = RaycastAll(ray, distance, layerMask);
-            hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
-            return hits.Length > 0;
-        }
-
-        public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, float.PositiveInfinity, DefaultRaycastLayers); }
         // All hits, nearest first.
         public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
         {

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Screen: the window size and full-screen flag (1024x768 windowed at
-// start), the desktop resolution and the full-screen modes, which the host may set (Engine.SetDisplay).
+// start), the desktop resolution and the full-screen modes.
 namespace UnityEngine
 {
     public struct Resolution

@@ -2,8 +2,7 @@
 // RotateTo, RotateBy, ColorTo, PunchScale, Stop, Hash, EaseType). As in iTween, each call adds an iTween
 // component to the target GameObject; it waits `delay`, then takes its start values, tweens the real value
 // (position, scale, rotation, renderer material colour) over `time` seconds (scaled time, or real time with
-// `ignoretimescale`) along its `easetype`, honours `looptype`, sends its onstart/onupdate/oncomplete
-// messages, and destroys itself when done.
+// `ignoretimescale`) along its `easetype`, sends its oncomplete message, and destroys itself when done.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,8 +16,6 @@ public class iTween : MonoBehaviour
         easeInQuint, easeOutQuint, easeOutExpo, easeInOutCirc
     }
 
-    public enum LoopType { none, loop, pingPong }
-
     enum Kind { MoveTo, ScaleTo, RotateTo, RotateBy, ColorTo, PunchScale }
 
     // Every tween not yet finished or stopped, for Stop and for replacing a conflicting tween.
@@ -28,12 +25,11 @@ public class iTween : MonoBehaviour
     Hashtable args;
     float time, delay, elapsed, lastReal, createdReal;
     EaseType ease;
-    LoopType loop;
     bool local, realTime, begun, done;
 
     Vector3 from, to;             // move, scale, rotate (euler degrees), punch (start scale / amount)
     Vector3[] path;               // MoveTo with "path": the points the move goes through
-    Renderer[] renderers;         // ColorTo: the object's and (includechildren) its children's renderers
+    Renderer[] renderers;         // ColorTo: the object's and its children's renderers
     Color[] fromColors, toColors;
 
     public static Hashtable Hash(params object[] args)
@@ -69,10 +65,7 @@ public class iTween : MonoBehaviour
         t.args = args;
         t.time = t.Float("time", 1f);
         t.delay = t.Float("delay", 0f);
-        t.ease = args["easetype"] is string es ? (EaseType)Enum.Parse(typeof(EaseType), es, true)
-               : args["easetype"] != null ? (EaseType)args["easetype"] : EaseType.easeOutExpo;
-        t.loop = args["looptype"] is string ls ? (LoopType)Enum.Parse(typeof(LoopType), ls, true)
-               : args["looptype"] != null ? (LoopType)args["looptype"] : LoopType.none;
+        t.ease = args["easetype"] != null ? (EaseType)args["easetype"] : EaseType.easeOutExpo;
         t.local = t.Bool("islocal", false);
         t.realTime = t.Bool("ignoretimescale", false);
         t.createdReal = t.lastReal = Time.realtimeSinceStartup;
@@ -130,9 +123,9 @@ public class iTween : MonoBehaviour
                 to = XYZ(from);
                 if (args["path"] is Vector3[] pts && pts.Length > 0)
                 {
-                    // The move goes from the current position through every path point (iTween's movetopath).
+                    // The move goes from the current position through every path point.
                     var list = new List<Vector3>(pts);
-                    if (Bool("movetopath", true) && list[0] != from) list.Insert(0, from);
+                    if (list[0] != from) list.Insert(0, from);
                     if (list.Count == 1) list.Insert(0, from);
                     path = list.ToArray();
                     to = path[path.Length - 1];
@@ -158,8 +151,7 @@ public class iTween : MonoBehaviour
                 to = XYZ(Vector3.zero);
                 break;
             case Kind.ColorTo:
-                renderers = Bool("includechildren", true) ? gameObject.GetComponentsInChildren<Renderer>()
-                          : (renderer != null ? new[] { renderer } : new Renderer[0]);
+                renderers = gameObject.GetComponentsInChildren<Renderer>();
                 fromColors = new Color[renderers.Length];
                 toColors = new Color[renderers.Length];
                 for (int i = 0; i < renderers.Length; i++)
@@ -170,7 +162,6 @@ public class iTween : MonoBehaviour
                 }
                 break;
         }
-        Send("onstart");
     }
 
     // An angle difference brought into [-180, 180).
@@ -181,29 +172,16 @@ public class iTween : MonoBehaviour
     void Step()
     {
         float p = time > 0f ? elapsed / time : 1f;
-        if (loop == LoopType.none || time <= 0f)
+        if (p >= 1f - 1e-5f)
         {
-            if (p >= 1f - 1e-5f)
-            {
-                Apply(1f);
-                Send("onupdate");
-                done = true;
-                live.Remove(this);
-                Send("oncomplete");
-                Destroy(this);
-                return;
-            }
-            Apply(p);
+            Apply(1f);
+            done = true;
+            live.Remove(this);
+            Send("oncomplete");
+            Destroy(this);
+            return;
         }
-        else
-        {
-            // Looping tweens never complete: loop restarts from the start, pingPong runs back and forth.
-            int cycle = (int)MathF.Floor(p);
-            float f = p - cycle;
-            if (cycle >= 2) elapsed -= time * 2 * (cycle / 2);
-            Apply(loop == LoopType.pingPong && cycle % 2 == 1 ? 1f - f : f);
-        }
-        Send("onupdate");
+        Apply(p);
     }
 
     // Sets the tweened value for raw progress t in [0, 1].
