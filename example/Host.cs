@@ -1,6 +1,7 @@
 // The host's loop: boots the game the way Unity would start it and turns each command line into the
 // input of the frames that follow. Tests drive the game through the same class.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -36,6 +37,8 @@ public class Host
 		{
 			Execute(line);
 		}
+		// The end of the input closes the game as its window would.
+		Application.Quit();
 	}
 
 	public void Execute(string line)
@@ -186,6 +189,16 @@ public class Host
 	}
 
 	/// <summary>
+	/// Whether the object lies within the screen, seen by the camera that sees it: the GUI camera for
+	/// the interfaces and the GUI layer, the game camera for the stage.
+	/// </summary>
+	private static bool OnScreen(GameObject target, bool onGui)
+	{
+		Vector3 screen = ScreenPosition(target, onGui || target.layer == (int)Global.Layer.Interface2D);
+		return screen.x >= 0 && screen.x <= UnityEngine.Screen.width && screen.y >= 0 && screen.y <= UnityEngine.Screen.height;
+	}
+
+	/// <summary>
 	/// An object by its path from a root ("FrontendRoot/TitleScreen/StartButton"), active or not.
 	/// </summary>
 	public GameObject Find(string path)
@@ -208,24 +221,27 @@ public class Host
 	}
 
 	/// <summary>
-	/// What a player would see: the current screen, and the active controls and texts by path.
+	/// What a player would see: the current screen, and the active controls, texts, sprites (the
+	/// animation and frame they show) and progress bars by path, those off the screen left out.
 	/// </summary>
 	public string Show()
 	{
 		StringBuilder text = new StringBuilder();
 		ScreenManager screenManager = UnityEngine.Object.FindObjectOfType(typeof(ScreenManager)) as ScreenManager;
 		text.AppendLine("screen " + (screenManager != null ? screenManager.CurrentScreenType.ToString() : "None"));
+		// The active objects of the scene, prefabs left out.
+		HashSet<UnityEngine.Object> active = new HashSet<UnityEngine.Object>(UnityEngine.Object.FindObjectsOfType(typeof(GameObject)));
 		foreach (GameObject root in Engine.RootObjects)
 		{
-			Show(root.transform, root.name, text);
+			Show(root.transform, root.name, active, root.GetComponent<StageRoot>() == null, text);
 		}
 		return text.ToString();
 	}
 
-	private static void Show(Transform node, string path, StringBuilder text)
+	private static void Show(Transform node, string path, HashSet<UnityEngine.Object> active, bool onGui, StringBuilder text)
 	{
 		// As in Unity 3, an object's own flag decides: an active child of an inactive parent shows.
-		if (node.gameObject.active)
+		if (active.Contains(node.gameObject) && OnScreen(node.gameObject, onGui))
 		{
 			IUIObject control = node.GetComponent(typeof(IUIObject)) as IUIObject;
 			if (control != null && control.controlIsEnabled)
@@ -237,10 +253,22 @@ public class Host
 			{
 				text.AppendLine("text " + path + ": " + label.Text);
 			}
+			// A control's own picture is left to its control line.
+			AutoSpriteBase sprite = node.GetComponent<AutoSpriteBase>();
+			if (sprite != null && control == null)
+			{
+				UVAnimation picture = sprite.GetCurAnim();
+				text.AppendLine("sprite " + path + (picture != null ? ": " + (picture.name + " " + sprite.CurrentFrame).Trim() : ""));
+			}
+			ProgressBarAdvanced bar = node.GetComponent<ProgressBarAdvanced>();
+			if (bar != null)
+			{
+				text.AppendLine("bar " + path + ": " + bar.GetValue().ToString("0.##", CultureInfo.InvariantCulture));
+			}
 		}
 		foreach (Transform child in node)
 		{
-			Show(child, path + "/" + child.name, text);
+			Show(child, path + "/" + child.name, active, onGui, text);
 		}
 	}
 }

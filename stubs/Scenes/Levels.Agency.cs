@@ -189,11 +189,19 @@ public static partial class Levels
 
 		EffectGroup heartEffect = Add<EffectGroup>(Prefab(prefabs, "HeartEffect"));
 		GameObject patience = Prefab(prefabs, "PatienceController");
-		Add<PackedSprite>(patience);
+		// The hearts: frame 5 - hearts left, 6 more per frozen heart.
+		Add<PackedSprite>(patience).animations = new UVAnimation[] { Frames("hearts", (PatienceController.MAX_HEARTS + 1) * (PatienceController.MAX_HEARTS + 1)) };
 		PatienceController patienceController = Add<PatienceController>(patience);
 		patienceController.m_heartLoseEffectGroup = patienceController.m_heartGainEffectGroup = heartEffect;
 		customer.m_patienceControllerPrefab = patience;
-		customer.m_balloonControllerPrefab = Fill(Add<BalloonController>(Prefab(prefabs, "BalloonController"))).gameObject;
+		// The balloon shows the service wanted by the animation it plays, named after its BalloonType.
+		BalloonController balloon = Fill(Add<BalloonController>(Prefab(prefabs, "BalloonController")));
+		balloon.m_balloonSprite.animations = new UVAnimation[(int)BalloonController.BalloonType.Num];
+		for (int i = 0; i < balloon.m_balloonSprite.animations.Length; ++i)
+		{
+			balloon.m_balloonSprite.animations[i] = Frames(((BalloonController.BalloonType)i).ToString().ToLowerInvariant(), 1);
+		}
+		customer.m_balloonControllerPrefab = balloon.gameObject;
 		MicroGamePortrait portrait = Fill(Add<MicroGamePortrait>(Prefab(prefabs, "MicroGamePortrait")));
 		portrait.m_expressionSprite.animations = new UVAnimation[] { Frames("expression", (int)Customer.EmotionType.Num) };
 		portrait.gameObject.layer = (int)Global.Layer.Interface2D;

@@ -105,6 +105,32 @@ public class AcrossScreensTests
 	}
 
 	[Fact]
+	public void OnAWorkingDayShowTellsWhatAWaitingCustomerWantsAndHowManyHeartsItHas()
+	{
+		const string Customer = "sprite StageRoot/CharacterManager/Customer(0)/";
+		GameRun run = WorldMap(Global.LocationType.Location1, profile => { }).Do("tap WorldMapRoot/WorldMapLogBook/Play/PlayButtonActive\nwait 30");
+		// The balloon plays the animation named after the wish; the hearts show frame 5 - hearts left.
+		Assert.Equal(ServicesManager.ServiceType.Brochure, CharacterManager.ActiveCustomers[0].DesiredService);
+		Assert.Contains(Customer + "BalloonController(Clone)/BalloonSprite: moveto_brochure 0", run.Show());
+		Assert.Contains(Customer + "PatienceController(Clone): hearts " + (5 - CharacterManager.ActiveCustomers[0].PatienceController.HeartsRemaining), run.Show());
+		Assert.DoesNotContain("Prefabs/", run.Show());
+
+		run.Do("drag StageRoot/CharacterManager/Customer(0) StageRoot/Stations/BrochureStation_Version1\nwait 1");
+		Assert.Contains(Customer + "BalloonController(Clone)/BalloonSprite: request_brochure 0", run.Show());
+	}
+
+	[Fact]
+	public void AnInputThatEndsWithoutQuitClosesTheGameWhichKeepsTheIntroSeen()
+	{
+		GameRun run = AtTitle();
+		run.Host.Run(new StringReader("tap FrontendRoot/TitleScreen/StartButton\nwait 1\ntap StoryRoot/StoryInterfaceScreen/SkipButton\nwait 1\ntap StoryRoot/SkipStoryYesNoDialog/YesButton\nwait 1.5"));
+		Assert.True(run.Host.Quit);
+
+		new GameRun(saveFolder: run.SaveFolder).Do("wait 6");
+		Assert.True(ProfileManager.Instance.CurrentPlayerProfile.HasSeenIntroStory);
+	}
+
+	[Fact]
 	public void MemoryTest2ClickLoadsMemoryTest1WhoseClickTintsItsSpriteWhiteThenRed()
 	{
 		GameRun run = new GameRun("MemoryTest2").Do("wait 0.5\nclick MemoryTest2Root\nwait 1");

@@ -88,7 +88,8 @@ public class DanceTests
 
 		// The clerk walks in, and the dance game opens as the day starts.
 		WaitFor(run, () => State() == "InGame", 10.0f);
-		Assert.Contains("control " + Game + "UpButton", run.Show());
+		// The arrows' buttons slide up onto the screen one after another.
+		DanceUntil(run, () => run.Show().Contains("control " + Game + "DownButton"), 2.0f);
 		DanceUntil(run, () => run.Find(Root + "DestinationTallyScreen").active, 200.0f);
 		int dancers = AssertEveryoneServed();
 		Assert.Equal(((GameModeDestinationDance)ScreenManager.Instance.CurrentScreen.GameMode).m_maxCustomersForStage, dancers);
