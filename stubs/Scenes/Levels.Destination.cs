@@ -106,8 +106,8 @@ public static partial class Levels
 
 	/// <summary>
 	/// The DestinationRoot every destination shares, with the screen; the level adds its game mode.
-	/// The top bar opens the pause menu; the notifiers, tutorial windows and failed screen are the
-	/// plain windows Fill gives.
+	/// The top bar opens the pause menu; the tutorial windows tell their texts; the notifiers and the
+	/// failed screen are the plain windows Fill gives.
 	/// </summary>
 	private static DestinationRoot DestinationInterface(GameObject particles)
 	{
@@ -132,6 +132,11 @@ public static partial class Levels
 		tally.m_satisfactionProgressBar = ProgressBar(tally.gameObject, "SatisfactionProgressBar");
 		tally.m_barFillParticleSystemPrefab = tally.m_progressBarGlintPrefab = particles;
 		destinationRoot.m_destinationTallyScreen = tally;
+
+		destinationRoot.m_genericTutorialWindow = Dialog<InGameTutorialInfoWindow>(root, "GenericTutorialWindow", "STR_TUTORIAL_DESTINATIONGENERIC_01");
+		destinationRoot.m_beachTutorialWindow = Dialog<InGameTutorialInfoWindow>(root, "BeachTutorialWindow", "STR_TUTORIAL_DESTINATIONBEACH_01");
+		destinationRoot.m_foodTutorialWindow = Dialog<InGameTutorialInfoWindow>(root, "FoodTutorialWindow", "STR_TUTORIAL_DESTINATIONFOOD_01");
+		destinationRoot.m_danceTutorialWindow = Dialog<InGameTutorialInfoWindow>(root, "DanceTutorialWindow", "STR_TUTORIAL_DESTINATIONDANCE_01");
 
 		Fill(destinationRoot);
 		Add<DestinationScreen>(root);
@@ -164,9 +169,6 @@ public static partial class Levels
 	/// </summary>
 	private static MicroGameGestureWindow GestureWindow(GameObject root, string name)
 	{
-		MicroGameGestureWindow window = Child<MicroGameGestureWindow>(root, name);
-		window.m_tutorialRoot = Child(window.gameObject, "TutorialRoot").transform;
-		window.m_tutorialInfoPanels = Children<InGameTutorialInfoWindow>(window.m_tutorialRoot.gameObject, "TutorialInfoPanel", 1);
-		return window;
+		return TutorialPanels(Child<MicroGameGestureWindow>(root, name), 1);
 	}
 }

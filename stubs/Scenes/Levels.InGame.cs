@@ -139,20 +139,29 @@ public static partial class Levels
 	}
 
 	/// <summary>
-	/// A micro-game window with its result effects and its tutorial's info panels (text STR_TUTORIAL_MICROGAMEDATE_01, ...).
+	/// A micro-game window with its result effects and its tutorial's info panels.
 	/// </summary>
 	private static T MicroGame<T>(GameObject root, GameObject particles, int tutorialPanels) where T : MicroGame
 	{
-		T game = Child<T>(root, typeof(T).Name);
+		T game = TutorialPanels(Child<T>(root, typeof(T).Name), tutorialPanels);
+		game.m_likeEffectPrefab = game.m_dislikeEffectPrefab = particles;
+		return game;
+	}
+
+	/// <summary>
+	/// A micro-game's tutorial root with its info panels, named after the game (text
+	/// STR_TUTORIAL_MICROGAMEDATE_01, ...).
+	/// </summary>
+	private static T TutorialPanels<T>(T game, int tutorialPanels) where T : BaseMicroGame
+	{
 		game.m_tutorialRoot = Child(game.gameObject, "TutorialRoot").transform;
 		game.m_tutorialInfoPanels = Children<InGameTutorialInfoWindow>(game.m_tutorialRoot.gameObject, "TutorialInfoPanel", tutorialPanels);
 		for (int i = 0; i < tutorialPanels; ++i)
 		{
 			// A panel wakes when the game first shows it: it must not hide itself then.
 			game.m_tutorialInfoPanels[i].m_startWindowActive = true;
-			Child<BMTextMesh>(game.m_tutorialInfoPanels[i].gameObject, "Label").m_text = "STR_TUTORIAL_" + typeof(T).Name.ToUpperInvariant() + "_0" + (i + 1);
+			Child<BMTextMesh>(game.m_tutorialInfoPanels[i].gameObject, "Label").m_text = "STR_TUTORIAL_" + game.name.ToUpperInvariant() + "_0" + (i + 1);
 		}
-		game.m_likeEffectPrefab = game.m_dislikeEffectPrefab = particles;
 		return game;
 	}
 

@@ -192,9 +192,11 @@ public class BeachTests
 		});
 		Assert.Equal(ScreenManager.ScreenType.Destination, GameRun.CurrentScreen);
 		Assert.Contains("control " + Root + "GenericTutorialWindow/ContinueButton", run.Show());
+		Assert.Contains("text " + Root + "GenericTutorialWindow/Label: Your travellers", run.Show());
 		run.Do("tap " + Root + "GenericTutorialWindow/ContinueButton\nwait 1");
 		Assert.DoesNotContain(Root + "GenericTutorialWindow/", run.Show());
 		Assert.Contains("control " + Root + "BeachTutorialWindow/ContinueButton", run.Show());
+		Assert.Contains("text " + Root + "BeachTutorialWindow/Label: Drag tourists", run.Show());
 		run.Do("tap " + Root + "BeachTutorialWindow/ContinueButton\nwait 1");
 		ProfileManager.PlayerProfile profile = ProfileManager.Instance.CurrentPlayerProfile;
 		Assert.True(profile.GetHasSeenTutorial(Global.TutorialType.DestinationGeneric));
