@@ -518,16 +518,17 @@ public abstract class Character : Prop
         // don't change animations until current animation is finished if required
         switch (motionType)
         {
-            // Idle actions may only replace an idle, sit, lie or another idle action. From any
-            // other motion, such as walking, the request is ignored and the current motion is
-            // kept.
+            // Idle actions may only replace an idle, sit, lie or another idle action, or None (a
+            // motion cleared to be replayed). From any other motion, such as walking, the request
+            // is ignored and the current motion is kept.
             case MotionType.StandAction01:
             case MotionType.StandAction02:
             case MotionType.SitAction01:
             case MotionType.SitAction02:
             case MotionType.LieAction01:
             {
-                if (m_currentMotionType != MotionType.StandIdle 
+                if (m_currentMotionType != MotionType.None
+                    && m_currentMotionType != MotionType.StandIdle 
                     && m_currentMotionType != MotionType.SitStart
                     && m_currentMotionType != MotionType.SitEnd
                     && m_currentMotionType != MotionType.SitIdle

@@ -320,12 +320,15 @@ public class CharacterManager : Base {
                 spawnData.m_previousSpawnStack.Add(template.GetHashCode());
             }
 
-            // TryGetValue overwrites this with the stored count, or 0 on a miss, so the first
-            // spawn of a type is recorded as 1 only because of the fallback value here.
+            // The stored count plus this spawn; the first spawn of a type is recorded as 1.
             int spawnedOfType = 1;
             if (spawnData.m_spawnedOfTypeDictionary.TryGetValue(template.GetHashCode(), out spawnedOfType))
             {
                 spawnedOfType++;
+            }
+            else
+            {
+                spawnedOfType = 1;
             }
             // Remove then Add keeps one entry per type; Add alone would throw on a duplicate key.
             spawnData.m_spawnedOfTypeDictionary.Remove(template.GetHashCode());

@@ -220,9 +220,9 @@ public class DestinationTallyScreen : Window
 						
 						foreach( ParticleRenderer component in particleRenderers )
 						{
-							// One below the badge's queue value so the glint draws on top of the
-							// badge; with no RenderQueue component the value is -1.
-							component.material.renderQueue = progressBarRenderQueueValue - 1;
+							// One above the badge's queue value so the glint draws on top of the
+							// badge; with no RenderQueue component the value is 1.
+							component.material.renderQueue = progressBarRenderQueueValue + 1;
 						}
 					}					
 				}

@@ -105,8 +105,11 @@ public class Game : Base
         m_lastRealTime = Time.realtimeSinceStartup;
         m_deltaTime = 0.0f;
 
-        // Requires m_guiCamera to be assigned before Awake runs, or this throws.
-        m_aspectUtility = m_guiCamera.GetComponent<AspectUtility>();
+        // A Game made by Instance, outside the boot level, has no GUI camera and no aspect utility.
+        if (m_guiCamera != null)
+        {
+            m_aspectUtility = m_guiCamera.GetComponent<AspectUtility>();
+        }
 
         m_isGamePausedStack = 0;
         m_isGamePaused = false;

@@ -28,6 +28,7 @@ public class GameModeCareer : GameMode
         m_careerStateIntro = null;
         m_careerStateInGame = null;
         m_careerStateGameOver = null;
+        m_careerStateFailed = null;
     }
 
     public override void Start()

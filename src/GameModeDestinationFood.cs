@@ -64,6 +64,9 @@ public class GameModeDestinationFood : GameMode {
 		m_foodStateIntro = null;
 		m_foodStateInGame = null;
 		m_foodStateGameOver = null;
+		m_foodStateGenericTutorial = null;
+		m_foodStateFoodTutorial = null;
+		m_foodStateFailed = null;
 	}
 
 	public override void Start ()

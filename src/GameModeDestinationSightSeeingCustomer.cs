@@ -291,6 +291,13 @@ public class GameModeDestinationSightSeeingCustomer : GameModeCustomer
 
 	public void ObjectPoolReset()
 	{
+		// A pooled visitor comes back as a new one: nothing asked or received yet.
+		m_state = State.None;
+		m_numPicturesTaken = 0;
+		m_numSightsSeen = 0;
+		m_numSightsSeenAtThisStation = 0;
+		m_numTimesInfoReceived = 0;
+
 		if (m_satisfactionController != null)
 		{
 			m_satisfactionController.ObjectPoolReset();

@@ -64,6 +64,12 @@ public class GameModeWorldMapState_TutorialStage2ExplainAgencyButton : GameModeW
 		{
 			rq.SetMaterialRenderQueueOrder(baseRenderQueue - 1);
 		}
+		baseObj = worldMapRoot.m_worldMapInterfaceScreen.m_worldMapLogBook.m_excitementProgressBar.transform.FindChild("Badge").gameObject;
+		rq = baseObj.GetComponent<RenderQueue>();
+		if(rq != null)
+		{
+			rq.SetMaterialRenderQueueOrder(baseRenderQueue - 1);
+		}
     }
 
 	//#################################################################

@@ -339,6 +339,10 @@ public class GestureControl : Base {
                     // Re-projects the button each frame so that the tracked distance stays correct
                     // even if something else has moved it.
                     m_buttonLengthAlongPath = GetDistanceAlongRouteFromPosition(m_button.transform.localPosition);
+                    // A button snapped to the end stays at the end, though the projection can fall
+                    // just short of it.
+                    if (m_buttonLengthAlongPath >= m_pathLength * 0.9f)
+                        m_buttonLengthAlongPath = m_pathLength;
                     Vector3 mousePos = (Vector3)Game.AspectUtility.MousePositionCentered;
                     mousePos = transform.InverseTransformPoint(mousePos);
                     float mouseLengthAlongPath = GetDistanceAlongRouteFromPosition(mousePos);

@@ -191,8 +191,8 @@ public class Global {
     }
 
     /// <summary>
-    /// Destinations grow with the service rank at the current location; any rank not checked here,
-    /// including Rank1, gets the full list of four.
+    /// Destinations grow with the service rank at the current location; any rank not checked here
+    /// gets the full list of four.
     /// </summary>
     public static FlightDestinationType[] GetAvailableFlightDestinationTypeArray()
     {

@@ -151,6 +151,9 @@ public class InGameFlightDestinationTallyScreen : Window
                 profile.AddFlightData(Game.CurrentLocation, (Global.FlightDestinationType)i, flightData);
             }
 
+            // The passengers are in the profile now, no longer pending.
+            m_flightDestinationPassengers[i] = 0;
+
             // Unlock the shopping screen when anyone gets a destination
 			profile.ShoppingUnlocked = true;
 

@@ -44,7 +44,7 @@ public class MicroGameSightSeeingPanorama : Base
 
             foreach (UnityEngine.Vector3 v in t.m_startPositions)
             {
-                UnityEngine.Gizmos.DrawSphere(transform.TransformPoint(t.m_targetPosition), 2.0f);
+                UnityEngine.Gizmos.DrawSphere(transform.TransformPoint(v), 2.0f);
                 UnityEngine.Gizmos.DrawLine(transform.TransformPoint(t.m_targetPosition), transform.TransformPoint(v));
             }
         }

@@ -251,8 +251,9 @@ public class MicroGameSlush : MicroGame
 
                 // The path ends at path[2], matching the x/y/z given. Finishing this move starts
                 // SquirtSlush.
-                iTween.MoveTo(m_coconutTop.gameObject, iTween.Hash("x", path[2].x, "y", path[2].y, "z", path[2].z, "time", 0.5f, "path", path, "easetype", iTween.EaseType.easeInOutSine, "oncomplete", "StartSlushState", "oncompletetarget", gameObject, "oncompleteparams", SlushState.SquirtSlush));
-                iTween.RotateBy(m_coconutTop.gameObject, iTween.Hash("z", dropAngle, "time", 0.5f));
+                iTween.MoveTo(m_coconutTop.gameObject, iTween.Hash("x", path[2].x, "y", path[2].y, "z", path[2].z, "time", 0.5f, "path", path, "islocal", true, "easetype", iTween.EaseType.easeInOutSine, "oncomplete", "StartSlushState", "oncompletetarget", gameObject, "oncompleteparams", SlushState.SquirtSlush));
+                // RotateBy takes whole turns.
+                iTween.RotateBy(m_coconutTop.gameObject, iTween.Hash("z", dropAngle / (2.0f * Mathf.PI), "time", 0.5f));
                 iTween.ColorTo(m_coconutTop.gameObject, iTween.Hash("r", 0.5f, "g", 0.5f, "b", 0.5f, "a", 0.0f, "time", 0.5f));
 
                 // Counted at the moment of the cut, so the total also counts orders that are

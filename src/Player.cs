@@ -151,6 +151,8 @@ public class Player : Character
 
 	public void PerformServiceOnCustomerAtStation(Station station)
 	{
+		if (!ReadyToAcceptTasks)
+			return;
 		if (m_taskQueue.Count >= MAXQUEUEDTASKS - 1)
 			return;
 		// A station may appear only once across the queue and the current task, whatever the task

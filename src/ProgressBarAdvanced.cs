@@ -66,6 +66,10 @@ public class ProgressBarAdvanced : ProgressBar {
 				m_fillBars[i].m_layer.gameObject.SetActiveRecursively(false);
 			}
 		}
+		else
+		{
+			m_fillBars = new FillBar[0];
+		}
 	}
 	
 	public override void OnDestroy()
@@ -216,6 +220,8 @@ public class ProgressBarAdvanced : ProgressBar {
 					{
 						l_fillBar.m_layer.gameObject.SetActiveRecursively(false);
 					}
+					// Kept, so that the bar's return to its old width is seen as a change.
+					l_fillBar.m_layer.Width = currentWidth;
 				}
 			}
 			

@@ -57,6 +57,10 @@ public class RoutePlanner
 		public void Initialize (RoutePlanner routePlanner)
 		{
 			m_routePlanner = routePlanner ;
+			if (m_properties == null)
+			{
+				m_properties = new RoutePlanProperties();
+			}
 			m_properties.Clear();
 		}
 

@@ -214,8 +214,7 @@ public class SatisfactionController : Base
                 }
             }
 
-            // Filling and draining pause while a window has focus; the multiplier then stays 1.0,
-            // which can still satisfy the warning test below.
+            // Filling and draining pause while a window has focus.
             if (InterfaceManager.DoesWindowAlreadyHaveFocus == false)
             {
                 switch (currentDifficulty)
@@ -240,7 +239,7 @@ public class SatisfactionController : Base
                         {
                             // With the default 40 s fill, an empty meter fills in 40 s; difficulty
                             // does not scale filling.
-                            m_satisfaction += (1.0f / m_fillDurationInSeconds) * Time.deltaTime;
+                            Satisfaction += (1.0f / m_fillDurationInSeconds) * Time.deltaTime;
                         }
                     }
                     else
@@ -249,7 +248,7 @@ public class SatisfactionController : Base
                         {
                             // With the default 60 s drain and expert 1.55, a full meter empties in
                             // about 38.7 s.
-                            m_satisfaction -= (1.0f / m_drainDurationInSeconds) * (Time.deltaTime * satisfactionTimeMultiplier);
+                            Satisfaction -= (1.0f / m_drainDurationInSeconds) * (Time.deltaTime * satisfactionTimeMultiplier);
                         }
                     }
                 }
@@ -279,8 +278,7 @@ public class SatisfactionController : Base
             }
         }
 
-        // Display uses a clamped copy because m_satisfaction can drift outside 0..1 while updated
-        // here.
+        // Display uses a clamped copy of m_satisfaction.
         float satisfaction      = m_satisfaction;
         if (satisfaction > 1.0f)
         {
@@ -307,9 +305,9 @@ public class SatisfactionController : Base
         // Show Warning
         if (m_showingWarning == false)
         {
-            // Warning shows at or below 0.2 while draining, never when the difficulty multiplier
-            // is zero.
-            if ((m_satisfactionState == SatisfactionStateType.Draining) && (m_satisfaction <= 0.2f) && (satisfactionTimeMultiplier > 0.0f))
+            // Warning shows at or below 0.2 while draining, never on Beginner, where nothing
+            // drains.
+            if ((m_satisfactionState == SatisfactionStateType.Draining) && (m_satisfaction <= 0.2f) && (currentDifficulty != Global.DifficultyType.Beginner))
             {
                 if (m_owner is Customer)
                 {
@@ -334,7 +332,7 @@ public class SatisfactionController : Base
         {
             // The exact show condition is negated so the warning toggles without a gap between the
             // two states.
-            if (((m_satisfactionState == SatisfactionStateType.Draining) && (m_satisfaction <= 0.2f) && (satisfactionTimeMultiplier > 0.0f)) == false)
+            if (((m_satisfactionState == SatisfactionStateType.Draining) && (m_satisfaction <= 0.2f) && (currentDifficulty != Global.DifficultyType.Beginner)) == false)
             {
                 if (m_owner is Customer)
                 {

@@ -66,7 +66,7 @@ public class SpinControl : Base
 
 		// Scroll limits come from the first and last item offset by 100. Items need to be ordered
 		// along y, and the array must not be empty.
-		m_minScroll = m_items[0                 ].m_gameObject.transform.localPosition.y - 100;
+		m_minScroll = -(m_items[0               ].m_gameObject.transform.localPosition.y + 100);
 		m_maxScroll = -(m_items[m_items.Length-1].m_gameObject.transform.localPosition.y - 100);
 
 		for (int i=0; i<m_items.Length; i++)

@@ -26,7 +26,7 @@ public class StationManager : Base
 	}
 	
 	/// <summary>
-	/// Prevents a new manager being created while the application is shutting down.
+	/// Drops the reference on quit; a later access finds the scene's manager again, or creates one.
 	/// </summary>
 	private void OnApplicationQuit() 
 	{

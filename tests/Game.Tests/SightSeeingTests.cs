@@ -28,7 +28,8 @@ public class SightSeeingTests
 
 	/// <summary>
 	/// What a visitor was given so far: the sights it looked at in the panorama, the viewfinder where
-	/// it last did, whether it was informed.
+	/// it last did, whether it was informed. A visitor's object comes back from the pool as a new
+	/// visitor with a new name.
 	/// </summary>
 	private class Visit
 	{
@@ -36,7 +37,7 @@ public class SightSeeingTests
 		public Station LookedAroundAt;
 		public bool Informed;
 	}
-	private static readonly Dictionary<Customer, Visit> Visits = new Dictionary<Customer, Visit>();
+	private static readonly Dictionary<string, Visit> Visits = new Dictionary<string, Visit>();
 
 	private static float Satisfaction(Customer visitor)
 	{
@@ -107,9 +108,9 @@ public class SightSeeingTests
 	{
 		ServicesManager.ServiceType wish = visitor.DesiredService;
 		Station at = visitor.CurrentStation;
-		if (!Visits.TryGetValue(visitor, out Visit visit))
+		if (!Visits.TryGetValue(visitor.name, out Visit visit))
 		{
-			Visits[visitor] = visit = new Visit();
+			Visits[visitor.name] = visit = new Visit();
 		}
 		Assert.True(wish != ServicesManager.ServiceType.Picture || at.Type != Station.StationType.Viewfinder || visit.LookedAroundAt == at);
 		Assert.True(wish != ServicesManager.ServiceType.Info || !visit.Informed);
@@ -190,15 +191,25 @@ public class SightSeeingTests
 		ProfileManager.PlayerProfile profile = ProfileManager.Instance.CurrentPlayerProfile;
 		Assert.True(profile.GetHasSeenTutorial(Global.TutorialType.DestinationGeneric));
 
+		// A day on which every kind of wish comes up, one of them from a visitor's pooled object that
+		// was informed on an earlier visit.
+		UnityEngine.Random.seed = 13;
 		HashSet<string> served = new HashSet<string>();
+		HashSet<Customer> informed = new HashSet<Customer>();
 		while (!run.Find(Root + "DestinationTallyScreen").active)
 		{
 			Customer visitor = NextWish();
 			if (visitor != null)
 			{
 				bool move = visitor.WaitingToMoveToAnotherStation;
+				// Informed on an earlier visit of the same pooled object.
+				bool informedBefore = informed.Contains(visitor);
 				ServicesManager.ServiceType wish = Serve(run, visitor, out float before);
-				served.Add((move ? "move:" : "") + wish);
+				served.Add((move ? "move:" : "") + wish + (wish == ServicesManager.ServiceType.Info && informedBefore ? " again" : ""));
+				if (wish == ServicesManager.ServiceType.Info)
+				{
+					informed.Add(visitor);
+				}
 				if (move && wish == ServicesManager.ServiceType.Sightseeing)
 				{
 					Assert.IsType<ViewfinderStation>(visitor.CurrentStation);
@@ -212,8 +223,9 @@ public class SightSeeingTests
 			run.Do("wait 0.5");
 			Assert.True(Time.time < 600.0f, "the day never ended");
 		}
-		// The photo is taken at the photo spot the visitor was moved to.
-		Assert.Equal(new HashSet<string> { "move:Sightseeing", "Sightseeing", "move:Picture", "Info" }, served);
+		// The photo is taken at the photo spot the visitor was moved to. A visitor's object back from
+		// the pool asks as a new visitor.
+		Assert.Equal(new HashSet<string> { "move:Sightseeing", "Sightseeing", "move:Picture", "Info", "Info again" }, served);
 		Assert.True(profile.GetHasSeenTutorial(Global.TutorialType.MicroGamePhotograph));
 		Assert.True(profile.GetHasSeenTutorial(Global.TutorialType.MicroGameSightSeeing));
 		int visitors = AssertEveryoneServed();
