@@ -85,13 +85,14 @@ public class InGameScreen : BaseGameScreen
             MouseMoved();
 
             // The held flags make each press pair with exactly one release, even if a down or up
-            // event is missed while focus is elsewhere.
+            // event is missed while focus is elsewhere: a button no longer held counts as
+            // released.
             if (!m_leftMouseDown && Input.GetMouseButtonDown(0))
             {
                 m_leftMouseDown = true;
                 MousePressed(0);
             }
-            else if (m_leftMouseDown && Input.GetMouseButtonUp(0))
+            else if (m_leftMouseDown && !Input.GetMouseButton(0))
             {
                 m_leftMouseDown = false;
                 MouseReleased(0);
@@ -102,7 +103,7 @@ public class InGameScreen : BaseGameScreen
                 m_rightMouseDown = true;
                 MousePressed(1);
             }
-            else if (m_rightMouseDown && Input.GetMouseButtonUp(1))
+            else if (m_rightMouseDown && !Input.GetMouseButton(1))
             {
                 m_rightMouseDown = false;
                 MouseReleased(1);

@@ -1198,13 +1198,13 @@ public class ProfileManager : Base
 		catch (Exception ex)
 		{
 			Debug.LogError(ex.ToString());
+			// XML that failed to build is never written, so the last good file is kept.
+			return;
 		}
 		
 		writer.Flush(); 
 		writer.Close();
 
-		// The file is written even if an exception was logged while the XML was built, so the
-		// saved text may be incomplete.
 		string myEncryptedText			= EncryptString(output.ToString());
 		File.WriteAllText(path, myEncryptedText);
 	}
@@ -1247,6 +1247,8 @@ public class ProfileManager : Base
 		catch (Exception ex)
 		{
 			Debug.LogError(ex.ToString());
+			// XML that failed to build is never written, so the last good file is kept.
+			return;
 		}
 		
 		writer.Flush(); 
@@ -1270,10 +1272,9 @@ public class ProfileManager : Base
 				return null;
 			}
 
-			// This indexer throws KeyNotFoundException unless the current slot is a loaded slot.
-			// ReadProfiles, DeleteProfile and the slot setter keep that true whenever at least one
-			// profile exists.
-			return m_playerProfiles[m_globalProfile.m_currentSlotType];
+			// Null while the current slot holds no loaded profile, as the slot setter leaves None
+			// for a slot without one.
+			return GetPlayerProfile(m_globalProfile.m_currentSlotType);
 		}
 	}
 

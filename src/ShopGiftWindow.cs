@@ -155,10 +155,9 @@ public class ShopGiftWindow : Window
             renderQueue.m_renderType = RenderQueue.RenderType.InterfaceWindow;
             renderQueue.m_renderOffset = 3;
             renderQueue.SetMaterialRenderQueueOrder();
+            m_shopObject.transform.localPosition = Vector3.zero;
+            m_shopObject.transform.localScale = Vector3.one;
         }
-        // These lines run outside the null check, so a pool miss throws here.
-        m_shopObject.transform.localPosition = Vector3.zero;
-        m_shopObject.transform.localScale = Vector3.one;
     }
 
     #endregion

@@ -152,8 +152,8 @@ public class ShopPurchaseWindow : Window
             m_shopObject = null;
         }
 
-        // The preview model comes from the pool. A miss leaves m_shopObject null, and then the
-        // position lines below throw.
+        // The preview model comes from the pool. A miss leaves m_shopObject null, and then no
+        // model is shown.
         m_shopObject = ObjectPoolManager.Instance.CreatePooled(shopItem.m_version[versionNumber].m_versionPrefab);
 
         if ( m_shopObject != null )
@@ -180,9 +180,9 @@ public class ShopPurchaseWindow : Window
             renderQueue.m_renderType = RenderQueue.RenderType.InterfaceWindow;
             renderQueue.m_renderOffset = 3;
             renderQueue.SetMaterialRenderQueueOrder();
+            m_shopObject.transform.localPosition = Vector3.zero;
+            m_shopObject.transform.localScale = Vector3.one;
         }
-        m_shopObject.transform.localPosition = Vector3.zero;
-        m_shopObject.transform.localScale = Vector3.one;
     }
 
     #endregion

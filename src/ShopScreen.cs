@@ -93,13 +93,14 @@ public class ShopScreen : BaseGameScreen
 				}
 
 				// m_leftMouseDown keeps press and release paired, so a release is only reported
-				// after a press seen here.
+				// after a press seen here, and a release missed while a dialog held focus is
+				// reported once the button is seen up.
 				if (m_leftMouseDown == false && Input.GetMouseButtonDown(0) == true)
 				{
 					m_leftMouseDown = true;
 					MousePressed(0);
 				}
-				else if (m_leftMouseDown == true && Input.GetMouseButtonUp(0) == true)
+				else if (m_leftMouseDown == true && Input.GetMouseButton(0) == false)
 				{
 					m_leftMouseDown = false;
 					MouseReleased(0);

@@ -174,7 +174,7 @@ public class TrophyShelfDialog : Window
 				iconObject.transform.parent = transform;
 				
 				// Rows grow downward from the top-left of the shelf, offset by m_trophyOffset.
-				iconObject.transform.localPosition = new Vector3(-(m_shelfWidth / 2.0f) + (shelfXStep * col), -(m_shelfHeight / 2.0f) - (shelfYStep * row), 0.0f) + m_trophyOffset;
+				iconObject.transform.localPosition = new Vector3(-(m_shelfWidth / 2.0f) + (shelfXStep * col), (m_shelfHeight / 2.0f) - (shelfYStep * row), 0.0f) + m_trophyOffset;
 				
 				trophy.m_trophyType = trophyType;
 				

@@ -303,4 +303,16 @@ public class WorldMapTests
 		run.Do("tap " + Shelf + "ContinueButton\nwait 1");
 		Assert.False(Active(run, Shelf.TrimEnd('/')));
 	}
+
+	[Fact]
+	public void TrophyShelfRowsRunDownFromTheShelfsTopEdge()
+	{
+		GameRun run = WorldMap(Global.LocationType.Location1, (profile, data) => { });
+		run.Do("tap " + LogBook + "TrophiesButton\nwait 1.5");
+
+		TrophyShelfDialog shelf = run.Find("WorldMapRoot/TrophyShelf/TrophyShelfDialog").GetComponent<TrophyShelfDialog>();
+		float[] rows = shelf.GetComponentsInChildren<PackedSprite>().Where(s => s.name == "Icon(Clone)").Select(s => s.transform.localPosition.y).Distinct().ToArray();
+		float top = shelf.m_shelfHeight / 2.0f + shelf.m_trophyOffset.y;
+		Assert.Equal(new[] { top, top - shelf.m_shelfHeight }, rows);
+	}
 }
