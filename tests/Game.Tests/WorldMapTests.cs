@@ -293,6 +293,10 @@ public class WorldMapTests
 		GameObject[] icons = Array.FindAll(run.Find(Shelf).GetComponentsInChildren<PackedSprite>(), s => s.name == "Icon(Clone)").Select(s => s.gameObject).ToArray();
 		Assert.Equal(8, icons.Length);
 		Assert.Equal(new[] { 0, 2, 0, 0, 0, 0, 0, 0 }, icons.Select(icon => icon.GetComponent<PackedSprite>().CurrentFrame));
+		// The rows run down from the shelf's top edge.
+		TrophyShelfDialog shelf = run.Find(Shelf).GetComponent<TrophyShelfDialog>();
+		float top = shelf.m_shelfHeight / 2.0f + shelf.m_trophyOffset.y;
+		Assert.Equal(new[] { top, top - shelf.m_shelfHeight }, icons.Select(icon => icon.transform.localPosition.y).Distinct());
 		Assert.DoesNotContain(Shelf + "TrophyNameLabel", run.Show());
 
 		run.Do("click " + Shelf + "Icon(Clone)");
@@ -302,17 +306,5 @@ public class WorldMapTests
 
 		run.Do("tap " + Shelf + "ContinueButton\nwait 1");
 		Assert.False(Active(run, Shelf.TrimEnd('/')));
-	}
-
-	[Fact]
-	public void TrophyShelfRowsRunDownFromTheShelfsTopEdge()
-	{
-		GameRun run = WorldMap(Global.LocationType.Location1, (profile, data) => { });
-		run.Do("tap " + LogBook + "TrophiesButton\nwait 1.5");
-
-		TrophyShelfDialog shelf = run.Find("WorldMapRoot/TrophyShelf/TrophyShelfDialog").GetComponent<TrophyShelfDialog>();
-		float[] rows = shelf.GetComponentsInChildren<PackedSprite>().Where(s => s.name == "Icon(Clone)").Select(s => s.transform.localPosition.y).Distinct().ToArray();
-		float top = shelf.m_shelfHeight / 2.0f + shelf.m_trophyOffset.y;
-		Assert.Equal(new[] { top, top - shelf.m_shelfHeight }, rows);
 	}
 }
