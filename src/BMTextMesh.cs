@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 [RequireComponent(typeof(MeshFilter))]
 [RequireComponent(typeof(MeshRenderer))]
@@ -276,6 +277,8 @@ public class BMTextMesh : Base
 				glyphBuildDataList.Add(glyphBuildData);
 				
 				lineWidth = 0;
+				lastSpaceCharIndex = -1;
+				charIndex++;
 			}
 			else if(charCode == '{' && index < textLength - 1 && m_displayText[index + 1] == '{') 
 			{
@@ -296,16 +299,16 @@ public class BMTextMesh : Base
 						string[] split = colorString.Split(new char[] {','});
 						if(split.Length >= 4)
 						{
-							color.r = Convert.ToSingle(split[0]);
-							color.g = Convert.ToSingle(split[1]);
-							color.b = Convert.ToSingle(split[2]);
-							color.a = Convert.ToSingle(split[3]);
+							color.r = Convert.ToSingle(split[0], CultureInfo.InvariantCulture);
+							color.g = Convert.ToSingle(split[1], CultureInfo.InvariantCulture);
+							color.b = Convert.ToSingle(split[2], CultureInfo.InvariantCulture);
+							color.a = Convert.ToSingle(split[3], CultureInfo.InvariantCulture);
 						}
 						else if(split.Length >= 3)
 						{
-							color.r = Convert.ToSingle(split[0]);
-							color.g = Convert.ToSingle(split[1]);
-							color.b = Convert.ToSingle(split[2]);
+							color.r = Convert.ToSingle(split[0], CultureInfo.InvariantCulture);
+							color.g = Convert.ToSingle(split[1], CultureInfo.InvariantCulture);
+							color.b = Convert.ToSingle(split[2], CultureInfo.InvariantCulture);
 						}
 						
 						// Loop increment then moves past the ")".
@@ -359,22 +362,18 @@ public class BMTextMesh : Base
 					lastSpaceCharIndex = -1;
     			}
 				
-				// if not whitespace
-    			if(glyph.m_w != 0 && glyph.m_h != 0)
-				{ 
-					GlyphBuildData glyphBuildData = new GlyphBuildData();
-					glyphBuildData.m_charCode = charCode;
-					glyphBuildData.m_glyph = glyph;
-					glyphBuildData.m_color = color;
-					glyphBuildData.m_kernPairAdjustAmount = kernPairAdjustAmount;
-					glyphBuildData.m_lineWidth = lineWidth;
-					glyphBuildDataList.Add(glyphBuildData);
-				}
+				// Whitespace is stored too, so the second pass advances over it; it gets no quad.
+				GlyphBuildData glyphBuildData = new GlyphBuildData();
+				glyphBuildData.m_charCode = charCode;
+				glyphBuildData.m_glyph = glyph;
+				glyphBuildData.m_color = color;
+				glyphBuildData.m_kernPairAdjustAmount = kernPairAdjustAmount;
+				glyphBuildData.m_lineWidth = lineWidth;
+				glyphBuildDataList.Add(glyphBuildData);
 				
     			if(charCode == ' ')
 				{
-					// charIndex is the position in glyphBuildDataList of this space; it is only
-					// valid when the space itself was stored.
+					// charIndex is the position in glyphBuildDataList of this space.
 					lastSpaceCharIndex = charIndex;
     			}
 				
@@ -480,7 +479,7 @@ public class BMTextMesh : Base
 					alignOffsetX = -(m_textAreaWidth / 2);
 				}
 			}
-			else
+			else if(glyphBuildData.m_glyph.m_w != 0 && glyphBuildData.m_glyph.m_h != 0)
 			{
 				glyphBuildData.m_x += alignOffsetX;
 				glyphBuildData.m_y += alignOffsetY;
@@ -578,17 +577,22 @@ public class BMTextMesh : Base
 
 		m_mesh.RecalculateBounds();
 		
-		// Previous material instances are destroyed before replacing them.
-		for(index = 0; index < m_meshRenderer.materials.Length; index++)
- 	 	{
-     		GameObject.Destroy(m_meshRenderer.materials[index]);
+		// Previous material instances are destroyed before replacing them. Outside play mode the
+		// renderer holds the font's shared materials, and reading them would leak instances.
+		if(Application.isPlaying == true)
+		{
+			for(index = 0; index < m_meshRenderer.materials.Length; index++)
+			{
+				GameObject.Destroy(m_meshRenderer.materials[index]);
+			}
 		}
 
 		m_meshRenderer.materials = materials.ToArray();
 		
-		// Optional component reapplies render queue order to the new materials.
+		// Optional component reapplies render queue order to the new materials, in play mode only,
+		// as it reads the renderer's material.
 		RenderQueue rq = gameObject.GetComponent<RenderQueue>();
-		if(rq != null)
+		if(rq != null && Application.isPlaying == true)
 		{
 			rq.SetMaterialRenderQueueOrder();
 		}
@@ -612,9 +616,11 @@ public class BMTextMesh : Base
 		
 		if(Application.isPlaying == false)
 		{
-			// Editor-only rebuild whenever any stored build setting differs from the live one.
-			if(m_buildBmFont != m_bmFont || m_buildColor != m_color || m_buildText != m_displayText || m_buildGlyphSpacing != m_glyphSpacing || m_buildTextAreaWidth != m_textAreaWidth || m_buildTextAreaHeight != m_textAreaHeight || m_buildHorizontalAlignment != m_horizontalAlignment || m_buildVerticalAlignment != m_verticalAlignment || m_buildWordWrap != m_wordWrap)
+			// Editor-only rebuild whenever any stored build setting differs from the live one; the
+			// inspector edits m_text, which is then displayed.
+			if(m_buildBmFont != m_bmFont || m_buildColor != m_color || m_buildText != m_text || m_buildGlyphSpacing != m_glyphSpacing || m_buildTextAreaWidth != m_textAreaWidth || m_buildTextAreaHeight != m_textAreaHeight || m_buildHorizontalAlignment != m_horizontalAlignment || m_buildVerticalAlignment != m_verticalAlignment || m_buildWordWrap != m_wordWrap)
 			{
+				m_displayText = m_text;
 				BuildMesh();
 			}
 		}

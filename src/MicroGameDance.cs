@@ -125,7 +125,7 @@ public class MicroGameDance : BaseMicroGame
                         // throws in the switch below. Times are expected in ascending order,
                         // because actions are spawned and timed out strictly from the front of the
                         // list.
-                        float time = (float)System.Convert.ToDouble(splits[0]);
+                        float time = (float)System.Convert.ToDouble(splits[0], System.Globalization.CultureInfo.InvariantCulture);
 
                         ActionType actionType = ActionType.None;
                         switch(splits[1][0])

@@ -18,6 +18,7 @@ public class SplashScreen : Screen
 	private SplashRoot m_splashRoot             = null;
 
 	private Texture2D m_portalSplashTexture     = null;
+	private WWW       m_portalSplashRequest     = null;
 
 	private State     m_state;
 	private float     m_timer;
@@ -38,16 +39,11 @@ public class SplashScreen : Screen
 
 		if (File.Exists(portalSplashPathName))
 		{
-			WWW www = new WWW("file://" + portalSplashPathName);
+			m_portalSplashRequest = new WWW("file://" + portalSplashPathName);
 
 			// The size is given as 1024 and RGB24 here, but LoadImageIntoTexture may resize it to
-			// the file's image.
+			// the file's image, which Update copies in once the request is done.
 			m_portalSplashTexture = new Texture2D(1024, 1024, TextureFormat.RGB24, false);
-
-			if (m_portalSplashTexture != null)
-			{
-				www.LoadImageIntoTexture(m_portalSplashTexture);
-			}
 
 			// The portal splash replaces the default start, so the developer splash follows only
 			// after it fades out.
@@ -67,6 +63,10 @@ public class SplashScreen : Screen
 
 		m_splashRoot = null;
 
+		if (m_portalSplashRequest != null) m_portalSplashRequest.Dispose();
+		if (m_portalSplashTexture != null) Destroy(m_portalSplashTexture);
+
+		m_portalSplashRequest = null;
 		m_portalSplashTexture = null;
 	}
 
@@ -84,6 +84,13 @@ public class SplashScreen : Screen
 	public void Update()
 	{
 		m_timer -= Time.deltaTime;
+
+		if (m_portalSplashRequest != null && m_portalSplashRequest.isDone)
+		{
+			m_portalSplashRequest.LoadImageIntoTexture(m_portalSplashTexture);
+			m_portalSplashRequest.Dispose();
+			m_portalSplashRequest = null;
+		}
 
 		switch (m_state)
 		{

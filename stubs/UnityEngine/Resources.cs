@@ -31,7 +31,10 @@ namespace UnityEngine
     public sealed class WWW
     {
         public WWW(string url) { }
+        // A local file is read at once.
+        public bool isDone { get { return true; } }
         public void LoadImageIntoTexture(Texture2D tex) { }
+        public void Dispose() { }
     }
 
     // Editor drawing aids: nothing is drawn.
