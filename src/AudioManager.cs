@@ -113,9 +113,9 @@ public class AudioManager : Base
 		source.volume = volume;
 		source.pitch = pitch;
 		source.Play();
-		// The temporary object is destroyed after the clip's length in seconds; a pitch above 1
-		// finishes the sound earlier, a pitch below 1 cuts it off before it ends.
-		Destroy(go, clip.length);
+		// The temporary object is destroyed once the clip has played: its length in seconds over
+		// the pitch, so a pitch below 1 plays longer than the clip's length.
+		Destroy(go, clip.length / pitch);
 		return source;
 	}
 
@@ -256,21 +256,28 @@ public class AudioManager : Base
 		{
 			yield return new WaitForSeconds(delay);
 		}
+		// A track replaced during the delay belongs to its fade-out, which may have destroyed it.
+		if (audioSource == null || audioSource != m_currentMusicTrack)
+		{
+			yield break;
+		}
 		if (!audioSource.isPlaying)
 		{
 			audioSource.Play();
 		}
 
 		float currentVolume = audioSource.volume;
-		// Starts from the source's current volume, which ChangeMusicTrack sets to 0, so the fade
-		// always climbs to the music volume captured when the fade began.
+		// Starts from the source's current volume, which ChangeMusicTrack sets to 0, and climbs at
+		// the pace that reaches the music volume captured when the fade began. Each step goes on
+		// from the source's volume up to the music volume of the moment, so a volume set during
+		// the fade holds; a replaced track is left to its fade-out.
 		float delta = (destinationVolume - currentVolume) / (fadeDuration);
-		while (currentVolume < destinationVolume)
+		while (currentVolume < m_musicVolume && audioSource == m_currentMusicTrack)
 		{
-			currentVolume += delta * Game.RealDeltaTime;
-			if (currentVolume > destinationVolume)
+			currentVolume = audioSource.volume + delta * Game.RealDeltaTime;
+			if (currentVolume > m_musicVolume)
 			{
-				currentVolume = destinationVolume;
+				currentVolume = m_musicVolume;
 			}
 
 			audioSource.volume = currentVolume;

@@ -80,12 +80,15 @@ public class NotifierWindow : Window
 
         iTween.MoveTo(this.gameObject, iTween.Hash("x", localPosition.x, "y", localPosition.y, "z", localPosition.z, "time", m_slideOffTime, "easetype", iTween.EaseType.easeInQuint, "islocal", true, "oncomplete", "WindowClosed", "ignoretimescale", true));
 
-		// The input lock may have been taken more than once, so unlocking repeats until none
-		// remain and input is never left blocked after the notifier closes.
-		while (UIManager.instance.blockInput)
-		{
-			UIManager.instance.UnlockInput();
-		}
+		// The notifier does not hold input while it slides away: it releases the one lock that
+		// closing took, and WindowClosed leaves the locks of other windows alone.
+		UIManager.instance.UnlockInput();
+    }
+
+    // Hides the notifier once it has slid away; its input lock was released when it closed.
+    public override void WindowClosed()
+    {
+        HideGameObject(gameObject);
     }
 
     // Updates the NotifierWindow.

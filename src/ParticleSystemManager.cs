@@ -134,8 +134,8 @@ public class ParticleSystemManager : Base
     public void StopSystem(GameObject particleSystem)
     {
         // A system that is already stopping is ignored, so repeated stop calls do not add it
-        // twice.
-        if (m_stoppingSystems.ContainsKey(particleSystem))
+        // twice; so is one destroyed with its parent before the stop.
+        if (particleSystem == null || m_stoppingSystems.ContainsKey(particleSystem))
         {
             return;
         }
@@ -173,6 +173,14 @@ public class ParticleSystemManager : Base
         foreach (KeyValuePair<GameObject, SystemInfo> kvp in m_stoppingSystems)
         {
             SystemInfo systemInfo = kvp.Value;
+
+            // A system destroyed with its parent has no particles left and nothing to return to
+            // its pool.
+            if (systemInfo.m_particleSystem == null)
+            {
+                m_stoppingSystems.Remove(kvp.Key);
+                break;
+            }
 
             bool stopped2 = true;
             foreach (ParticleEmitter emitter in systemInfo.m_emitters)

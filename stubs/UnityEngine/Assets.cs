@@ -178,10 +178,12 @@ namespace UnityEngine
     }
 
     // Keeps clip, settings and play state; a non-looping clip stops playing after length / pitch seconds.
+    // As in Unity, the volume and play state of a destroyed source throw MissingReferenceException.
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
+        float m_volume = 1f;
+        public float volume { get { Alive(); return m_volume; } set { Alive(); m_volume = value; } }
         public float pitch = 1f;
         public bool loop, ignoreListenerVolume;
 
@@ -194,21 +196,33 @@ namespace UnityEngine
 
         public bool isPlaying
         {
-            get { return m_state == State.Playing && clip != null && (loop || Position < clip.length); }
+            get { Alive(); return m_state == State.Playing && clip != null && (loop || Position < clip.length); }
         }
 
         public void Play()
         {
+            Alive();
             m_state = State.Playing;
             m_startClock = AudioListener.Clock;
         }
-        public void Stop() { m_state = State.Stopped; }
+        public void Stop() { Alive(); m_state = State.Stopped; }
         public void Pause()
         {
+            Alive();
             if (m_state != State.Playing) return;
             m_pausedAt = Position;
             m_state = State.Paused;
         }
+
+        void Alive()
+        {
+            if (m_destroyed) throw new MissingReferenceException("The object of type 'AudioSource' has been destroyed but you are still trying to access it.");
+        }
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     public class AnimationState

@@ -121,6 +121,42 @@ public class AcrossScreensTests
 	}
 
 	[Fact]
+	public void GoingBackFromTheAgencyMapBeforeItsMusicFadesInPlaysTheTitleMusic()
+	{
+		// The agency map's track waits a second for the title's to fade; going back replaces it then.
+		GameRun run = AtTitle(profile => profile.HasSeenIntroStory = true).Do("tap FrontendRoot/TitleScreen/StartButton\nwait 0.5\ntap AgencyMapRoot/AgencyMapInterfaceScreen/BackButton\nwait 3");
+		Assert.Equal(ScreenManager.ScreenType.Frontend, GameRun.CurrentScreen);
+		AudioSource music = AudioManager.Instance.GetComponentInChildren<AudioSource>();
+		Assert.True(music.isPlaying);
+		Assert.Equal(1.0f, music.volume);
+	}
+
+	[Fact]
+	public void MusicTurnedDownWhileTheDaysTrackFadesInStaysDown()
+	{
+		const string Root = "InGameRoot/";
+		WorldMap(Global.LocationType.Location1, profile => { }).Do("tap WorldMapRoot/WorldMapLogBook/Play/PlayButtonActive\nwait 2\ntap " + Root + "InGameTopInterfaceBar/MenuButton\nwait 0.3\ntap " + Root + "InGameMainMenu/OptionsButton\nwait 0.3\ntap " + Root + "OptionsDialogPC/MusicMinusButton\nwait 3");
+		Assert.Equal(0.8f, AudioManager.Instance.MusicVolume, 3);
+		Assert.Equal(0.8f, AudioManager.Instance.GetComponentInChildren<AudioSource>().volume, 3);
+	}
+
+	[Fact]
+	public void ThePauseMenuTakesNoTapWhileItSlidesAwayEvenAsTheStartNotifierCloses()
+	{
+		const string Root = "InGameRoot/";
+		GameRun run = WorldMap(Global.LocationType.Location1, profile => { }).Do("tap WorldMapRoot/WorldMapLogBook/Play/PlayButtonActive\nwait 5.3\ntap " + Root + "InGameTopInterfaceBar/MenuButton\nwait 0.5");
+		GameObject notifier = ((InGameScreen)ScreenManager.Instance.CurrentScreen).InGameRoot.m_gameStartNotifierWindow.gameObject;
+		Assert.True(notifier.active);
+
+		// The notifier's last tenth of a second runs out while the menu slides away.
+		run.Do("tap " + Root + "InGameMainMenu/ResumeButton\nwait 0.15\ntap " + Root + "InGameTopInterfaceBar/MenuButton\nwait 1");
+		Assert.Contains("tap: " + Root + "InGameTopInterfaceBar/MenuButton does not take input now", run.Output.ToString());
+		Assert.False(run.Find(Root + "InGameMainMenu").active);
+		Assert.Equal(1.0f, Time.timeScale);
+		Assert.False(notifier.active);
+	}
+
+	[Fact]
 	public void AnInputThatEndsWithoutQuitClosesTheGameWhichKeepsTheIntroSeen()
 	{
 		GameRun run = AtTitle();
