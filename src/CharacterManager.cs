@@ -320,16 +320,11 @@ public class CharacterManager : Base {
                 spawnData.m_previousSpawnStack.Add(template.GetHashCode());
             }
 
-            // The stored count plus this spawn; the first spawn of a type is recorded as 1.
-            int spawnedOfType = 1;
-            if (spawnData.m_spawnedOfTypeDictionary.TryGetValue(template.GetHashCode(), out spawnedOfType))
-            {
-                spawnedOfType++;
-            }
-            else
-            {
-                spawnedOfType = 1;
-            }
+            // The stored count (0 on a miss) plus this spawn; the first spawn of a type is recorded
+            // as 1.
+            int spawnedOfType = 0;
+            spawnData.m_spawnedOfTypeDictionary.TryGetValue(template.GetHashCode(), out spawnedOfType);
+            spawnedOfType++;
             // Remove then Add keeps one entry per type; Add alone would throw on a duplicate key.
             spawnData.m_spawnedOfTypeDictionary.Remove(template.GetHashCode());
             spawnData.m_spawnedOfTypeDictionary.Add(template.GetHashCode(), spawnedOfType);

@@ -278,18 +278,7 @@ public class SatisfactionController : Base
             }
         }
 
-        // Display uses a clamped copy of m_satisfaction.
-        float satisfaction      = m_satisfaction;
-        if (satisfaction > 1.0f)
-        {
-            satisfaction        = 1.0f;
-        }
-        if (satisfaction < 0.0f)
-        {
-            satisfaction        = 0.0f;
-        }
-
-        float heightToUse       = m_fillHeightInPixels * satisfaction;
+        float heightToUse       = m_fillHeightInPixels * m_satisfaction;
         m_sprite.SetSize(m_fillWidthInPixels, heightToUse);
         // The fill is shrunk and shifted down by half the lost height so it stays anchored at the
         // bottom. At 0.5 the height is 17 px and the offset is -8.5.
@@ -297,7 +286,7 @@ public class SatisfactionController : Base
         m_sprite.SetOffset(m_fillOffset);
 
         // UV height is cut in the same ratio so the texture is cropped, not squashed.
-        m_fillUVRect.height     = m_defaultUVRect.height * satisfaction;
+        m_fillUVRect.height     = m_defaultUVRect.height * m_satisfaction;
         m_sprite.SetUVs(m_fillUVRect);
         
         m_previousSatisfactionState = m_satisfactionState;
