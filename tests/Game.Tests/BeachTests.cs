@@ -5,7 +5,7 @@ using Xunit;
 using static Destinations;
 
 /// <summary>
-/// A day at the beach (J32) and the destination's end (J36), flown to from the travel map with a full
+/// A day at the beach and the destination's end, flown to from the travel map with a full
 /// plane to the Mayan Riviera.
 /// </summary>
 public class BeachTests

@@ -4,7 +4,7 @@ using Xunit;
 using static Destinations;
 
 /// <summary>
-/// A night at the dance (J34), flown to from the travel map with a full plane to the Galapagos: the
+/// A night at the dance, flown to from the travel map with a full plane to the Galapagos: the
 /// song's arrows scroll to the target, one a second, and the player taps (or keys) each as it arrives.
 /// </summary>
 public class DanceTests

@@ -6,7 +6,7 @@ using Xunit;
 using static Destinations;
 
 /// <summary>
-/// A day at the food destination (J33) and its end (J36), flown to from the travel map with a full
+/// A day at the food destination and its end, flown to from the travel map with a full
 /// plane to New York.
 /// </summary>
 public class FoodTests

@@ -38,7 +38,6 @@ public class FrontendTests
 		return System.IO.Path.Combine(run.SaveFolder, "PeltaVan", "JetSetGo", name);
 	}
 
-	// J2
 	[Fact]
 	public void CreatingAProfileKeepsNameCharactersAndOpensDifficulty()
 	{
@@ -76,7 +75,6 @@ public class FrontendTests
 		Assert.True(Shown(run, "ProfileSelectDialog"));
 	}
 
-	// J3
 	[Fact]
 	public void DifficultyStepsWithinItsRangeAndOkSavesTheProfiles()
 	{
@@ -103,7 +101,6 @@ public class FrontendTests
 		Assert.Equal(Global.DifficultyType.Expert, Current.Difficulty);
 	}
 
-	// J4
 	[Fact]
 	public void SwitchingToAFilledSlotMakesItCurrent()
 	{
@@ -123,7 +120,6 @@ public class FrontendTests
 		Assert.Equal("Ann", Current.Name);
 	}
 
-	// J5
 	[Fact]
 	public void DeletingTheCurrentProfileRemovesItsFileAndFallsBack()
 	{
@@ -150,7 +146,6 @@ public class FrontendTests
 		Assert.False(Shown(run, "ProfileSelectDialog/DeleteButton"));
 	}
 
-	// J6
 	[Fact]
 	public void OptionsSetFullScreenVolumesAndDifficulty()
 	{
@@ -184,7 +179,6 @@ public class FrontendTests
 		Assert.False(Shown(run, "OptionsDialogPC"));
 	}
 
-	// J7
 	[Fact]
 	public void CreditsWaitScrollLoopAndCloseOnContinue()
 	{
@@ -204,7 +198,6 @@ public class FrontendTests
 		Assert.False(Shown(run, "CreditsDialog"));
 	}
 
-	// J8
 	[Fact]
 	public void QuitNoClosesAndYesSlidesOutSavesAndEndsTheRun()
 	{

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The career micro-games (J25), played through the host in a working day: the first customer is asked
+/// The career micro-games, played through the host in a working day: the first customer is asked
 /// for the game's service at its seat (from the second day customers ask for them of their own accord),
 /// dragged to the desk that offers it and served by the clerk; the game opens, the player reads the
 /// customer's face, confirms, and the result lands on the customer.

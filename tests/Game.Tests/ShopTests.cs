@@ -5,7 +5,7 @@ using Xunit;
 using static Runs;
 
 /// <summary>
-/// The shop (J37, J38): the furniture of Location1 is a plant to buy (500, then 1000 from Rank2 on)
+/// The shop: the furniture of Location1 is a plant to buy (500, then 1000 from Rank2 on)
 /// and a sofa given at Rank1 with one upgrade (800).
 /// </summary>
 public class ShopTests

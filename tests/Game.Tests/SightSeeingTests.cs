@@ -5,7 +5,7 @@ using Xunit;
 using static Destinations;
 
 /// <summary>
-/// A day of sightseeing (J35), flown to from the travel map with a full plane to the Niagara Falls:
+/// A day of sightseeing, flown to from the travel map with a full plane to the Niagara Falls:
 /// visitors are moved to the viewfinders and photo spots, look around in the panorama game, have
 /// their photo taken in the photograph game and get information from the clerk.
 /// </summary>

@@ -96,7 +96,7 @@ public class TravelMapTests
 	[Fact]
 	public void BackReturnsToTheWorldMap()
 	{
-		GameRun run = TravelMap(Global.LocationType.Location1).Do("tap " + Interface + "BackButton\nwait 1");
+		TravelMap(Global.LocationType.Location1).Do("tap " + Interface + "BackButton\nwait 1");
 		Assert.Equal(ScreenManager.ScreenType.WorldMap, GameRun.CurrentScreen);
 	}
 }

@@ -4,7 +4,7 @@ using Xunit;
 using static Runs;
 
 /// <summary>
-/// The career tutorial's day (J29), its skip (J30) and its end when started from the help pages (J13),
+/// The career tutorial's day, its skip and its end when started from the help pages,
 /// played through the host.
 /// </summary>
 public class TutorialTests

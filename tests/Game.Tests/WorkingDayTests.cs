@@ -4,7 +4,7 @@ using Xunit;
 using static Runs;
 
 /// <summary>
-/// A working day at the agency (J24, J26, J27, J28), played through the host from the world map with a
+/// A working day at the agency, played through the host from the world map with a
 /// profile that has seen the career tutorial.
 /// </summary>
 public class WorkingDayTests

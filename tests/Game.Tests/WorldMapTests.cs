@@ -52,7 +52,7 @@ public class WorldMapTests
 	}
 
 	/// <summary>
-	/// Taps and lets the fade run: J19-J21 and J23 end when their screen is loaded.
+	/// Taps and lets the fade run, then gives the screen that the tap loaded.
 	/// </summary>
 	private static ScreenManager.ScreenType ScreenAfterTap(GameRun run, string path)
 	{
