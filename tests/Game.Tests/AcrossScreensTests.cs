@@ -17,9 +17,9 @@ public class AcrossScreensTests
 	{
 		GameRun run = saveFolder != null ? new GameRun(saveFolder: saveFolder).Do("wait 6") : NewProfile(profile =>
 		{
-			for (int tutorial = 0; tutorial < (int)Global.TutorialType.Num; ++tutorial)
+			for (Global.TutorialType tutorial = 0; tutorial < Global.TutorialType.Num; ++tutorial)
 			{
-				profile.SetHasSeenTutorial((Global.TutorialType)tutorial, true);
+				profile.SetHasSeenTutorial(tutorial, true);
 			}
 			profile.DestinationTravelUnlocked = true;
 			setup(profile);
@@ -113,7 +113,7 @@ public class AcrossScreensTests
 		// The balloon plays the animation named after the wish; the hearts show frame 5 - hearts left.
 		Assert.Equal(ServicesManager.ServiceType.Brochure, CharacterManager.ActiveCustomers[0].DesiredService);
 		Assert.Contains(Customer + "BalloonController(Clone)/BalloonSprite: moveto_brochure 0", run.Show());
-		Assert.Contains(Customer + "PatienceController(Clone): hearts " + (5 - CharacterManager.ActiveCustomers[0].PatienceController.HeartsRemaining), run.Show());
+		Assert.Contains(Customer + "PatienceController(Clone): hearts " + (PatienceController.MAX_HEARTS - CharacterManager.ActiveCustomers[0].PatienceController.HeartsRemaining), run.Show());
 		Assert.DoesNotContain("Prefabs/", run.Show());
 
 		run.Do("drag StageRoot/CharacterManager/Customer(0) StageRoot/Stations/BrochureStation_Version1\nwait 1");

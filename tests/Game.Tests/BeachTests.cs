@@ -157,7 +157,7 @@ public class BeachTests
 			tourist = CharacterManager.ActiveCustomers.Find(t => HasWish(t) && Array.IndexOf(serving, t.DesiredService) >= 0 && (t.WaitingForServiceAtStation || Array.Exists(StationManager.Stations, s => s.SatisfiesService(t.DesiredService) && s.CheckAvailability(t))));
 			if (tourist != null)
 			{
-				Serve(run, tourist, out float before);
+				Serve(run, tourist, out _);
 			}
 		}
 		throw new Exception("nobody asked for " + wish);
@@ -173,7 +173,7 @@ public class BeachTests
 			Customer tourist = CharacterManager.ActiveCustomers.Find(t => HasWish(t) && (t.WaitingForServiceAtStation || Array.Exists(StationManager.Stations, s => s.SatisfiesService(t.DesiredService) && s.CheckAvailability(t))));
 			if (tourist != null)
 			{
-				Serve(run, tourist, out float before);
+				Serve(run, tourist, out _);
 			}
 			run.Do("wait 0.5");
 			Assert.True(Time.time < 600.0f, "the day never ended");
@@ -209,7 +209,7 @@ public class BeachTests
 		Assert.IsType<BeachUmbrellaStation>(tourist.CurrentStation);
 		while (tourist.DesiredService != ServicesManager.ServiceType.Food)
 		{
-			Serve(run, tourist, out float unused);
+			Serve(run, tourist, out _);
 			tourist = NextWish(run);
 		}
 

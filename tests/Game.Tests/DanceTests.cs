@@ -108,11 +108,10 @@ public class DanceTests
 	public void AHitRaisesTheDancersOnTheFloorAndBuildsTheStreakAndAWrongArrowLowersThemAndEndsIt()
 	{
 		GameRun run = Dance();
-		Customer dancer = null, walking = null;
 		WaitFor(run, () => CharacterManager.ActiveCustomers.Exists(OnTheFloor) && CharacterManager.ActiveCustomers.Exists(c => c.BrainController.CurrentState.Name == "MoveToStation"), 30.0f);
 		MicroGameDance.TimeLineAction next = NextArrow(run, 0.1f);
-		dancer = CharacterManager.ActiveCustomers.Find(OnTheFloor);
-		walking = CharacterManager.ActiveCustomers.Find(c => c.BrainController.CurrentState.Name == "MoveToStation");
+		Customer dancer = CharacterManager.ActiveCustomers.Find(OnTheFloor);
+		Customer walking = CharacterManager.ActiveCustomers.Find(c => c.BrainController.CurrentState.Name == "MoveToStation");
 		float floor = Satisfaction(dancer), walkingIn = Satisfaction(walking);
 		run.Do("key " + next.m_actionType + "Arrow");
 		Assert.Equal(MicroGameDance.ActionState.Success, next.m_actionState);

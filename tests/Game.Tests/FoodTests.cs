@@ -156,7 +156,7 @@ public class FoodTests
 			diner = CharacterManager.ActiveCustomers.Find(Asks);
 			if (diner != null)
 			{
-				Serve(run, diner, out float before);
+				Serve(run, diner, out _);
 			}
 		}
 		throw new Exception("nobody asked for it");
@@ -310,7 +310,7 @@ public class FoodTests
 			{
 				Mode().m_numCoffeesServedInARow = coffees = 2;
 			}
-			Serve(run, diner, out float before);
+			Serve(run, diner, out _);
 			Assert.Equal(dish == FoodPlateStation.FoodType.Coffee ? coffees + 1 : 0, Mode().m_numCoffeesServedInARow);
 			Assert.Equal(dish == FoodPlateStation.FoodType.CheeseCake ? cheesecakes + 1 : cheesecakes, Mode().m_numCheeseCakesServed);
 			Assert.Equal(Mode().m_numCheeseCakesServed >= 8, TrophyManager.Instance.IsTrophyUnlocked(TrophyManager.TrophyType.Trophy06_Location01_NYCheeseCake));
@@ -333,7 +333,7 @@ public class FoodTests
 			Customer diner = CharacterManager.ActiveCustomers.Find(Asks);
 			if (diner != null)
 			{
-				Serve(run, diner, out float before);
+				Serve(run, diner, out _);
 			}
 			run.Do("wait 0.5");
 			Assert.True(Time.time < 900.0f, "the day never ended");

@@ -70,7 +70,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J37_BuyingFromTheWorldMapsShoppingSpendsTheMoneyRaisesTheAppealAndTheItemStandsInTheAgency()
+	public void BuyingFromTheWorldMapsShoppingSpendsTheMoneyRaisesTheAppealAndTheItemStandsInTheAgency()
 	{
 		GameRun run = Profile((profile, data) =>
 		{
@@ -111,7 +111,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J38_TheShopMenuPausesTheShopAndPlayGoesBackToTheWorldMap()
+	public void TheShopMenuPausesTheShopAndPlayGoesBackToTheWorldMap()
 	{
 		GameRun run = Shop((profile, data) => data.m_moneyEarned = 1000);
 		run.Do("tap " + TopBar + "MenuButton\nwait 1");

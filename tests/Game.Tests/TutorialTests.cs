@@ -16,7 +16,8 @@ public class TutorialTests
 	private const string Skip = "InGameRoot/InGameTopInterfaceBar/SkipButton";
 
 	/// <summary>
-	/// A fresh profile at the world map of Location1; play opens the tutorial until its start dialog.
+	/// A fresh profile at the location's world map (Location1 unless given); play there opens the tutorial
+	/// until its start dialog at the first agency, the working day elsewhere.
 	/// </summary>
 	private static GameRun StartTutorial(Global.LocationType location = Global.LocationType.Location1)
 	{
