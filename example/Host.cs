@@ -106,7 +106,8 @@ public class Host
 	}
 
 	/// <summary>
-	/// Presses and releases a mouse button over a world object, seen through the game camera.
+	/// Presses and releases a mouse button over an object, seen through the game camera (the GUI
+	/// camera for objects on the GUI layer).
 	/// </summary>
 	public void Click(string argument)
 	{

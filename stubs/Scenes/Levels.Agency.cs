@@ -29,8 +29,7 @@ public static partial class Levels
 		Add<StageRoot>(root).m_musicTracks = new AudioClip[] { new AudioClip() };
 		GameObject prefabs = Child(root, "Prefabs");
 
-		DayManager dayManager = Child<DayManager>(root, "DayManager");
-		dayManager.m_minutes = 1.0f;
+		Child<DayManager>(root, "DayManager").m_minutes = 1.0f;
 		Child<ServicesManager>(root, "ServicesManager");
 
 		AgencyPath(root, "CustomerPath", -500.0f, -250.0f, true);
@@ -77,7 +76,7 @@ public static partial class Levels
 
 	/// <summary>
 	/// A street (or walkway) at streetY whose two ends are spawn points and whose middle is where the
-	/// clerk starts the day; a customer path also has a door up to the walkway along the desks.
+	/// clerk starts the day; a path withDoor also has a door from its middle to a walkway at insideY.
 	/// </summary>
 	private static void AgencyPath(GameObject stage, string tag, float streetY, float insideY, bool withDoor)
 	{

@@ -21,8 +21,7 @@ public static partial class Levels
 		Add<StageRoot>(root).m_musicTracks = new AudioClip[] { new AudioClip() };
 		prefabs = Child(root, "Prefabs");
 
-		DayManager dayManager = Child<DayManager>(root, "DayManager");
-		dayManager.m_minutes = 1.0f;
+		Child<DayManager>(root, "DayManager").m_minutes = 1.0f;
 		Child<ServicesManager>(root, "ServicesManager");
 
 		// Tourists come and go along the walkway at the bottom, the clerk along the top; each path has a

@@ -58,7 +58,7 @@ public static partial class Levels
 		Fill(foodRoot);
 
 		// Every diner asks for the menu, then for two dishes drawn from the pass's four and a coffee, in
-		// the menu's order (so the cheesecake comes up most).
+		// the menu's order.
 		GameModeDestinationFood gameMode = Add<GameModeDestinationFood>(DestinationInterface(particles).gameObject);
 		gameMode.m_foodSequence = pass.m_foodTypes;
 		gameMode.m_requiredRandomFood = new GameModeDestinationFood.FoodInfo[] { new GameModeDestinationFood.FoodInfo { m_foodType = FoodPlateStation.FoodType.Coffee, m_requiredAmount = 1 } };

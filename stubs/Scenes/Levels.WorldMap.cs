@@ -36,8 +36,8 @@ public static partial class Levels
 		logBook.m_travelArrow = Child<PackedSprite>(travel, "ActiveArrow");
 		logBook.m_departuresReadyLabel = Child<BMTextMesh>(LayeredObject(logBook.gameObject, "DeparturesReady"), "DeparturesReadyLabel");
 		// Star frames: 0 unlit, 1 lit, 2-4 the excitement, appeal and satisfaction badges of a rank up.
-		logBook.m_serviceRankStar = new PackedSprite[5];
-		for (int i = 0; i < 5; ++i)
+		logBook.m_serviceRankStar = new PackedSprite[(int)RankManager.ServiceRank.Num];
+		for (int i = 0; i < logBook.m_serviceRankStar.Length; ++i)
 		{
 			logBook.m_serviceRankStar[i] = Add<PackedSprite>(LayeredObject(logBook.gameObject, "ServiceRankStar" + (i + 1)));
 			logBook.m_serviceRankStar[i].animations = new UVAnimation[] { Frames("Star", 5) };
