@@ -57,8 +57,8 @@ public static partial class Levels
 		foodRoot.m_microGameBarista = coffee;
 		Fill(foodRoot);
 
-		// Every diner asks for the menu, then for two dishes drawn from the pass's four and a coffee, in
-		// the menu's order.
+		// Every diner asks for the menu, then for two items drawn at random from the pass's four dishes
+		// and a coffee.
 		GameModeDestinationFood gameMode = Add<GameModeDestinationFood>(DestinationInterface(particles).gameObject);
 		gameMode.m_foodSequence = pass.m_foodTypes;
 		gameMode.m_requiredRandomFood = new GameModeDestinationFood.FoodInfo[] { new GameModeDestinationFood.FoodInfo { m_foodType = FoodPlateStation.FoodType.Coffee, m_requiredAmount = 1 } };
