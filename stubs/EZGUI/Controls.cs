@@ -26,7 +26,7 @@ public class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 		set
 		{
 			m_controlIsEnabled = value;
-			SetState(value ? 0 : 3);
+			SetState(value ? (int)UIButton.CONTROL_STATE.NORMAL : (int)UIButton.CONTROL_STATE.DISABLED);
 		}
 	}
 
@@ -70,13 +70,13 @@ public class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 		}
 		switch (ptr.evt)
 		{
-			case POINTER_INFO.INPUT_EVENT.PRESS: SetState(2); break;
-			case POINTER_INFO.INPUT_EVENT.MOVE: SetState(1); break;
+			case POINTER_INFO.INPUT_EVENT.PRESS: SetState((int)UIButton.CONTROL_STATE.ACTIVE); break;
+			case POINTER_INFO.INPUT_EVENT.MOVE: SetState((int)UIButton.CONTROL_STATE.OVER); break;
 			case POINTER_INFO.INPUT_EVENT.RELEASE:
 			case POINTER_INFO.INPUT_EVENT.TAP:
-				SetState(UIManager.instance.IsMouseOver(gameObject) ? 1 : 0);
+				SetState(UIManager.instance.IsMouseOver(gameObject) ? (int)UIButton.CONTROL_STATE.OVER : (int)UIButton.CONTROL_STATE.NORMAL);
 				break;
-			case POINTER_INFO.INPUT_EVENT.MOVE_OFF: SetState(0); break;
+			case POINTER_INFO.INPUT_EVENT.MOVE_OFF: SetState((int)UIButton.CONTROL_STATE.NORMAL); break;
 		}
 		if (m_inputDelegate != null)
 		{

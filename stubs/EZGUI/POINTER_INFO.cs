@@ -1,5 +1,5 @@
 // Small replacement for EZ GUI's POINTER_INFO: the pointer event a control's OnInput and input
-// delegate receive, written from the game's calls (evt, targetObj) and what UIManager.Tap/Hover fill.
+// delegate receive, written from the game's calls (evt, targetObj) and what UIManager.Tap/Press/Hover fill.
 using UnityEngine;
 
 public struct POINTER_INFO

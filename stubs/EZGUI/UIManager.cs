@@ -1,5 +1,5 @@
 // Small replacement for EZ GUI's UIManager, written from the game's calls: the input lock, the
-// focused control (fed typed text each frame), the mouse-over control, and the host's Tap/Hover,
+// focused control (fed typed text each frame), the mouse-over control, and the host's Tap/Press/Hover,
 // which deliver what EZ GUI's input pump would after its raycast hit a control. It also runs the
 // panels' transitions.
 using UnityEngine;

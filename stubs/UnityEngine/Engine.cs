@@ -58,9 +58,9 @@ namespace UnityEngine
             RunDestroys();
             while (s_loads.Count > 0)
             {
-                string l = s_loads[0];
+                string level = s_loads[0];
                 s_loads.RemoveAt(0);
-                DoLoad(l, true);
+                DoLoad(level, true);
             }
             Input.EndFrame();
         }

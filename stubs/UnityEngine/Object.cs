@@ -118,8 +118,7 @@ namespace UnityEngine
             foreach (Component c in src.m_components)
             {
                 if (c.m_destroyed || c is Transform) continue;
-                Component n = go.AddComponentRaw(c.GetType());
-                map[c] = n;
+                map[c] = go.AddComponentRaw(c.GetType());
             }
             Engine.Touch(go);
             foreach (Transform child in st.m_children.ToArray()) CloneTree(child.gameObject, t, map, sources);

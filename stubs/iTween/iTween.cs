@@ -167,7 +167,7 @@ public class iTween : MonoBehaviour
     // An angle difference brought into [-180, 180).
     static float Turn(float d) { return ((d % 360f) + 540f) % 360f - 180f; }
 
-    static int Group(Kind k) { return k == Kind.RotateBy ? (int)Kind.RotateTo : (int)k; }
+    static Kind Group(Kind k) { return k == Kind.RotateBy ? Kind.RotateTo : k; }
 
     void Step()
     {
