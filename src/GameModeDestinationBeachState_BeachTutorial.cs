@@ -46,8 +46,7 @@ public class GameModeDestinationBeachState_BeachTutorial : GameModeDestinationBe
 			AudioManager.Instance.PlayDefaultButtonClick();
 			m_tutorialWindow.CloseWindow();
 
-			ProfileManager.PlayerProfile profile = ProfileManager.Instance.CurrentPlayerProfile;
-			profile.SetHasSeenTutorial( TutorialType, true );
+			ProfileManager.Instance.CurrentPlayerProfile.SetHasSeenTutorial( TutorialType, true );
 
 			m_gameMode.GameStateController.ChangeState( "Intro" );
 		}
