@@ -195,10 +195,10 @@ public class BMFont : ScriptableObject
 			}
 		}
 		
-		Glyph glyph2 = null;
-		if (m_glyphDictionary.TryGetValue(charCode, out glyph2))
+		Glyph foundGlyph = null;
+		if (m_glyphDictionary.TryGetValue(charCode, out foundGlyph))
 		{
-			return glyph2;
+			return foundGlyph;
 		}
 		
 		// Characters with no glyph give null, and callers must deal with it.
@@ -229,12 +229,12 @@ public class BMFont : ScriptableObject
             }
         }
 
-        Dictionary<char, KernPair> kernPairSubDictionary2;
-        KernPair kernPair2;
-        if (m_kernPairDictionary.TryGetValue(leftCharCode, out kernPairSubDictionary2) &&
-            kernPairSubDictionary2.TryGetValue(rightCharCode, out kernPair2))
+        Dictionary<char, KernPair> leftCharKernPairs;
+        KernPair foundKernPair;
+        if (m_kernPairDictionary.TryGetValue(leftCharCode, out leftCharKernPairs) &&
+            leftCharKernPairs.TryGetValue(rightCharCode, out foundKernPair))
         {
-            return kernPair2;
+            return foundKernPair;
         }
 
         // A missing pair gives null, meaning no kerning adjustment.

@@ -264,7 +264,7 @@ public class BMTextMesh : Base
 		int charIndex = 0;
         for (index = 0; index < textLength; index++)
         {
-			Char charCode = (Char) m_displayText[index];
+			Char charCode = m_displayText[index];
 			
 			if (charCode == '\n') 
 			{

@@ -94,7 +94,7 @@ public class DestinationTallyScreen : Window
 
 		// Assumes the current screen is a DestinationScreen; the cast throws if another screen is
 		// current.
-		DestinationRoot destinationRoot = (DestinationRoot) ( (DestinationScreen) ScreenManager.Instance.CurrentScreen ).DestinationRoot;
+		DestinationRoot destinationRoot = ( (DestinationScreen) ScreenManager.Instance.CurrentScreen ).DestinationRoot;
 
 		ProfileManager.PlayerProfile playerProfile = ProfileManager.Instance.CurrentPlayerProfile;
 		ProfileManager.PlayerProfile.LocationData locationData = playerProfile.GetLocationData( Game.CurrentLocation );
@@ -103,9 +103,9 @@ public class DestinationTallyScreen : Window
 		playerProfile.SetFlightDestinationStageNumber( Game.CurrentLocation, Game.CurrentFlightDestination, playerProfile.GetFlightDestinationStageNumber( Game.CurrentLocation, Game.CurrentFlightDestination ) + 1 );
 
 		// set the satisfaction to where it was before going into the minigame
-		float fromSatisfaction = RankManager.GetSatisfactionProgress( (float) destinationRoot.m_destinationTopInterfaceBar.PreviousSatisfaction );
+		float fromSatisfaction = RankManager.GetSatisfactionProgress( destinationRoot.m_destinationTopInterfaceBar.PreviousSatisfaction );
 		// Satisfaction is mapped to a 0..1 bar fraction; anything at or above 1 counts as maxed.
-		float toSatisfaction = RankManager.GetSatisfactionProgress( (float) destinationRoot.m_destinationTopInterfaceBar.Satisfaction );
+		float toSatisfaction = RankManager.GetSatisfactionProgress( destinationRoot.m_destinationTopInterfaceBar.Satisfaction );
 
 		m_satisfactionMaxed = false;
 		if( toSatisfaction >= 1f )

@@ -118,7 +118,7 @@ public class GameModeCareerTutorial : GameMode
         // This is the enum value plus one. From FirstCustomerEnterAgency it gives
         // DragCustomer01ToStation01. From PerformingServiceOnCustomer01InStation02 it would give
         // SecondCustomerEnterAgency, not Customer01WalkingToCash.
-        StartTutorialState((TutorialState)(m_tutorialState + 1));
+        StartTutorialState(m_tutorialState + 1);
     }
 
     public void StartTutorialState(TutorialState tutorialState)

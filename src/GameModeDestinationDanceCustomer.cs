@@ -50,13 +50,13 @@ public class GameModeDestinationDanceCustomer : GameModeCustomer {
 					m_satisfactionController.Hide();
 					
 					// Called after Hide, once, as the customer leaves happy.
-					m_satisfactionController.GainSatisfaction((int)1, m_customer);
+					m_satisfactionController.GainSatisfaction(1, m_customer);
 					((DestinationScreen)ScreenManager.Instance.CurrentScreen).DestinationRoot.m_destinationTopInterfaceBar.AddCustomerServed();
 				}	
 				else if (m_satisfactionController.Satisfaction <= 0.0F)
 				{
 					m_state = GameModeDestinationDanceCustomer.State.Leaving;
-					m_customer.BrainController.ForceChangeState("LeaveAgency", m_customer.CurrentStation, (GameObject)null);
+					m_customer.BrainController.ForceChangeState("LeaveAgency", m_customer.CurrentStation, null);
 					m_satisfactionController.Hide();
 					
 					((DestinationScreen)ScreenManager.Instance.CurrentScreen).DestinationRoot.m_destinationTopInterfaceBar.AddCustomerLost(m_customer.gameObject);

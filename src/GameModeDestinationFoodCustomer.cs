@@ -212,9 +212,9 @@ public class GameModeDestinationFoodCustomer : GameModeCustomer
 	{
 		if(station is FoodTableStation)
 		{
-			FoodTableStation station1 = (FoodTableStation)station;
+			FoodTableStation foodTable = (FoodTableStation)station;
 			
-			m_satisfactionController = station1.SatisfactionController;
+			m_satisfactionController = foodTable.SatisfactionController;
 			
 			ProfileManager.PlayerProfile currentProfile = ProfileManager.Instance.CurrentPlayerProfile;			
 			if(currentProfile.GetHasSeenTutorial(Global.TutorialType.DestinationFoodTakeOrder) == false)

@@ -84,7 +84,7 @@ public class GameModeDestinationSightSeeing : GameMode
 	public override void LoseLife(GameObject fromGameObject)
 	{
 		// Casts assume the current screen is a DestinationScreen; on any other screen this throws.
-		DestinationRoot destinationRoot = (((DestinationScreen)ScreenManager.Instance.CurrentScreen).DestinationRoot as DestinationRoot);
+		DestinationRoot destinationRoot = ((DestinationScreen)ScreenManager.Instance.CurrentScreen).DestinationRoot;
 		destinationRoot.m_destinationTopInterfaceBar.LoseLife(fromGameObject);
 	}
 }

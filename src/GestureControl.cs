@@ -343,7 +343,7 @@ public class GestureControl : Base {
                     // just short of it.
                     if (m_buttonLengthAlongPath >= m_pathLength * 0.9f)
                         m_buttonLengthAlongPath = m_pathLength;
-                    Vector3 mousePos = (Vector3)Game.AspectUtility.MousePositionCentered;
+                    Vector3 mousePos = Game.AspectUtility.MousePositionCentered;
                     mousePos = transform.InverseTransformPoint(mousePos);
                     float mouseLengthAlongPath = GetDistanceAlongRouteFromPosition(mousePos);
 

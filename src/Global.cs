@@ -576,7 +576,7 @@ public class Global {
             {
                 // When snapToHeightMultiple is 0 this check is skipped, which also avoids a modulo
                 // by zero.
-                if (((int)(resolution.height)) % snapToHeightMultiple != 0)
+                if (resolution.height % snapToHeightMultiple != 0)
                     continue;
             }
 

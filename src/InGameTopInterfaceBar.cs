@@ -68,7 +68,7 @@ public class InGameTopInterfaceBar : Window
             lifeSprite.gameObject.SetActiveRecursively(false);
         }
 
-        RenderQueue renderQueue = (RenderQueue)m_excitementProgressBarBadge.gameObject.GetComponent<RenderQueue>();
+        RenderQueue renderQueue = m_excitementProgressBarBadge.gameObject.GetComponent<RenderQueue>();
         m_badgeRenderQueueValue = renderQueue.GetRenderQueueValue();
         
         m_menuButton.SetInputDelegate(ButtonInputDelegate);

@@ -404,19 +404,19 @@ public class MicroGameDance : BaseMicroGame
         {
             // Reference comparison decides which of the four buttons raised the event. Events from
             // any other object are ignored.
-            if((object)pointerInfo.targetObj == (object)m_upButton)
+            if(pointerInfo.targetObj == m_upButton)
             {
                 DirectionPressed(ActionType.Up, m_upButton);
             }
-            else if((object)pointerInfo.targetObj == (object)m_downButton)
+            else if(pointerInfo.targetObj == m_downButton)
             {
                 DirectionPressed(ActionType.Down, m_downButton);
             }
-            else if((object)pointerInfo.targetObj == (object)m_leftButton)
+            else if(pointerInfo.targetObj == m_leftButton)
             {
                 DirectionPressed(ActionType.Left, m_leftButton);
             }
-            else if((object)pointerInfo.targetObj == (object)m_rightButton)
+            else if(pointerInfo.targetObj == m_rightButton)
             {
                 DirectionPressed(ActionType.Right, m_rightButton);
             }

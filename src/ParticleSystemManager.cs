@@ -182,17 +182,17 @@ public class ParticleSystemManager : Base
                 break;
             }
 
-            bool stopped2 = true;
+            bool stopped = true;
             foreach (ParticleEmitter emitter in systemInfo.m_emitters)
             {
                 if (emitter.particleCount > 0)
                 {
-                    stopped2 = false;
+                    stopped = false;
                     break;
                 }
             }
 
-            if (stopped2)
+            if (stopped)
             {
                 ObjectPoolManager.Instance.DestroyPooled(systemInfo.m_particleSystem.gameObject);
                 m_stoppingSystems.Remove(kvp.Key);

@@ -861,7 +861,7 @@ public class ProfileManager : Base
 					// Otherwise Location3 follows the same rule as any other location.
 					if (index == (int) Global.LocationType.Location3 && stages - 1 == 4)
 					{
-						SetServiceRank((Global.LocationType) index, (RankManager.ServiceRank) RankManager.ServiceRank.Rank4);
+						SetServiceRank((Global.LocationType) index, RankManager.ServiceRank.Rank4);
 
 						locationData.m_appealEarned = 9999999;
 						locationData.m_satisfactionEarned = 9999999;
@@ -980,7 +980,7 @@ public class ProfileManager : Base
 				if (m_instance == null)
 				{
 					GameObject profileManager	= new GameObject("ProfileManager");
-					m_instance	= profileManager.AddComponent<ProfileManager>() as ProfileManager;
+					m_instance	= profileManager.AddComponent<ProfileManager>();
 				}
 			}
 			

@@ -350,7 +350,7 @@ public class SatisfactionController : Base
         {
             // Pulse scale runs from 1.0 to 1.25 following the shared phase, so all warnings beat
             // together.
-            float warningScale = (Mathf.Abs(Mathf.Sin(CharacterManager.WarningScalePhase * (float)Mathf.PI) * 0.5f));
+            float warningScale = (Mathf.Abs(Mathf.Sin(CharacterManager.WarningScalePhase * Mathf.PI) * 0.5f));
             float adjustedScale = 1.0f + (warningScale * 0.5f);
             if (m_owner is Customer)
             {

@@ -565,9 +565,9 @@ public abstract class Station : Prop
 			}
 		}
 		// The cast throws on any non-Customer occupant; the null check only skips null entries.
-		foreach (Character character2 in m_customerOccupants)
+		foreach (Character occupant in m_customerOccupants)
 		{
-			Customer customerToCompare = (Customer)character2;
+			Customer customerToCompare = (Customer)occupant;
 			if (customerToCompare == null)
 			{
 				continue;
@@ -604,9 +604,9 @@ public abstract class Station : Prop
 		if (m_stationType == StationType.Cash &&
 			(m_customerReservations.Count > 0 || m_customerOccupants.Count > 0))
 		{
-			foreach (Character character2 in m_customerReservations)
+			foreach (Character reservation in m_customerReservations)
 			{
-				Customer customerToCompare = (Customer)character2;
+				Customer customerToCompare = (Customer)reservation;
 				if (SatisfiesService(customerToCompare.DesiredService))
 				{
 					return true;
