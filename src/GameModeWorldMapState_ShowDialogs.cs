@@ -125,7 +125,7 @@ public class GameModeWorldMapState_ShowDialogs : GameModeWorldMapState
 						// the next location (Global.IsLocationUnlocked), at a location ordered
 						// before Location3 opens the agency map. This relies on the order of the
 						// LocationType enum.
-						if ((int)currentPlayerProfile.GetServiceRank(Game.CurrentLocation) >= 4 && Game.CurrentLocation == Global.LocationType.Location3)
+						if (currentPlayerProfile.GetServiceRank(Game.CurrentLocation) >= RankManager.ServiceRank.Rank5 && Game.CurrentLocation == Global.LocationType.Location3)
 						{
 							Game.CurrentStoryType = Global.StoryType.Outro;
 							ScreenManager.Instance.LoadAndChangeScreen(ScreenManager.ScreenType.Story, false);
